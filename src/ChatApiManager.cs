@@ -24,7 +24,8 @@ public enum FriendRequestType
 	CHALLENGE,
 	YES_NOW_CHALLENGE,
 	NOT_NOW_CHALLENGE,
-	UNABLETO_PLAY
+	UNABLETO_PLAY,
+	LETS_CHALLENGE
 }
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Enums;
 
 /// <summary>
 /// Receives animation events: it sets climb and fall flags, plays footstep sounds and dust, and

@@ -54,7 +54,7 @@ public class DataManager : MonoBehaviour
     public List<WheelOfFortuneProperties> defaltWheelOfFortuneData = new List<WheelOfFortuneProperties>();
     internal List<WheelOfFortuneProperties> wofProperties;
 
-    private string SNL_URL_PREFIX = "http://192.168.1.113/";
+    private string SNL_URL_PREFIX = URLConstants.SNLServerAddress;
 
     #region Observer properties
     public void RefreshObserver()

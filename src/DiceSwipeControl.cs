@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using sdataout;
-using BaseServiceStructures;
 using com.AchievementSystem;
 using UnityEngine;
 

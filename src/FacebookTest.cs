@@ -46,7 +46,7 @@ public class FacebookTest : MonoBehaviour {
         form.AddField("device_id", "6543");
         form.AddField("username", "Sample Player");
         form.AddField("data", JsonConvert.SerializeObject(userDataContainer));
-        WWW www = new WWW("http://203.0.113.10:8080/user/login", form.data);
+        WWW www = new WWW(URLConstants.ServerAddress + "user/login", form.data);
         yield return www;
         userModel = JsonConvert.DeserializeObject<UserSignInData>(www.text);
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using SampleClassLibrary.DataClasses.GameConfigDataType;
 using UnityEngine;
 using UnityEngine.UI;
 public class GameOverScreen : MonoBehaviour

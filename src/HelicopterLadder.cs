@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Helicopter flight: a prop scales up on the piece's cap, the piece flies segment by segment
 /// through every square to the target, then the prop scales away.
 /// </summary>
-public class HelicopterLadder : BaseLadder, ILadder {
+public class BoyLadder : BaseLadder, ILadder {
     public Transform CurrentStairsPosition => GameManager.Instance.currentPlayer.wayPoints[GameManager.Instance.currentPlayer.currentStairPosition].middlePoint.transform;
     public Transform TargetStairsIndex => GameManager.Instance.currentPlayer.wayPoints[GameManager.Instance.currentPlayer.snlTargetPosition].middlePoint.transform;
 

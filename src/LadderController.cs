@@ -4,6 +4,13 @@ using UnityEngine;
 public class FatManLadderTemplete {
 	public Transform ladderParent;
 	public GameObject rocketLadder;
+	public AnimationCurve fatManAnimationCurve;
+	public AnimationCurve cameraLookCurve;
+	public float maxDistance;
+	public AnimationCurve positionCurve;
+	public AnimationCurve rotationCurve;
+	public AnimationCurve depthCurve;
+	public AnimationCurve cameraPositionCurve;
 };
 
 /// <summary>

@@ -92,7 +92,7 @@ public class MultiPlayerManager : MonoBehaviour  {
 	{
 		Instance = this;
         // Default connection until SetNetwork replaces it for local or online play.
-        networkConnection = new NodeNetworkConnection();
+        networkConnection = FindObjectOfType<NodeNetworkConnection>();
 	}
 
 	private void OnEnable()

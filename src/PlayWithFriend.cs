@@ -142,7 +142,7 @@ public class PlayWithFriend : MonoBehaviour
         form.AddField("friends", friendsIds);
 
         // send the array of the ids of the friends
-        WWW www = new WWW("http://203.0.113.10:8080/user/online-playing", form.data);
+        WWW www = new WWW(URLConstants.ServerAddress + "user/online-playing", form.data);
         yield return www;
         // hides the loadingpanel
         MainUIManager.instance.loaderView.HideView();
@@ -184,14 +184,14 @@ public class PlayWithFriend : MonoBehaviour
             facebookButton.SetActive(false);
             GetFriends();
         }
-        else if (DataManager.Instance.userLoginType == LoginType.NORMAL && !FB.IsLoggedIn) // user is not loggen in with here and facebook
+        else if (DataManager.Instance.userLoginType == UserLoginType.Guest && !FB.IsLoggedIn) // user is not loggen in with here and facebook
         {
             OnFacebookLogin();
             bottomText.text = "Challange Your Friend";
             facebookButtonConnected.SetActive(true);
             facebookButton.SetActive(false);
         }
-        else if (DataManager.Instance.userLoginType != LoginType.NORMAL) // has been loggen in with the facebook previously
+        else if (DataManager.Instance.userLoginType != UserLoginType.Guest) // has been loggen in with the facebook previously
         {
             bottomText.text = "You need to login with facebook to play with your friends";
             facebookButton.SetActive(true);

@@ -217,7 +217,7 @@ public class PlayerControl : PlayerMovements
     /// </summary>
     public bool HasPower()
     {
-        List<PlayerDiceMultipliers> allPlayers = GameManager.Instance.chestPowerDataTemplate.playersDiceValMultipliers;
+        List<DiceValueMultiplier> allPlayers = GameManager.Instance.chestPowerDataTemplate.playersDiceValMultipliers;
         for (int i = 0; i < allPlayers.Count; i++)
         {
             if (allPlayers[i].playerId == playerId)

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace TAG.LocalNetwork.Peer2Peer
 {
-	public interface INetworkManager {
+	public interface INetworkManager : global::INetworkManager {
 		void InitializeServer(string gameName, int noOfPlayers = 2, int port = 25000, int listeningPort = 15000);		
 	}
 

@@ -1,0 +1,82 @@
+// Does Unity's part: registers the scenes, loads scene 0, runs frames, and between frames reads
+// commands from standard input (see README).
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.Simulation;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Start();
+            string line;
+            while (!Engine.QuitRequested && (line = Console.In.ReadLine()) != null)
+            {
+                if (!Execute(line)) break;
+            }
+            Engine.Quit();
+            return 0;
+        }
+
+        // Registers the scenes, loads the boot scene and runs its first frames.
+        public static void Start()
+        {
+            Scenes.RegisterAll();
+            Console.WriteLine("[host] loading scene " + Scenes.Boot);
+            Engine.LoadScene(Scenes.Boot);
+            Engine.Run(5);
+        }
+
+        // Runs one command line; false on quit.
+        public static bool Execute(string line)
+        {
+            string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#")) return true;
+            Console.WriteLine("> " + line.Trim());
+            switch (w[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    Engine.RunSeconds(Number(w, 1));
+                    return true;
+                case "key":
+                    InputDriver.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                    Engine.Run(2);
+                    return true;
+                case "swipe":
+                    Swipe(new Vector2(Number(w, 1), Number(w, 2)), new Vector2(Number(w, 3), Number(w, 4)));
+                    return true;
+            }
+            GameObject target = GameObject.Find(w[0]);
+            if (target == null) Debug.LogError("No active object named " + w[0]);
+            else if (w.Length < 2) Debug.LogError("Usage: <object> <Method> [argument]");
+            else target.SendMessage(w[1], w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : null);
+            Engine.Run(1);
+            return true;
+        }
+
+        // Presses at the first point, moves to the second over a few frames and lets go.
+        public static void Swipe(Vector2 from, Vector2 to)
+        {
+            const int steps = 5;
+            InputDriver.MouseDown(from);
+            Engine.Step();
+            for (int i = 1; i <= steps; i++)
+            {
+                InputDriver.MouseMove(Vector2.Lerp(from, to, i / (float)steps));
+                Engine.Step();
+            }
+            InputDriver.MouseUp(to);
+            Engine.Run(2);
+        }
+
+        static float Number(string[] w, int i)
+        {
+            return float.Parse(w[i], CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for the Anti-Cheat Toolkit's ObscuredPrefs: stores through the engine's PlayerPrefs, with no obscuring.
+using UnityEngine;
+
+namespace CodeStage.AntiCheat.ObscuredTypes
+{
+    /// <summary>PlayerPrefs under the same keys; a bool is kept as the int 1 or 0.</summary>
+    public static class ObscuredPrefs
+    {
+        public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
+
+        public static string GetString(string key) { return PlayerPrefs.GetString(key, ""); }
+        public static string GetString(string key, string defaultValue) { return PlayerPrefs.GetString(key, defaultValue); }
+        public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
+
+        public static int GetInt(string key, int defaultValue) { return PlayerPrefs.GetInt(key, defaultValue); }
+        public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
+
+        public static bool GetBool(string key, bool defaultValue) { return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0; }
+        public static void SetBool(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
+    }
+}

@@ -1,0 +1,364 @@
+// Stands in for the Photon cloud servers (PUN's master and game servers; Photon Chat's server is in
+// Chat/PhotonCloudChat.cs): a plain in-process server, not part of the PUN API. Every PhotonNetwork client and
+// ChatClient of this process connects to the one PhotonCloud.Instance; tests play the other players through
+// PhotonRemotePlayer and PhotonRemoteChatUser, which connect to the same cloud.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+public sealed partial class PhotonCloud
+{
+    internal const string ServerAddress = "in-process Photon cloud";
+
+    // Photon's operation error codes.
+    internal const short GameIdAlreadyExists = 32766, GameFull = 32765, GameClosed = 32764, NoRandomMatchFound = 32760, GameDoesNotExist = 32758;
+
+    static PhotonCloud instance;
+
+    public static PhotonCloud Instance
+    {
+        get { if (instance == null) instance = new PhotonCloud(); return instance; }
+    }
+
+    // A fresh, empty cloud; the game's PUN client is dropped without callbacks (tests call it between runs).
+    public static void Reset()
+    {
+        PunClient.ResetLocal();
+        instance = new PhotonCloud();
+    }
+
+    // False: connecting fails as it does without internet (OnFailedToConnectToPhoton; a ChatClient gets OnDisconnected).
+    public bool Reachable = true;
+
+    // What PhotonNetwork.GetPing() answers.
+    public int PingMilliseconds = 0;
+
+    readonly List<CloudPeer> peers = new List<CloudPeer>();
+    readonly List<CloudRoom> rooms = new List<CloudRoom>();
+
+    // ---- what tests may read ----
+
+    public string[] RoomNames { get { return rooms.Select(r => r.Name).ToArray(); } }
+
+    // The room with all its custom properties (not only those listed in the lobby), or null.
+    public RoomInfo GetRoom(string roomName)
+    {
+        CloudRoom r = rooms.FirstOrDefault(x => x.Name == roomName);
+        return r == null ? null : new RoomInfo(r.Name, r.Actors.Count, r.MaxPlayers, r.Open, r.Visible, Copy(r.Properties));
+    }
+
+    // The players in the room, in actor order (empty when there is no such room).
+    public PhotonPlayer[] GetPlayers(string roomName)
+    {
+        CloudRoom r = rooms.FirstOrDefault(x => x.Name == roomName);
+        if (r == null) return new PhotonPlayer[0];
+        return r.Actors.Select(a => { var p = new PhotonPlayer(false, a.Id, a.NickName); p.customProperties = Copy(a.Properties); return p; }).ToArray();
+    }
+
+    public int GetMasterClientID(string roomName)
+    {
+        CloudRoom r = rooms.FirstOrDefault(x => x.Name == roomName);
+        return r == null ? -1 : r.MasterId;
+    }
+
+    // ---- connections and the lobby ----
+
+    internal bool Connect(CloudPeer p)
+    {
+        if (!Reachable) return false;
+        if (!peers.Contains(p)) peers.Add(p);
+        return true;
+    }
+
+    internal void Disconnect(CloudPeer p)
+    {
+        if (p.Room != null) LeaveRoom(p);
+        p.Lobby = null;
+        peers.Remove(p);
+    }
+
+    internal void JoinLobby(CloudPeer p, string lobby) { p.Lobby = lobby ?? string.Empty; }
+
+    static bool SameVersion(string a, string b) { return a == null || b == null || a == b; }
+
+    static bool Listed(CloudRoom r) { return r.Open && r.Visible && (r.MaxPlayers == 0 || r.Actors.Count < r.MaxPlayers); }
+
+    // The lobby's list: the open, visible rooms that are not full, with their lobby properties only.
+    internal RoomInfo[] RoomList(CloudPeer p, string lobby)
+    {
+        return rooms.Where(r => SameVersion(r.Version, p.Version) && r.Lobby == (lobby ?? string.Empty) && Listed(r))
+                    .Select(r => r.ListEntry()).ToArray();
+    }
+
+    void LobbyChanged()
+    {
+        foreach (CloudPeer p in peers.ToArray())
+            if (p.Lobby != null && p.Room == null) p.RoomListChanged();
+    }
+
+    // ---- rooms ----
+
+    // 0 when created (the peer is told Joined at once), else an error code.
+    internal short CreateRoom(CloudPeer p, string name, RoomOptions options, TypedLobby lobby, out string message)
+    {
+        message = null;
+        if (string.IsNullOrEmpty(name)) name = Guid.NewGuid().ToString();
+        if (rooms.Any(r => r.Name == name && SameVersion(r.Version, p.Version)))
+        {
+            message = "A game with the specified id already exist.";
+            return GameIdAlreadyExists;
+        }
+        options = options ?? new RoomOptions();
+        var room = new CloudRoom
+        {
+            Name = name,
+            Version = p.Version,
+            Lobby = lobby == null ? string.Empty : lobby.name ?? string.Empty,
+            MaxPlayers = options.maxPlayers,
+            Open = options.isOpen,
+            Visible = options.isVisible,
+            Properties = Copy(options.customRoomProperties),
+            LobbyKeys = (options.customRoomPropertiesForLobby ?? new string[0]).ToArray(),
+        };
+        rooms.Add(room);
+        Enter(p, room, true);
+        return 0;
+    }
+
+    internal short JoinRoom(CloudPeer p, string name, out string message)
+    {
+        CloudRoom room = rooms.FirstOrDefault(r => r.Name == name && SameVersion(r.Version, p.Version));
+        short code = CanJoin(room, out message);
+        if (code == 0) Enter(p, room, false);
+        return code;
+    }
+
+    // Joins the oldest open, visible, not full room whose lobby properties hold every expected value.
+    internal short JoinRandomRoom(CloudPeer p, Hashtable expected, byte expectedMaxPlayers, out string message)
+    {
+        message = null;
+        foreach (CloudRoom r in rooms)
+        {
+            if (!SameVersion(r.Version, p.Version) || r.Lobby != string.Empty || !Listed(r)) continue;
+            if (expectedMaxPlayers != 0 && r.MaxPlayers != expectedMaxPlayers) continue;
+            if (expected != null && !expected.All(e => r.LobbyKeys.Contains(e.Key as string) && Equals(r.Properties[e.Key], e.Value))) continue;
+            Enter(p, r, false);
+            return 0;
+        }
+        message = "No match found";
+        return NoRandomMatchFound;
+    }
+
+    static short CanJoin(CloudRoom room, out string message)
+    {
+        message = null;
+        if (room == null) { message = "Game does not exist"; return GameDoesNotExist; }
+        if (!room.Open) { message = "Game closed"; return GameClosed; }
+        if (room.MaxPlayers != 0 && room.Actors.Count >= room.MaxPlayers) { message = "Game full"; return GameFull; }
+        return 0;
+    }
+
+    void Enter(CloudPeer p, CloudRoom room, bool created)
+    {
+        if (p.Room != null) LeaveRoom(p);
+        var actor = new CloudActor { Id = room.NextActorId++, NickName = p.NickName, Properties = Copy(p.Properties), Peer = p };
+        room.Actors.Add(actor);
+        if (room.MasterId == 0) room.MasterId = actor.Id;
+        p.Room = room;
+        p.Actor = actor;
+        p.Lobby = null;
+        p.Joined(room.Snapshot(actor.Id), created);
+        foreach (BufferedRpc b in room.Buffer.ToArray())
+            p.Rpc(b.SenderId, b.ViewId, b.Method, CopyArgs(b.Args), b.Time);
+        foreach (CloudActor other in room.Actors.ToArray())
+            if (other != actor) other.Peer.PlayerEntered(actor.Data());
+        LobbyChanged();
+    }
+
+    internal void LeaveRoom(CloudPeer p)
+    {
+        CloudRoom room = p.Room;
+        CloudActor actor = p.Actor;
+        if (room == null) return;
+        room.Actors.Remove(actor);
+        p.Room = null;
+        p.Actor = null;
+        room.Buffer.RemoveAll(b => b.SenderId == actor.Id);
+        if (room.Actors.Count == 0)
+        {
+            rooms.Remove(room);
+        }
+        else
+        {
+            bool masterLeft = room.MasterId == actor.Id;
+            if (masterLeft) room.MasterId = room.Actors.Min(a => a.Id);
+            foreach (CloudActor other in room.Actors.ToArray()) other.Peer.PlayerLeft(actor.Id);
+            if (masterLeft)
+                foreach (CloudActor other in room.Actors.ToArray()) other.Peer.MasterSwitched(room.MasterId);
+        }
+        LobbyChanged();
+    }
+
+    // Everyone in the room (the sender too) is told; the lobby sees the change.
+    internal void SetRoomProperties(CloudPeer p, Hashtable changes)
+    {
+        CloudRoom room = p.Room;
+        if (room == null || changes == null) return;
+        room.Properties.Merge(changes);
+        foreach (CloudActor a in room.Actors.ToArray()) a.Peer.RoomChanged(Copy(changes), room.Open, room.Visible);
+        LobbyChanged();
+    }
+
+    internal void SetRoomFlags(CloudPeer p, bool open, bool visible)
+    {
+        CloudRoom room = p.Room;
+        if (room == null) return;
+        room.Open = open;
+        room.Visible = visible;
+        foreach (CloudActor a in room.Actors.ToArray()) if (a.Peer != p) a.Peer.RoomChanged(null, open, visible);
+        LobbyChanged();
+    }
+
+    internal void SetPlayerProperties(CloudPeer p, int actorId, Hashtable changes)
+    {
+        CloudRoom room = p.Room;
+        CloudActor target = room == null ? null : room.Actors.FirstOrDefault(a => a.Id == actorId);
+        if (target == null || changes == null) return;
+        target.Properties.Merge(changes);
+        foreach (CloudActor a in room.Actors.ToArray()) a.Peer.PlayerChanged(actorId, target.NickName, Copy(changes));
+    }
+
+    internal void SetNickName(CloudPeer p, string nickName)
+    {
+        p.NickName = nickName;
+        if (p.Actor == null) return;
+        p.Actor.NickName = nickName;
+        foreach (CloudActor a in p.Room.Actors.ToArray()) if (a.Peer != p) a.Peer.PlayerChanged(p.Actor.Id, nickName, null);
+    }
+
+    // Routes an RPC to the other actors the target names (the sender runs its own part itself), and keeps
+    // buffered ones for later joiners until their sender leaves.
+    internal void Rpc(CloudPeer p, int viewId, string method, object[] args, PhotonTargets target, double time)
+    {
+        CloudRoom room = p.Room;
+        if (room == null) return;
+        int sender = p.Actor.Id;
+        if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered || target == PhotonTargets.AllBufferedViaServer)
+            room.Buffer.Add(new BufferedRpc { SenderId = sender, ViewId = viewId, Method = method, Args = CopyArgs(args), Time = time });
+        foreach (CloudActor a in room.Actors.ToArray())
+        {
+            bool to;
+            switch (target)
+            {
+                case PhotonTargets.MasterClient: to = a.Id == room.MasterId && a.Id != sender; break;
+                case PhotonTargets.AllViaServer:
+                case PhotonTargets.AllBufferedViaServer: to = true; break;
+                default: to = a.Id != sender; break;
+            }
+            if (to) a.Peer.Rpc(sender, viewId, method, CopyArgs(args), time);
+        }
+    }
+
+    internal static Hashtable Copy(Hashtable h) { return h == null ? new Hashtable() : new Hashtable(h); }
+
+    // Each receiver gets its own arrays and tables, as after a trip through the network.
+    internal static object[] CopyArgs(object[] args)
+    {
+        if (args == null) return new object[0];
+        var copy = new object[args.Length];
+        for (int i = 0; i < args.Length; i++)
+        {
+            object a = args[i];
+            if (a is Hashtable) a = Copy((Hashtable)a);
+            else if (a is Array) a = ((Array)a).Clone();
+            copy[i] = a;
+        }
+        return copy;
+    }
+}
+
+// What the cloud tells a connected PUN client: the game's PunClient, or a test's PhotonRemotePlayer.
+internal abstract class CloudPeer
+{
+    internal string Version;                         // null: meets rooms of every version
+    internal string NickName = string.Empty;
+    internal Hashtable Properties = new Hashtable(); // the player's properties, brought into the next room
+    internal string Lobby;                           // null: not in a lobby
+    internal CloudRoom Room;
+    internal CloudActor Actor;
+
+    internal abstract void Joined(CloudRoomData room, bool created);
+    internal abstract void PlayerEntered(CloudPlayerData player);
+    internal abstract void PlayerLeft(int actorId);
+    internal abstract void MasterSwitched(int actorId);
+    internal abstract void RoomChanged(Hashtable changedProperties, bool open, bool visible);
+    internal abstract void PlayerChanged(int actorId, string nickName, Hashtable changedProperties);
+    internal abstract void Rpc(int senderId, int viewId, string method, object[] args, double time);
+    internal abstract void RoomListChanged();
+}
+
+internal sealed class CloudPlayerData
+{
+    internal int Id;
+    internal string NickName;
+    internal Hashtable Properties;
+}
+
+internal sealed class CloudRoomData
+{
+    internal string Name;
+    internal byte MaxPlayers;
+    internal bool Open, Visible;
+    internal Hashtable Properties;
+    internal string[] LobbyKeys;
+    internal int MasterId, LocalId;
+    internal List<CloudPlayerData> Players;
+}
+
+internal sealed class CloudActor
+{
+    internal int Id;
+    internal string NickName;
+    internal Hashtable Properties;
+    internal CloudPeer Peer;
+
+    internal CloudPlayerData Data() { return new CloudPlayerData { Id = Id, NickName = NickName, Properties = PhotonCloud.Copy(Properties) }; }
+}
+
+internal sealed class BufferedRpc
+{
+    internal int SenderId, ViewId;
+    internal string Method;
+    internal object[] Args;
+    internal double Time;
+}
+
+internal sealed class CloudRoom
+{
+    internal string Name, Version, Lobby;
+    internal byte MaxPlayers;
+    internal bool Open = true, Visible = true;
+    internal Hashtable Properties = new Hashtable();
+    internal string[] LobbyKeys = new string[0];
+    internal readonly List<CloudActor> Actors = new List<CloudActor>();
+    internal readonly List<BufferedRpc> Buffer = new List<BufferedRpc>();
+    internal int MasterId, NextActorId = 1;
+
+    internal CloudRoomData Snapshot(int localId)
+    {
+        return new CloudRoomData
+        {
+            Name = Name, MaxPlayers = MaxPlayers, Open = Open, Visible = Visible, Properties = PhotonCloud.Copy(Properties),
+            LobbyKeys = LobbyKeys.ToArray(), MasterId = MasterId, LocalId = localId, Players = Actors.Select(a => a.Data()).ToList(),
+        };
+    }
+
+    internal RoomInfo ListEntry()
+    {
+        var listed = new Hashtable();
+        foreach (string key in LobbyKeys)
+            if (key != null && Properties.ContainsKey(key)) listed[key] = Properties[key];
+        return new RoomInfo(Name, Actors.Count, MaxPlayers, Open, Visible, listed);
+    }
+}

@@ -1,0 +1,66 @@
+// Stands in for PUN's PhotonNetwork (the static client API) and the little of NetworkingPeer, ServerConnection
+// and DisconnectCause the game reads; the work is done by PunClient over the in-process PhotonCloud.
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+public enum ServerConnection { MasterServer, GameServer, NameServer }
+
+public enum DisconnectCause { ExceptionOnConnect, DisconnectByServer, InternalReceiveException }
+
+public class NetworkingPeer
+{
+    internal NetworkingPeer() { }
+
+    public string ServerAddress { get { return PhotonCloud.ServerAddress; } }
+    public ServerConnection server { get { return PunClient.Local.Server; } }
+}
+
+public static class PhotonNetwork
+{
+    public static readonly NetworkingPeer networkingPeer = new NetworkingPeer();
+
+    // Join the default lobby after connecting (OnJoinedLobby) rather than stay on the master (OnConnectedToMaster).
+    public static bool autoJoinLobby
+    {
+        get { return PunClient.Local.autoJoinLobby; }
+        set { PunClient.Local.autoJoinLobby = value; }
+    }
+
+    public static bool connected { get { return PunClient.Local.Connected; } }
+    public static bool connectedAndReady { get { return PunClient.Local.Ready; } }
+    public static bool inRoom { get { return PunClient.Local.InRoom; } }
+    public static bool insideLobby { get { return PunClient.Local.InLobby; } }
+
+    public static Room room { get { return PunClient.Local.InRoom ? PunClient.Local.room : null; } }
+
+    public static PhotonPlayer player { get { return PunClient.Local.player; } }
+    public static PhotonPlayer masterClient { get { return PunClient.Local.MasterClient; } }
+    public static bool isMasterClient { get { return PunClient.Local.IsMaster(PunClient.Local.player.ID); } }
+    public static PhotonPlayer[] playerList { get { return PunClient.Local.PlayerList(false); } }
+    public static PhotonPlayer[] otherPlayers { get { return PunClient.Local.PlayerList(true); } }
+
+    public static string playerName
+    {
+        get { return player.NickName; }
+        set { player.NickName = value; }
+    }
+
+    // Connects to the cloud; clients only meet others that connected with the same gameVersion.
+    public static bool ConnectUsingSettings(string gameVersion) { return PunClient.Local.Connect(gameVersion); }
+
+    public static void Disconnect() { PunClient.Local.Disconnect(); }
+
+    public static bool CreateRoom(string roomName) { return CreateRoom(roomName, new RoomOptions(), TypedLobby.Default); }
+    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return PunClient.Local.CreateRoom(roomName, roomOptions, typedLobby); }
+
+    public static bool JoinRoom(string roomName) { return PunClient.Local.JoinRoom(roomName); }
+
+    public static bool JoinRandomRoom() { return JoinRandomRoom(null, 0); }
+    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers) { return PunClient.Local.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers); }
+
+    public static bool LeaveRoom() { return PunClient.Local.LeaveRoom(); }
+
+    // The rooms of the lobby as last received (open, visible and not full ones).
+    public static RoomInfo[] GetRoomList() { return (RoomInfo[])PunClient.Local.roomList.Clone(); }
+
+    public static int GetPing() { return PhotonCloud.Instance.PingMilliseconds; }
+}

@@ -1,0 +1,58 @@
+// Stands in for PUN's PhotonView, Photon.MonoBehaviour, [PunRPC], PhotonTargets, PhotonMessageInfo and PhotonStream.
+using System;
+
+// Marks a method that other clients may call through PhotonView.RPC.
+[AttributeUsage(AttributeTargets.Method)]
+public class PunRPC : Attribute { }
+
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+
+// Who sent an RPC, when, and through which view; passed as the last argument to RPC methods that declare it.
+public struct PhotonMessageInfo
+{
+    public readonly PhotonPlayer sender;
+    public readonly PhotonView photonView;
+    readonly double sentTime;
+
+    public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
+    {
+        sender = player;
+        sentTime = timestamp;
+        photonView = view;
+    }
+
+    public double timestamp { get { return sentTime; } }
+
+    public override string ToString() { return "[PhotonMessageInfo: Sender='" + sender + "' Timestamp=" + sentTime + "]"; }
+}
+
+// The stream of an observed view's OnPhotonSerializeView; no view is observed here, so nothing is streamed.
+public class PhotonStream { }
+
+namespace Photon
+{
+    // A MonoBehaviour with a shortcut to the PhotonView on its GameObject.
+    public class MonoBehaviour : UnityEngine.MonoBehaviour
+    {
+        public PhotonView photonView { get { return PhotonView.Get(this); } }
+    }
+}
+
+// Identifies an object across the clients of a room by its viewID (set in the scene); RPCs go to the
+// [PunRPC] methods of the scripts on the GameObject that has the view with the same viewID on each client.
+public class PhotonView : Photon.MonoBehaviour
+{
+    public int viewID { get; set; }
+
+    public static PhotonView Get(UnityEngine.Component component) { return component == null ? null : component.GetComponent<PhotonView>(); }
+    public static PhotonView Get(UnityEngine.GameObject gameObj) { return gameObj == null ? null : gameObj.GetComponent<PhotonView>(); }
+
+    // Calls methodName on the targets: All and AllBuffered run it here at once and send it to the others;
+    // MasterClient runs it here when this client is the master.
+    public void RPC(string methodName, PhotonTargets target, params object[] parameters)
+    {
+        PunClient.Local.SendRpc(this, methodName, target, parameters ?? new object[0]);
+    }
+
+    public override string ToString() { return "View (" + viewID + ") on " + (gameObject != null ? gameObject.name : "null"); }
+}

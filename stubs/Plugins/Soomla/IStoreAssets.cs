@@ -1,0 +1,12 @@
+// Stand-in for the Soomla Store plug-in's IStoreAssets: what the game hands the store at initialization.
+namespace Soomla.Store
+{
+    public interface IStoreAssets
+    {
+        int GetVersion();
+        VirtualCurrency[] GetCurrencies();
+        VirtualGood[] GetGoods();
+        VirtualCurrencyPack[] GetCurrencyPacks();
+        VirtualCategory[] GetCategories();
+    }
+}

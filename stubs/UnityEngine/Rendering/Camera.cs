@@ -1,0 +1,100 @@
+// Stand-in for Unity's Camera: draws nothing; keeps its settings and converts points between world,
+// viewport and screen with a plain perspective (or orthographic) projection over the Screen's size.
+using UnityEngine.Simulation;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        float m_Aspect = -1f;
+
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        // The part of the screen the camera draws to, from 0 to 1 (viewport coordinates).
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+
+        public Rect pixelRect
+        {
+            get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
+            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+        }
+        public int pixelWidth { get { return (int)pixelRect.width; } }
+        public int pixelHeight { get { return (int)pixelRect.height; } }
+        public float aspect
+        {
+            get { if (m_Aspect > 0f) return m_Aspect; Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
+            set { m_Aspect = value; }
+        }
+        public void ResetAspect() { m_Aspect = -1f; }
+
+        // The first enabled camera tagged "MainCamera" among the live, active objects.
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject g in Engine.LiveObjects())
+                {
+                    if (!g.activeInHierarchy || !g.CompareTag("MainCamera")) continue;
+                    foreach (Camera c in g.GetComponents<Camera>()) if (c.enabled) return c;
+                }
+                return null;
+            }
+        }
+
+        // Half the height and width of the view at a distance along the camera's forward axis.
+        void HalfExtents(float distance, out float halfWidth, out float halfHeight)
+        {
+            halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
+            halfWidth = halfHeight * aspect;
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 c = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float d = c.z;
+            if (!orthographic && Mathf.Abs(d) < 1e-6f) d = d < 0f ? -1e-6f : 1e-6f;
+            float hw, hh;
+            HalfExtents(d, out hw, out hh);
+            return new Vector3(0.5f + c.x / (2f * hw), 0.5f + c.y / (2f * hh), c.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float hw, hh;
+            HalfExtents(position.z, out hw, out hh);
+            Vector3 c = new Vector3((position.x - 0.5f) * 2f * hw, (position.y - 0.5f) * 2f * hh, position.z);
+            return transform.position + transform.rotation * c;
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 position)
+        {
+            Rect p = pixelRect;
+            return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            Rect p = pixelRect;
+            return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+
+        // A ray from the near plane through the point: from the camera's eye in perspective,
+        // along the camera's forward axis when orthographic.
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            Vector3 direction = orthographic ? transform.forward : near - transform.position;
+            return new Ray(near, direction);
+        }
+        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+    }
+}

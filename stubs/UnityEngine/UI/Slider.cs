@@ -1,0 +1,66 @@
+// Stand-in for Unity's UI Slider: value kept between minValue and maxValue (whole numbers when
+// wholeNumbers is set); onValueChanged fires when the value changes.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+
+        [SerializeField] RectTransform m_FillRect;
+        [SerializeField] RectTransform m_HandleRect;
+        [SerializeField] Direction m_Direction = Direction.LeftToRight;
+        [SerializeField] float m_MinValue = 0f;
+        [SerializeField] float m_MaxValue = 1f;
+        [SerializeField] bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
+        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
+        public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
+
+        // Changing the range or wholeNumbers brings the value back into it (firing onValueChanged).
+        public float minValue { get { return m_MinValue; } set { if (m_MinValue == value) return; m_MinValue = value; Set(m_Value, true); } }
+        public float maxValue { get { return m_MaxValue; } set { if (m_MaxValue == value) return; m_MaxValue = value; Set(m_Value, true); } }
+        public bool wholeNumbers { get { return m_WholeNumbers; } set { if (m_WholeNumbers == value) return; m_WholeNumbers = value; Set(m_Value, true); } }
+
+        public virtual float value
+        {
+            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            set { Set(value, true); }
+        }
+
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
+            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
+        }
+
+        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
+
+        protected virtual void Set(float input, bool sendCallback)
+        {
+            float v = ClampValue(input);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (sendCallback) onValueChanged.Invoke(v);
+        }
+
+        float ClampValue(float input)
+        {
+            float v = Mathf.Clamp(input, minValue, maxValue);
+            if (wholeNumbers) v = Mathf.Round(v);
+            return v;
+        }
+    }
+}
