@@ -18,12 +18,15 @@ namespace Host
                 if (!Execute(line)) break;
             }
             Engine.Quit();
+            Services.Stop();
             return 0;
         }
 
-        // Registers the scenes, loads the boot scene and runs its first frames.
-        public static void Start()
+        // Starts the servers' stand-ins, registers the scenes, loads the boot scene and runs its first
+        // frames. Tests take free ports for the servers.
+        public static void Start(bool freePorts = false)
         {
+            Services.Start(freePorts);
             Scenes.RegisterAll();
             Console.WriteLine("[host] loading scene " + Scenes.Boot);
             Engine.LoadScene(Scenes.Boot);

@@ -25,7 +25,7 @@ namespace Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
             Engine.Reset();
             Application.logMessageReceived += OnLog;
-            Host.Program.Start();
+            Host.Program.Start(true);
         }
 
         void OnLog(string condition, string stackTrace, LogType type) { Log.Add(type + ": " + condition); }
@@ -36,6 +36,7 @@ namespace Tests
         {
             Application.logMessageReceived -= OnLog;
             Engine.Quit();
+            Host.Services.Stop();
         }
     }
 }

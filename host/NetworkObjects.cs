@@ -1,0 +1,14 @@
+// The network managers of the boot and gameplay scenes.
+namespace Host
+{
+    public static class NetworkObjects
+    {
+        public static void BuildBoot()
+        {
+        }
+
+        public static void BuildGameplay()
+        {
+        }
+    }
+}

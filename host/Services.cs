@@ -1,0 +1,29 @@
+// Starts the servers' stand-ins on 127.0.0.1 and points the game's addresses at them.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Services
+    {
+        // With fixed ports (the host), a second host on this machine finds them taken and uses the
+        // first one's servers, so two games can meet; tests take free ports.
+        public static void Start(bool freePorts)
+        {
+            try { Servers.GameServer.Start(freePorts ? 0 : 4567, freePorts ? 0 : 8080); }
+            catch (Exception e) { Console.WriteLine("[host] game server not started here: " + e.Message); }
+            if (Servers.GameServer.IsRunning) URLConstants.ServerAddress = Servers.GameServer.HttpUrl;
+
+            try { Servers.Firebase.FirebaseServer.Start(freePorts ? 0 : 9000, Path.Combine(Application.persistentDataPath, "firebase.json")); }
+            catch (Exception e) { Console.WriteLine("[host] Firebase stand-in not started here: " + e.Message); }
+            if (Servers.Firebase.FirebaseServer.IsRunning) URLConstants.FirebaseURL = Servers.Firebase.FirebaseServer.Url;
+        }
+
+        public static void Stop()
+        {
+            Servers.GameServer.Stop();
+            Servers.Firebase.FirebaseServer.Stop();
+        }
+    }
+}
