@@ -14,10 +14,15 @@ namespace Host
             try { Servers.GameServer.Start(freePorts ? 0 : 4567, freePorts ? 0 : 8080); }
             catch (Exception e) { Console.WriteLine("[host] game server not started here: " + e.Message); }
             if (Servers.GameServer.IsRunning) URLConstants.ServerAddress = Servers.GameServer.HttpUrl;
+            // The internet check asks the game server's stand-in; INTERNET_CHECK_URL may name another local address.
+            URLConstants.InternetCheckURL = Environment.GetEnvironmentVariable("INTERNET_CHECK_URL") ?? URLConstants.ServerAddress;
 
             try { Servers.Firebase.FirebaseServer.Start(freePorts ? 0 : 9000, Path.Combine(Application.persistentDataPath, "firebase.json")); }
             catch (Exception e) { Console.WriteLine("[host] Firebase stand-in not started here: " + e.Message); }
             if (Servers.Firebase.FirebaseServer.IsRunning) URLConstants.FirebaseURL = Servers.Firebase.FirebaseServer.Url;
+
+            // The LAN search goes to this machine's other games, not the LAN's broadcast address.
+            TAG.LocalNetwork.Peer2Peer.NetworkManager.BroadcastAddress = System.Net.IPAddress.Loopback;
         }
 
         public static void Stop()

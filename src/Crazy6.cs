@@ -48,7 +48,7 @@ public class Crazy6 : MonoBehaviour, IPower
         // A manually opened chest leaves the step check to its caller.
         if (ChestManager.Instance.isManualOpenChest == false)
         {
-            BoardView.instace.CheckForElementsOnStep(GameManager.Instance.currentPlayer.currentStairPosition);
+            BoardView.instace.CheckForElementsOnStep(GameManager.Instance.currentPlayer.currentStairPosition, true, true);
         }
     }
 

@@ -54,7 +54,7 @@ public class DiceSubtractor : MonoBehaviour, IPower
         BoardView.instace.uiChest.HideChest();
         if (ChestManager.Instance.isManualOpenChest == false)
         {
-            BoardView.instace.CheckForElementsOnStep(GameManager.Instance.currentPlayer.currentStairPosition);
+            BoardView.instace.CheckForElementsOnStep(GameManager.Instance.currentPlayer.currentStairPosition, true, true);
         }
     }
     public PowerType GetPowerType()

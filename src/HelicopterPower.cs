@@ -52,7 +52,7 @@ public class HelicopterPower : MonoBehaviour, IPower
         yield return new WaitForSeconds(1.2f);
         if (ChestManager.Instance.isManualOpenChest == false)
         {
-            BoardView.instace.CheckForElementsOnStep(GameManager.Instance.currentPlayer.currentStairPosition);
+            BoardView.instace.CheckForElementsOnStep(GameManager.Instance.currentPlayer.currentStairPosition, true, true);
         }
     }
 

@@ -415,7 +415,7 @@ public class MainUIManager : MonoBehaviour
     /// </summary>
     IEnumerator checkInternetConnection(float time, System.Action succeess, System.Action fail)
     {
-        WWW www = new WWW("http://google.com");
+        WWW www = new WWW(URLConstants.InternetCheckURL);
         float i = 0.0f;
         // With time 5, rate is 0.2 per second.
         float rate = 1 / time;
@@ -423,7 +423,7 @@ public class MainUIManager : MonoBehaviour
         loaderView.ShowView("Connecting to Internet....");
         while (www.bytesDownloaded == 0)
         {
-            www = new WWW("http://google.com");
+            www = new WWW(URLConstants.InternetCheckURL);
             i += rate * Time.deltaTime;
             if (i >= 1)
             {

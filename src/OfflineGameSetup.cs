@@ -74,9 +74,9 @@ public class OfflineGameSetup : MonoBehaviour {
         isSearching = false;
         isWaiting = false;
         
+        MultiPlayerManager.Instance.SetNetwork(true);
         GlobalProperties.isMultiplayer = true;
         GlobalProperties.isOnePlayerAI = false;
-        MultiPlayerManager.Instance.SetNetwork(true);
     }
 
     private void GettingStarted()

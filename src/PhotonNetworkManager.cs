@@ -114,6 +114,9 @@ public class PhotonNetworkManager : Photon.MonoBehaviour , INetworkManager
     public void OnJoinedRoom()
     {
         Debug.Log("OnJoinedRoom");
+        // In a Photon room the match messages go through this manager's RPCs.
+        MultiPlayerManager.Instance.networkManager = this;
+        MultiPlayerManager.Instance.networkConnection = new PhotonNetworkConnection(MultiPlayerManager.Instance.photonView);
         RaiseOnJoinedRoom();
     }
 

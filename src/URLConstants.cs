@@ -14,6 +14,9 @@ public static class URLConstants
     /// <summary>The root of the Firebase database (remote config and user records).</summary>
     public static string FirebaseURL = "http://127.0.0.1:9000/";
 
+    /// <summary>The page MainUIManager fetches to tell whether the internet can be reached.</summary>
+    public static string InternetCheckURL = "http://google.com";
+
     static string randomProfile;
     static string fakeOrRealOpponent;
     static string upgrade;

@@ -224,6 +224,7 @@ namespace com.AchievementSystem
             // The false path is used on first creation, where states are already fresh.
             if (reset)
             {
+                states.groupUnlockedCounter = 0;
                 ResetAllProperties();
                 ResetAllAchievements();
             }

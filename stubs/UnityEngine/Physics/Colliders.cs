@@ -1,7 +1,8 @@
 // Stand-in for Unity's colliders (Collider, BoxCollider, SphereCollider) and CharacterController:
-// data holders; nothing collides and no trigger or collision message is sent. A box or sphere
-// collider gives a Rigidbody its size when it rests on the ground. CharacterController.Move moves
-// the transform.
+// data holders; nothing collides and no collision message is sent. A box or sphere collider gives a
+// Rigidbody its size when it rests on the ground. CharacterController.Move moves the transform; a
+// character controller whose position comes into a trigger box or sphere gets OnTriggerEnter (see
+// PhysicsWorld).
 namespace UnityEngine
 {
     public class Collider : Component
@@ -28,6 +29,8 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
+        public CharacterController() { Simulation.PhysicsWorld.Attach(); }
+
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
         public Vector3 center { get; set; }

@@ -6,8 +6,12 @@
 // nearly still it settles: its rotation snaps to the nearest of the 24 axis-aligned orientations
 // (so one face of a die points up), its velocities become zero and it sleeps. The body's size is
 // that of its BoxCollider or SphereCollider, else of a cube of side 1 scaled by its transform.
+// Each step also sends OnTriggerEnter, as Unity does, when the position of an active character
+// controller comes into a trigger box or sphere collider: to the controller's scripts with the
+// trigger, and to the trigger's scripts with the controller.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Simulation
 {
@@ -50,6 +54,7 @@ namespace UnityEngine.Simulation
             while (pending >= fixedStep - 1e-6f && steps < 10) { pending -= fixedStep; steps++; }
             if (steps == 10) pending = 0f;
             if (steps == 0) return;
+            Triggers();
 
             Rigidbody[] all;
             lock (bodies) all = bodies.ToArray();
@@ -64,6 +69,54 @@ namespace UnityEngine.Simulation
                 if (!b.gameObject.activeInHierarchy) continue;
                 for (int i = 0; i < steps; i++) Move(b, fixedStep);
             }
+        }
+
+        // The trigger colliders each character controller's position was in at the last step.
+        static readonly Dictionary<CharacterController, HashSet<Collider>> inside = new Dictionary<CharacterController, HashSet<Collider>>();
+
+        static void Triggers()
+        {
+            var controllers = new List<CharacterController>();
+            var triggers = new List<Collider>();
+            foreach (GameObject g in Engine.LiveObjects())
+            {
+                if (!g.activeInHierarchy) continue;
+                foreach (Component c in g.components)
+                {
+                    CharacterController cc = c as CharacterController;
+                    Collider t = c as Collider;
+                    if (cc != null) { if (cc.enabled && !cc.isDestroyed) controllers.Add(cc); }
+                    else if (t != null && t.isTrigger && t.enabled && (t is BoxCollider || t is SphereCollider)) triggers.Add(t);
+                }
+            }
+            foreach (CharacterController gone in inside.Keys.Where(k => k.isDestroyed).ToArray()) inside.Remove(gone);
+            foreach (CharacterController cc in controllers)
+            {
+                Vector3 p = cc.transform.position;
+                var now = new HashSet<Collider>(triggers.Where(t => Contains(t, p)));
+                HashSet<Collider> before;
+                if (!inside.TryGetValue(cc, out before)) before = new HashSet<Collider>();
+                inside[cc] = now;
+                foreach (Collider t in now.Where(t => !before.Contains(t)).ToArray())
+                {
+                    cc.gameObject.SendMessage("OnTriggerEnter", t, SendMessageOptions.DontRequireReceiver);
+                    if (t && t.gameObject) t.gameObject.SendMessage("OnTriggerEnter", cc, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+        }
+
+        // Whether a point is inside a box or sphere collider, in the collider's own space.
+        static bool Contains(Collider c, Vector3 point)
+        {
+            Vector3 local = c.transform.InverseTransformPoint(point);
+            BoxCollider box = c as BoxCollider;
+            if (box != null)
+            {
+                Vector3 d = local - box.center, h = box.size * 0.5f;
+                return Mathf.Abs(d.x) <= h.x && Mathf.Abs(d.y) <= h.y && Mathf.Abs(d.z) <= h.z;
+            }
+            SphereCollider sphere = (SphereCollider)c;
+            return (local - sphere.center).magnitude <= sphere.radius;
         }
 
         static void Move(Rigidbody b, float dt)

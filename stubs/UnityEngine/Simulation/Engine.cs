@@ -25,6 +25,14 @@ namespace UnityEngine.Simulation
         public static readonly CoroutineRunner Coroutines = new CoroutineRunner();
         public static readonly InvokeRunner Invokes = new InvokeRunner();
 
+        // As in Unity, an exception that a script leaves unhandled on another thread (a socket's
+        // callback) is logged and the game goes on.
+        static Engine()
+        {
+            try { System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e => { Debug.LogException(e); return true; }); }
+            catch (InvalidOperationException) { }
+        }
+
         // Called each fixed step by the physics stand-in.
         public static event Action PhysicsStep;
 
@@ -282,6 +290,8 @@ namespace UnityEngine.Simulation
         public static void Quit()
         {
             Broadcast("OnApplicationQuit", null);
+            // Then every object goes, its scripts told OnDisable and OnDestroy, as in Unity.
+            foreach (GameObject g in LiveObjects()) if (g.transform.parent == null) g.DestroyNow();
             PlayerPrefs.Save();
         }
     }

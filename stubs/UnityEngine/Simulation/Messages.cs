@@ -84,6 +84,13 @@ namespace UnityEngine.Simulation
             if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
             string s = value as string;
             if (s == null || type == typeof(string) || type == typeof(object)) return value;
+            // An object that a button hands over (set in the inspector) is named by its object.
+            if (type == typeof(GameObject)) return GameObject.Find(s);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject g = GameObject.Find(s);
+                return g != null ? g.GetComponent(type) : null;
+            }
             if (type.IsEnum) return Enum.Parse(type, s, true);
             return System.Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
         }

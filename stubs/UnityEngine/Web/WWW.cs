@@ -20,6 +20,7 @@ namespace UnityEngine
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
+        readonly Task task;
         byte[] body = new byte[0];
         string failure;
         Dictionary<string, string> received = new Dictionary<string, string>();
@@ -32,12 +33,14 @@ namespace UnityEngine
             this.url = url;
             var h = headers == null ? new Dictionary<string, string>() : new Dictionary<string, string>(headers);
             if (postData != null && !h.ContainsKey("Content-Type")) h["Content-Type"] = "application/x-www-form-urlencoded";
-            Task.Run(() => Run(url, postData, h));
+            task = Task.Run(() => Run(url, postData, h));
         }
 
         public string url { get; private set; }
         public bool isDone { get { return done; } }
-        public override bool keepWaiting { get { return !done; } }
+        // A coroutine that yields the request resumes on the next frame with it done: the frame
+        // waits for the answer (up to 10 s), as simulated time does not pass while it is on its way.
+        public override bool keepWaiting { get { if (!done) task.Wait(10000); return !done; } }
         public float progress { get { return done ? 1f : 0f; } }
         public float uploadProgress { get { return done ? 1f : 0f; } }
         public int bytesDownloaded { get { return done ? body.Length : 0; } }

@@ -128,6 +128,8 @@ namespace TAG.LocalNetwork.Peer2Peer
 		private AsyncCallback ac1;
 		public  int clientPort=0;
 		private List<Server> localServers=new List<Server>();
+		// Where FindServer sends its search: the LAN's broadcast address (a setting; the host and tests use 127.0.0.1).
+		public static IPAddress BroadcastAddress = IPAddress.Broadcast;
 		
 		//For Network
 		public int netstate;
@@ -220,7 +222,7 @@ namespace TAG.LocalNetwork.Peer2Peer
 			uc.EnableBroadcast=true;
 			// The fixed port 15000 must match the listeningPort the host passed to
 			// ListenForClients.
-			IPEndPoint ep = new IPEndPoint (IPAddress.Broadcast, 15000);
+			IPEndPoint ep = new IPEndPoint (BroadcastAddress, 15000);
 			uc.BeginSend (datagram, datagram.Length, ep, new AsyncCallback (FindServerCallback), uc);
 			waitingResponse = true;
 			Debug.Log ("Find server message sent on broadcast listener");
