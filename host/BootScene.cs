@@ -36,6 +36,7 @@ namespace Host
             playerManager.playerRenderCamera = SceneKit.Make<Camera>("PlayerRenderCamera", players.transform);
             playerManager.playerRenderCamera.depth = 2;
             playerManager.characterTypes = CharacterPrefabs();
+            playerManager.inGameCharacters = GameplayScene.InGameCharacterPrefabs();
             players.AddComponent<DoNotDestroy>();
 
             SceneKit.Make<FacebookManager>("FacebookManager", null).gameObject.AddComponent<DoNotDestroy>();

@@ -11,8 +11,11 @@ namespace Host
 {
     public static class GameplayScene
     {
-        // The tower: a straight staircase along +z, one lane per player across x.
-        public const float StairStep = 2f, StairRise = 0.3f, LaneWidth = 3f;
+        // The tower: stairs winding up around the world's y axis (the ladders' flights turn around
+        // it), StairAngle degrees apart, each with a lane per player from its outer edge inwards.
+        // A stair's trigger reaches most of the way back to the stair below: a walk stops on
+        // entering its last stair and a flight may land a little short of its last point.
+        public const float TowerRadius = 80f, StairAngle = 6f, StairRise = 0.3f, LaneWidth = 3f;
         // The dice table (the board) that the die lands on; DiceSwipeControl keeps a dragged die
         // between y = -94 and -90 above it.
         public const float TableHeight = -95f;
@@ -35,7 +38,6 @@ namespace Host
             if (MultiPlayerManager.Instance.dissconnectedPlayersTurdID == null)
                 MultiPlayerManager.Instance.dissconnectedPlayersTurdID = new List<int>();
             RegisterCutScenes();
-            InGameCharacters();
             BoardPieces();
 
             // The slim girl's cloud on the board, which BoardView hides while the board is shown.
@@ -43,31 +45,23 @@ namespace Host
             cloud.cloudObject = SceneKit.Make("Cloud", cloud.transform);
 
             Transform stairs = Stairs();
-            CameraScenematic camera = CameraRig();
+            CameraRig();
             Cinematics();
 
             GameManager game = SceneKit.Make<GameManager>("GameManager", null);
             game.Players = new List<GameObject>();
             game.stairs = stairs.gameObject;
-            game.temporaryParent = SceneKit.Make("TemporaryParent", null);
             game.characterPlacement = SceneKit.Make("CharacterPlacement", null).transform;
-            game.winingPosEntry = Point("WiningPosEntry", null, LanePoint(GlobalProperties.totalGameplayStair + 1, 0));
-            game.winingPos = Point("WiningPos", null, LanePoint(GlobalProperties.totalGameplayStair + 2, 0));
-            game.dust = SceneKit.Make("Dust", null).transform;
-            game.leftFootIkTarget = SceneKit.Make("LeftFootIKTarget", null).transform;
-            game.rightFootIKTarget = SceneKit.Make("RightFootIKTarget", null).transform;
             game.gameSpeeds = new[] { 1f, 2f };
 
             GameObject board = SceneKit.Make("DiceBoard", null);
             board.transform.position = new Vector3(0, TableHeight, 0);
-            game.DicePlayEnviorment = board;
 
             SandLGenration snl = SceneKit.Make<SandLGenration>("SandLGenration", null);
             snl.Stairs = new List<Transform>();
             snl.StairsConfig = new List<StairConfig>();
             snl.stair = stairs;
             snl.patternJsons = BoardLayouts.LoadPatternJsons();
-            game.sAndLObject = snl;
             MagicalChestGenerator chests = snl.gameObject.AddComponent<MagicalChestGenerator>();
             chests.magicalChestPrefab = SceneKit.Prefab("MagicalChest", g =>
             {
@@ -76,64 +70,55 @@ namespace Host
             });
 
             BoardView(board.transform);
-            SceneKit.Make<ChestManager>("ChestManager", null).powersProbablity = new List<PowerProbability>();
+            SceneKit.Make<ChestManager>("ChestManager", null);
 
             SnakeController snakes = SceneKit.Make<SnakeController>("SnakeController", null);
             snakes.fatManTemplate = new FatManTemplate { fatManSuckAnimationCurve = Curve };
             LadderController ladders = SceneKit.Make<LadderController>("LadderController", null);
-            ladders.ladderClimbCurve = ladders.ladderDistanceCurve = Curve;
+            // The climb curve goes on past its end, so a flight that outlasts it keeps its pace.
+            ladders.ladderClimbCurve = AnimationCurve.Linear(0, 0, 2, 2);
+            ladders.ladderDistanceCurve = Curve;
             ladders.fatManTemplete = new FatManLadderTemplete
             {
-                ladderParent = SceneKit.Make("FatManLadderParent", null).transform,
-                rocketLadder = SceneKit.Make("RocketLadder", null),
                 fatManAnimationCurve = Curve, cameraLookCurve = Curve, positionCurve = Curve,
                 rotationCurve = Curve, depthCurve = Curve, cameraPositionCurve = Curve, maxDistance = 20f
             };
-            ladders.fatManTemplete.rocketLadder.SetActive(false);
             AnimationControllers();
 
-            DiceSwipeControl dice = Dice(board.transform);
-            game.diceViewCamera = dice.dicePlayCam;
-            camera.diceBoardWalkVector = board.transform;
+            Dice(board.transform);
 
             SceneKit.Make<MatchLog>("MatchLog", null);
             NetworkObjects.BuildGameplay();
         }
 
-        // The in-game characters of PlayerManager (kept with it from the boot scene): each a walking
-        // character with its controller, animator, climb events and power attachment points.
-        static void InGameCharacters()
+        // The in-game characters, in PlayerManager.characterTypes order: each a walking character
+        // with its controller, its animator with the climb's state, and the point the helicopter
+        // ladder hangs from, standing at the tower's foot.
+        public static List<GameObject> InGameCharacterPrefabs()
         {
-            PlayerManager players = PlayerManager.instance;
-            if (players.inGameCharacters != null && players.inGameCharacters.Count > 0) return;
-            players.inGameCharacters = new List<GameObject>();
+            var list = new List<GameObject>();
             for (int i = 0; i < CharacterTypes.Length; i++)
             {
                 CharacterType type = CharacterTypes[i];
-                players.inGameCharacters.Add(SceneKit.Prefab("InGameCharacter" + i, g =>
+                list.Add(SceneKit.Prefab("InGameCharacter" + i, g =>
                 {
                     g.transform.position = LanePoint(0, 0);
                     g.AddComponent<CharacterController>();
                     g.AddComponent<CharacterMotor>();
                     PlayerControl player = g.AddComponent<PlayerControl>();
                     player.characterType = type;
-                    player.walkSpeed = 6f;
+                    player.walkSpeed = 12f;
                     player.jumpCurve = Bump;
                     player.throwCurve = Curve;
                     Animator model = SceneKit.Make<Animator>("Model", g.transform);
                     SceneKit.Make("Body", model.transform);
                     player.thisAnimator = model;
-                    ClimbAnimationControl climb = model.gameObject.AddComponent<ClimbAnimationControl>();
-                    climb.footStepDust = SceneKit.Make<ParticleSystem>("FootStepDust", g.transform);
-                    climb.leftFootPoint = SceneKit.Make("LeftFoot", model.transform).transform;
-                    climb.rightFootPoint = SceneKit.Make("RightFoot", model.transform).transform;
-                    player.climbController = climb;
+                    player.climbController = model.gameObject.AddComponent<ClimbAnimationControl>();
                     player.characterReference = model.transform;
-                    player.wingReference = SceneKit.Make("WingReference", model.transform).transform;
                     player.capReference = SceneKit.Make("CapReference", model.transform).transform;
-                    player.clothesRef = new List<GameObject> { SceneKit.Make("Cloth", model.transform) };
                 }));
             }
+            return list;
         }
 
         // The board pieces (PlayerManager.characterTypes, the menu's characters) get the power parts
@@ -163,7 +148,20 @@ namespace Host
         // Where player `lane` stands on stair `stair` (0 is the start, before stair 1).
         static Vector3 LanePoint(int stair, int lane)
         {
-            return new Vector3(-LaneWidth * lane, stair * StairRise, (stair - 1) * StairStep);
+            return StairRotation(stair) * new Vector3(TowerRadius - LaneWidth * lane, 0, 0) + Vector3.up * stair * StairRise;
+        }
+
+        // A stair's axes: x out from the tower's axis, z along the way up.
+        static Quaternion StairRotation(int stair)
+        {
+            return Quaternion.Euler(0, -stair * StairAngle, 0);
+        }
+
+        static Transform Local(string name, Transform parent, Vector3 localPosition)
+        {
+            Transform t = SceneKit.Make(name, parent).transform;
+            t.localPosition = localPosition;
+            return t;
         }
 
         static Transform Point(string name, Transform parent, Vector3 position)
@@ -181,27 +179,29 @@ namespace Host
             for (int k = 1; k <= GlobalProperties.totalGameplayStair; k++)
             {
                 GameObject stair = SceneKit.Make(k.ToString(), stairs);
-                stair.transform.position = new Vector3(0, k * StairRise, (k - 1) * StairStep);
+                stair.transform.position = LanePoint(k, 0);
+                stair.transform.rotation = StairRotation(k);
+                float innerStep = (TowerRadius - LaneWidth * 3) * StairAngle * Mathf.Deg2Rad;
                 BoxCollider box = stair.AddComponent<BoxCollider>();
                 box.isTrigger = true;
-                box.center = new Vector3(-LaneWidth * 1.5f, 0, 0);
-                box.size = new Vector3(LaneWidth * 4 + 2, 200, StairStep);
+                box.center = new Vector3(-LaneWidth * 1.5f, 0, -0.375f * innerStep);
+                box.size = new Vector3(LaneWidth * 3 + 4, 200, 0.95f * innerStep);
                 StairConfig config = stair.AddComponent<StairConfig>();
 
                 Transform points = SceneKit.Make("Points", stair.transform).transform;
                 config.differentStairPosParent = new Transform[PlayerManager.MAX_PLAYERS];
                 for (int lane = 0; lane < PlayerManager.MAX_PLAYERS; lane++)
-                    config.differentStairPosParent[lane] = Point("Player" + (lane + 1), points, LanePoint(k, lane));
-                config.middlePoint = Point("Middle", points, stair.transform.position + Vector3.left * LaneWidth * 1.5f);
+                    config.differentStairPosParent[lane] = Local("Player" + (lane + 1), points, new Vector3(-LaneWidth * lane, 0, 0));
+                config.middlePoint = Local("Middle", points, new Vector3(-LaneWidth * 1.5f, 0, 0));
 
                 GameObject snakeMark = SceneKit.Make("SnakeMark", stair.transform);
                 SceneKit.Make("Glow", snakeMark.transform);
                 SceneKit.Make("Arrow", snakeMark.transform);
-                config.signageBoard = Point("Signage", stair.transform, stair.transform.position + new Vector3(3, 2, 0));
+                config.signageBoard = Local("Signage", stair.transform, new Vector3(3, 2, 0));
                 SceneKit.Make("LadderMark", stair.transform);
-                Point("ChestPoint", stair.transform, stair.transform.position + new Vector3(2, 0, 0));
+                Local("ChestPoint", stair.transform, new Vector3(1.5f, 0, 0));
                 config.doorAnimator = SceneKit.Make<Animator>("Door", stair.transform);
-                config.doorAnimator.transform.position = stair.transform.position + new Vector3(4, 0, 0);
+                config.doorAnimator.transform.localPosition = new Vector3(-LaneWidth * 4, 0, 0);
                 config.thisDoorAnimation = config.doorAnimator.gameObject.AddComponent<DorrAnimationController>();
                 SceneKit.Make("DoorHinge", config.doorAnimator.transform);
                 ClipEvents.Add(config.doorAnimator.gameObject, "IsOpen", 0.5f, "OnDoorOpen");
@@ -210,7 +210,7 @@ namespace Host
         }
 
         // The main camera on its rig, and the points the cut-scenes move it along.
-        static CameraScenematic CameraRig()
+        static void CameraRig()
         {
             Transform rig = SceneKit.Make("CameraRig", null).transform;
             rig.position = new Vector3(0, TableHeight + 20, -10);
@@ -219,20 +219,14 @@ namespace Host
             main.tag = "MainCamera";
             CameraScenematic camera = main.AddComponent<CameraScenematic>();
             camera.thisCamera = main.AddComponent<Camera>();
-            camera.thunderEffectsOverlay = main.AddComponent<ScreenOverlay>();
-            camera.thunderEffectsOverlay.enabled = false;
             camera.distance = 10f;
-            camera.walkCycleVector = Point("WalkCycleVector", null, new Vector3(12, 0, GlobalProperties.totalGameplayStair));
+            camera.walkCycleVector = SceneKit.Make("WalkCycleVector", null).transform;
             camera.camPosVector = SceneKit.Make("CamPosVector", camera.walkCycleVector).transform;
             camera.cameraTarget = SceneKit.Make("CameraTarget", null).transform;
-            camera.snakeTarget = SceneKit.Make("SnakeTarget", null).transform;
-            camera.snakeLookTarget = SceneKit.Make("SnakeLookTarget", null).transform;
             camera.trails = SceneKit.Make("Trails", null).transform;
-            camera.lightningStrike = SceneKit.Hidden(SceneKit.Make<Transform>("LightningStrike", null));
             camera.towerScenematicCurve = camera.towerDistanceCurve = camera.walkCycleMovementCurve = Curve;
             camera.towerCinematicDistanceCurve = camera.diceBoardRotationCurve = camera.diceBoardPositionCurve = Curve;
             camera.cameraMode = CameraScenematic.CameraMode.None;
-            return camera;
         }
 
         // The cut-scene animator (on its rig, which the snakes place by the door) and the snake.
@@ -243,7 +237,7 @@ namespace Host
             cinematic.thisAnimator = cinematic.gameObject.AddComponent<Animator>();
         }
 
-        // AnimationController with the snake and ladder it shows, and the snake's own events.
+        // AnimationController with the scene's snake and the fall's dust.
         static void AnimationControllers()
         {
             AnimationController anim = SceneKit.Make<AnimationController>("AnimationController", null);
@@ -255,9 +249,6 @@ namespace Host
             control.renderer = snake.AddComponent<SkinnedMeshRenderer>();
             control.snakeMouth = SceneKit.Make("SnakeMouth", snake.transform).transform;
             control.timescaleCurve = Curve;
-            anim.ladder = SceneKit.Hidden(SceneKit.Make<Transform>("Ladder", anim.transform)).gameObject;
-            anim.ladderAnimator = anim.ladder.AddComponent<Animator>();
-            anim.ladderParticles = SceneKit.Hidden(SceneKit.Make<ParticleSystem>("LadderParticles", anim.transform)).gameObject;
             anim.boyFallParticles = SceneKit.Hidden(SceneKit.Make<ParticleSystem>("BoyFallParticles", anim.transform)).gameObject;
             anim.stairSpark = SceneKit.Hidden(SceneKit.Make<Transform>("StairSpark", anim.transform));
         }
@@ -289,7 +280,8 @@ namespace Host
             view.chestPrefab = SceneKit.Prefab("BoardChest", g => SceneKit.Make<MeshRenderer>("Chest", g.transform));
             view.chestMarkerColor = Color.magenta;
             view.jumpCurve = view.jumpPositionCurve = Bump;
-            view.uiChest = ChestViewer();
+            // The 3-D chest in front of the camera; it hands the power to MainUIManager's banner.
+            view.uiChest = SceneKit.Make<UIChestViewer>("UIChestViewer", null);
             view.playersIndications = new List<Transform>();
             view.playerIndicatorDisplace = new List<Vector3>();
             for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
@@ -302,33 +294,13 @@ namespace Host
             view.myTurnObject.offset = Vector3.up;
             view.chestBaker = SceneKit.Make<MB3_TextureBaker>("ChestBaker", v);
             SceneKit.Make<MB3_MeshBaker>("ChestMeshBaker", view.chestBaker.transform);
-            BoardAnimationController animation = SceneKit.Make<BoardAnimationController>("BoardAnimation", v);
-            animation.boardView = view;
-            animation.curveJump = Bump;
-            animation.height = 1f;
-            view.boardAnimationController = animation;
-        }
-
-        // The 3-D chest that opens in front of the camera; its banner is MainUIManager's panel.
-        static UIChestViewer ChestViewer()
-        {
-            UIChestViewer viewer = SceneKit.Make<UIChestViewer>("UIChestViewer", null);
-            Transform t = viewer.transform;
-            viewer.chest = SceneKit.Make("Chest", t).transform;
-            viewer.chestMomentumAnimator = viewer.gameObject.AddComponent<Animator>();
-            viewer.chestAnimator = viewer.chest.gameObject.AddComponent<Animator>();
-            viewer.chestInnerParticles = SceneKit.Make<ParticleSystem>("InnerParticles", viewer.chest);
-            viewer.iconParticles = new[] { SceneKit.Make<ParticleSystem>("IconParticles", t) };
-            viewer.info = SceneKit.Make<TextMesh>("Info", t);
-            viewer.bgFade = SceneKit.Make<SpriteRenderer>("BackgroundFade", t);
-            viewer.powerIcon = SceneKit.Make<SpriteRenderer>("PowerIcon", t);
-            viewer.playerName = SceneKit.Make<TextMesh>("PlayerName", t);
-            return viewer;
+            view.boardAnimationController = SceneKit.Make<BoardAnimationController>("BoardAnimation", v);
+            view.boardAnimationController.boardView = view;
         }
 
         // DiceSwipeControl with the die (a Rigidbody and Dice), its camera over the board and the
         // points it places the die at.
-        static DiceSwipeControl Dice(Transform board)
+        static void Dice(Transform board)
         {
             DiceSwipeControl dice = SceneKit.Make<DiceSwipeControl>("DiceSwipeControl", null);
             dice.orignalDice = SceneKit.Prefab("Dice", g =>
@@ -344,12 +316,10 @@ namespace Host
             dice.dicePlayCam.transform.rotation = Quaternion.Euler(90, 0, 0);
             dice.trailRenderer = SceneKit.Make("DiceTrail", null).transform;
             dice.DiceEnviorment = board.gameObject;
-            dice.diceCamCurveY = dice.diceCamCurveZ = dice.rotationCurve = Curve;
             dice.diceInitPosition = Point("DiceInitPosition", board, board.position + new Vector3(0, 3, -3));
             dice.diceCarrom = Point("DiceCarrom", board, board.position);
-            return dice;
         }
-    
+
         // The cut-scene parts that the snakes and ladders load from Resources. A snake is shown
         // hidden and appears by the door; its eating clip hisses and drags the player in.
         static void RegisterCutScenes()
@@ -398,10 +368,13 @@ namespace Host
     }
 
     // The host's text view of the match HUD (Unity would draw it): a snake or ladder cut-scene with
-    // its skip button, and after each turn the number the score panel showed and the stair each
-    // player's panel shows.
+    // its skip button, a chest's power banner, the game-over screen's winner, and after each turn
+    // the number the score panel showed and, from each player's panel, the stair and the power
+    // badges.
     public class MatchLog : MonoBehaviour
     {
+        bool bannerShown, gameOverShown;
+
         void OnEnable()
         {
             PlayerControl.myTurnOver += TurnOver;
@@ -419,6 +392,18 @@ namespace Host
         void Snake() { Debug.Log("[match] a snake takes " + GameManager.Instance.currentPlayer.name + " (skip button shown)"); }
         void Ladder() { Debug.Log("[match] a ladder lifts " + GameManager.Instance.currentPlayer.name + " (skip button shown)"); }
 
+        void Update()
+        {
+            PanelChestPower banner = MainUIManager.instance.uiChestPowerPanel;
+            if (banner.gameObject.activeSelf && !bannerShown)
+                Debug.Log("[match] chest power " + banner.powerName.text + " for " + banner.playerName.text + ": " + banner.powerDesc.text.Replace("\n", " "));
+            bannerShown = banner.gameObject.activeSelf;
+            GameOverScreen over = MainUIManager.instance.gameOverPanel;
+            if (over.gameObject.activeSelf && !gameOverShown)
+                Debug.Log("[match] game over: " + (over.singlePlayerObject.activeSelf ? over.playerName.text + " wins" : over.winPanel.activeSelf ? "you win" : "you lose"));
+            gameOverShown = over.gameObject.activeSelf;
+        }
+
         void TurnOver() { StartCoroutine(Show()); }
 
         // The panels show the stairs once they refresh, a tenth of a second after the turn.
@@ -432,16 +417,19 @@ namespace Host
             {
                 Text name = online ? panel.playerObservers[i].playerNameText : panel.offLinePlayerObservers[i].playerNameText;
                 Text stair = online ? panel.playerObservers[i].playerPosition : panel.offLinePlayerObservers[i].playerPosition;
-                line += " " + name.text + " on " + stair.text + ",";
+                RectTransform badges = online ? panel.playerObservers[i].playerPowerContainer : panel.offLinePlayerObservers[i].playerPowerContainer;
+                line += " " + name.text + " on " + stair.text;
+                foreach (PowerItemOffline badge in badges.GetComponentsInChildren<PowerItemOffline>()) line += " [" + badge.powerName.text + "]";
+                foreach (PowerItem badge in badges.GetComponentsInChildren<PowerItem>()) line += " [" + badge.powerName.text + "]";
+                line += ",";
             }
             Debug.Log(line + " next " + GameManager.Instance.currentPlayer.name);
         }
     }
 
     // Stands in for one animation clip of the object's Animator and the events Unity keeps in it:
-    // when the parameter that starts the clip is set (a trigger, or a bool turned on; none: the
-    // default clip, played when the object is shown), each event's function is called on the
-    // object's scripts at its time in the clip.
+    // when the bool that starts the clip turns on, each event's function is called on the object's
+    // scripts at its time in the clip.
     public class ClipEvents : MonoBehaviour
     {
         public string parameter;
@@ -466,13 +454,11 @@ namespace Host
         void OnEnable()
         {
             animator = GetComponent<Animator>();
-            wasOn = parameter != null && animator.GetBool(parameter);
-            if (parameter == null) StartCoroutine(Play());
+            wasOn = animator.GetBool(parameter);
         }
 
         void Update()
         {
-            if (parameter == null) return;
             bool on = animator.GetBool(parameter);
             if (on && !wasOn) StartCoroutine(Play());
             wasOn = on;

@@ -48,11 +48,10 @@ namespace Host
             for (int i = 0; i < 4; i++) panel.offLinePlayerObservers[i] = OffLinePlayer(i, panel.offLineSetupObject.transform);
 
             panel.multiplayerObject = SceneKit.UI<RectTransform>("OnlinePlayers", p).gameObject;
-            panel.betAmountText = SceneKit.UI<Text>("BetAmount", panel.multiplayerObject.transform);
             panel.playerObservers = new PlayerObserver[2];
             for (int i = 0; i < 2; i++) panel.playerObservers[i] = OnlinePlayer(i, panel.multiplayerObject.transform);
 
-            GameView(p, uiCamera);
+            GameView(p);
             return panel;
         }
 
@@ -132,44 +131,26 @@ namespace Host
             return o;
         }
 
-        // GamePlayView: the skip button, the game speed button, the saved game, the stair markers.
-        static void GameView(Transform parent, Camera uiCamera)
+        // GamePlayView: the skip button, the game speed button, the saved game, the players' turn
+        // lines, the stair markers ahead and the open-chest button.
+        static void GameView(Transform parent)
         {
             GamePlayView view = SceneKit.UI<GamePlayView>("GamePlayView", parent);
             Transform v = view.transform;
-            view.localMultiPlayer = SceneKit.UI<RectTransform>("LocalPlayers", v).gameObject;
-            view.networkMultiPlayer = SceneKit.Hidden(SceneKit.UI<RectTransform>("NetworkPlayers", v)).gameObject;
             view.informationText = SceneKit.UI<Text>("Information", v);
             view.totalMultiPlayers = new IndividualPLayer[4];
-            view.totalNetworkMultiPlayers = new IndividualPLayer[4];
-            for (int i = 0; i < 4; i++)
-            {
-                view.totalMultiPlayers[i] = Individual(i, view.localMultiPlayer.transform);
-                view.totalNetworkMultiPlayers[i] = Individual(i, view.networkMultiPlayer.transform);
-            }
+            for (int i = 0; i < 4; i++) view.totalMultiPlayers[i] = Individual(i, v);
             view.totalPlayers = view.totalMultiPlayers;
-            view.laddersInfoObj = SceneKit.Hidden(SceneKit.UI<RectTransform>("LaddersInfo", v)).gameObject;
-            view.snakesInfoObj = SceneKit.Hidden(SceneKit.UI<RectTransform>("SnakesInfo", v)).gameObject;
-            view.chestInfoObj = SceneKit.Hidden(SceneKit.UI<RectTransform>("ChestsInfo", v)).gameObject;
-            view.ladderInfoValueText = SceneKit.UI<Text>("LaddersInfoText", view.laddersInfoObj.transform);
-            view.snakesInfoValueText = SceneKit.UI<Text>("SnakesInfoText", view.snakesInfoObj.transform);
-            view.chestInfoValueText = SceneKit.UI<Text>("ChestsInfoText", view.chestInfoObj.transform);
             view.gameSpeedButton = SceneKit.UI<Button>("GameSpeedButton", v).gameObject;
             view.gameSpeedText = SceneKit.UI<Text>("GameSpeedText", view.gameSpeedButton.transform);
             view.gameSpeedText.text = "2X";
             view.diceHelperGO = SceneKit.UI<Image>("DiceHelper", v).gameObject;
             view.diceRollInstructionGO = SceneKit.Hidden(SceneKit.UI<RectTransform>("DiceRollInstruction", v)).gameObject;
             view.powerText = SceneKit.UI<Text>("PowerText", v);
-            view.powerInfoRectTransform = SceneKit.UI<RectTransform>("PowerInfo", v);
-            view.powerNameText = SceneKit.UI<Text>("PowerName", view.powerInfoRectTransform);
-            view.powerDescText = SceneKit.UI<Text>("PowerDesc", view.powerInfoRectTransform);
-            view.powerDescText.gameObject.AddComponent<CanvasGroup>();
-            view.powerInfoCurve = view.powerNamePosCurve = Curve;
-            view.uiCam = uiCamera;
-            view.canvasRectTrans = (RectTransform)parent;
+            view.powerNameText = SceneKit.UI<Text>("PowerName", v);
+            view.powerDescText = SceneKit.UI<Text>("PowerDesc", v);
             view.skipButton = SceneKit.Hidden(SceneKit.UI<Button>("SkipButton", v)).gameObject;
             view.openChestGO = SceneKit.UI<Button>("OpenChestButton", v).gameObject;
-            view.speedBar = SceneKit.Hidden(SpeedBar(v));
             view.loadedLevelText = SceneKit.UI<Text>("LevelText", v);
             view.snlMarkerTexts = new Text[6];
             view.snlMarkerImages = new Image[6];
@@ -184,19 +165,15 @@ namespace Host
             view.earnedCoinsText = SceneKit.Hidden(SceneKit.UI<Text>("EarnedCoinsText", coins));
         }
 
-        // A player's line of GamePlayView: name, stair, turn highlight, power icons.
+        // A player's turn line of GamePlayView: name, stair, turn highlight, power icons.
         static IndividualPLayer Individual(int index, Transform parent)
         {
             IndividualPLayer p = SceneKit.UI<IndividualPLayer>("Player" + (index + 1), parent);
             Transform t = p.transform;
             p.index = index;
-            p.animation = p.gameObject.AddComponent<Animator>();
             p.turnViewAnimator = SceneKit.UI<Animator>("TurnView", t);
             p.playerName = SceneKit.UI<Text>("Name", t);
             p.playerPosition = SceneKit.UI<Text>("Stair", t);
-            p.incrementDecrementText = SceneKit.UI<Text>("Change", t);
-            p.incrementArrow = SceneKit.UI<Image>("Up", t).gameObject;
-            p.decrementArrow = SceneKit.UI<Image>("Down", t).gameObject;
             p.turnHighlighter = SceneKit.UI<Image>("TurnHighlight", t).gameObject;
             p.powerContainer = SceneKit.UI<RectTransform>("Powers", t);
             p.multiplayerDiceCount = SceneKit.UI<Text>("DiceCount", t);
@@ -207,19 +184,6 @@ namespace Host
                 SceneKit.Hidden(SceneKit.UI<Text>("Count", g.transform));
             });
             return p;
-        }
-
-        static SpeedTimerBar SpeedBar(Transform parent)
-        {
-            SpeedTimerBar bar = SceneKit.UI<SpeedTimerBar>("SpeedTimerBar", parent);
-            bar.thisPanel = bar.gameObject.AddComponent<CanvasGroup>();
-            bar.targetPanel = (RectTransform)bar.transform;
-            bar.timerBar = SceneKit.UI<Image>("Bar", bar.transform);
-            bar.alphaCurve = bar.scaleCurve = Curve;
-            bar.fromScale = Vector3.zero;
-            bar.toScale = Vector3.one;
-            bar.speedTimeBorder = SceneKit.Hidden(SceneKit.UI<Image>("SpeedBorder", parent)).gameObject;
-            return bar;
         }
 
         // The banner that shows the power a chest gave, before it flies to the player's badge.

@@ -54,7 +54,7 @@ namespace UnityEngine
             {
                 if (isDestroyed || !selfActive) return false;
                 Transform p = transformComponent.parent;
-                return p == null || p.gameObject.activeInHierarchy;
+                return ReferenceEquals(p, null) || p.isDestroyed || p.gameObject.activeInHierarchy;
             }
         }
 

@@ -201,13 +201,15 @@ namespace UnityEngine.Simulation
 
         static List<MonoBehaviour> ActiveBehaviours()
         {
-            var list = new List<MonoBehaviour>();
-            foreach (GameObject g in LiveObjects())
+            var list = new List<MonoBehaviour>(objects.Count);
+            for (int i = 0; i < objects.Count; i++)
             {
-                if (!g.activeInHierarchy) continue;
-                foreach (Component c in g.components.ToArray())
+                GameObject g = objects[i];
+                if (g.isDestroyed || g.isAsset || !g.activeInHierarchy) continue;
+                List<Component> components = g.components;
+                for (int j = 0; j < components.Count; j++)
                 {
-                    MonoBehaviour mb = c as MonoBehaviour;
+                    MonoBehaviour mb = components[j] as MonoBehaviour;
                     if (mb != null && mb.enabled && mb.awoken && !mb.isDestroyed) list.Add(mb);
                 }
             }

@@ -11,21 +11,22 @@ namespace UnityEngine.Simulation
 {
     public static class Messages
     {
-        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> cache = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> cache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         // Methods of that name, most derived type first, from the script's class down to MonoBehaviour.
         public static MethodInfo[] Find(Type type, string name)
         {
-            var key = new KeyValuePair<Type, string>(type, name);
+            Dictionary<string, MethodInfo[]> byName;
+            if (!cache.TryGetValue(type, out byName)) cache[type] = byName = new Dictionary<string, MethodInfo[]>();
             MethodInfo[] found;
-            if (cache.TryGetValue(key, out found)) return found;
+            if (byName.TryGetValue(name, out found)) return found;
             var list = new List<MethodInfo>();
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(Flags))
                     if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1) list.Add(m);
             found = list.ToArray();
-            cache[key] = found;
+            byName[name] = found;
             return found;
         }
 
