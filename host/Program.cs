@@ -15,7 +15,14 @@ namespace Host
             string line;
             while (!Engine.QuitRequested && (line = Console.In.ReadLine()) != null)
             {
-                if (!Execute(line)) break;
+                try
+                {
+                    if (!Execute(line)) break;
+                }
+                catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+                {
+                    Console.WriteLine("[host] not a command: " + line.Trim() + " (" + e.Message + ")");
+                }
             }
             Engine.Quit();
             Services.Stop();
