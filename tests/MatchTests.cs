@@ -67,6 +67,7 @@ namespace Tests
 
         static int Stair(int player) { return int.Parse(Panel(player).playerPosition.text); }
 
+        // Leaves this power the only one unlocked, so that a chest gives it.
         static void OnlyPower(PowerType type)
         {
             foreach (PowerUpgradesState power in DataManager.Instance.userDataContainer.powerState) power.isLocked = power.powerType != type;
