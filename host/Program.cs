@@ -2,6 +2,7 @@
 // commands from standard input (see README).
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Simulation;
 
@@ -44,6 +45,12 @@ namespace Host
         public static bool Execute(string line)
         {
             string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            // A name with spaces is quoted: "Toggle - Shake" OnClick
+            if (line.Trim().StartsWith("\""))
+            {
+                string[] quoted = line.Trim().Substring(1).Split(new[] { '"' }, 2);
+                w = new[] { quoted[0] }.Concat(quoted[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+            }
             if (w.Length == 0 || w[0].StartsWith("#")) return true;
             Console.WriteLine("> " + line.Trim());
             switch (w[0])

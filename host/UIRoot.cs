@@ -56,6 +56,21 @@ namespace Host
             pause.thisPanel = (RectTransform)pause.transform;
             manager.pauseGameScreen = pause.gameObject;
 
+            // The settings view in the pause screen, where a match reaches it: its sliders, and the
+            // dice control toggles of group 1 (swipe on, as GameManager.shake starts).
+            SettingsView view = SceneKit.UI<SettingsView>("SettingsView", pause.transform);
+            view.musicSlider = SceneKit.Make<UISlider>("MusicUISlider", view.transform);
+            view.sfxSlider = SceneKit.Make<UISlider>("SfxUISlider", view.transform);
+            view.fxSpeedSlider = SceneKit.Make<UISlider>("FxSpeedUISlider", view.transform);
+            foreach (string name in new[] { "Toggle - Shake", "Toggle - Swipe" })
+            {
+                UIToggle toggle = SceneKit.Make<UIToggle>(name, view.transform);
+                toggle.group = 1;
+                toggle.value = name == "Toggle - Swipe";
+                toggle.onChangeTarget = view;
+                toggle.onChangeMethod = "OnToggleDiceControll";
+            }
+
             FadderImage fadder = SceneKit.UI<FadderImage>("Fadder", r);
             fadder.animationCurve = Curve;
             fadder.faddingImage = fadder.gameObject.AddComponent<Image>();
@@ -80,7 +95,7 @@ namespace Host
             main.miniGamesPanel = SceneKit.Hidden(SceneKit.UI<RectTransform>("MiniGamesPanel", m));
             main.upgradeSelectionPanel = SceneKit.Hidden(SceneKit.UI<RectTransform>("UpgradesMenuPanel", m));
 
-            // The settings panel: the menu's volume sliders, and the settings view's scrollbars.
+            // The settings panel: the menu's volume sliders, and the settings panel view's scrollbars.
             SettingPanelView settings = SceneKit.Hidden(SceneKit.UI<SettingPanelView>("SettingsPanel", m));
             main.settingsSelectionPanel = (RectTransform)settings.transform;
             main.musicSlider = SceneKit.UI<Slider>("MusicSlider", settings.transform);
@@ -88,10 +103,6 @@ namespace Host
             settings.musicSlider = SceneKit.UI<Scrollbar>("MusicScrollbar", settings.transform);
             settings.soundSlider = SceneKit.UI<Scrollbar>("SoundScrollbar", settings.transform);
             settings.fxSlider = SceneKit.UI<Scrollbar>("FxScrollbar", settings.transform);
-            SettingsView view = SceneKit.UI<SettingsView>("SettingsView", settings.transform);
-            view.musicSlider = SceneKit.Make<UISlider>("MusicUISlider", view.transform);
-            view.sfxSlider = SceneKit.Make<UISlider>("SfxUISlider", view.transform);
-            view.fxSpeedSlider = SceneKit.Make<UISlider>("FxSpeedUISlider", view.transform);
 
             main.quitBox = SceneKit.Hidden(SceneKit.UI<QuitBox>("QuitBox", m)).gameObject;
             main.miniGame = SceneKit.Hidden(SceneKit.UI<RectTransform>("MiniGame", m)).gameObject;

@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PowerUnlocksByWinsAndUpgradesWithGemsUntilShort()
+        public void PowerUpgradesWithGemsUntilShortAndWaitsForItsWins()
         {
             using (var run = new GameRun())
             {
@@ -60,10 +60,6 @@ namespace Tests
                 run.Do("PowerUpgradesPanel ShowPowerDetails PowerItemDiceSubtractor");
                 Assert.Equal("1 Wins Remaining", TextOf("WinsRemaining"));
                 Assert.True(Saved().GetPowerLockState(PowerType.DiceSubtractor));
-                DataManager.Instance.totalWon += 1; // a won match (GameOverScreen.AddWinStates)
-                run.Do("PowerUpgradesPanel ShowPowerDetails PowerItemDiceSubtractor");
-                Assert.False(Saved().GetPowerLockState(PowerType.DiceSubtractor));
-                Assert.NotNull(GameObject.Find("UpgradeButton"));
             }
         }
 

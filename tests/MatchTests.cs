@@ -138,6 +138,25 @@ namespace Tests
             }
         }
 
+        // Job 5 (in a match): the back key pauses, the pause screen's settings choose shake or swipe,
+        // and resume brings back the match's speed.
+        [Fact]
+        public void PauseInAMatchChoosesTheDiceControlThenResumesAtItsSpeed()
+        {
+            using (GameRun run = Match(2))
+            {
+                run.Do("GamePlayView OnGameSpeedClick");
+                run.Do("key Escape");
+                Assert.Equal(0f, Time.timeScale);
+                run.Do("\"Toggle - Shake\" OnClick");
+                Assert.True(GameManager.Instance.shake);
+                run.Do("\"Toggle - Swipe\" OnClick");
+                Assert.False(GameManager.Instance.shake);
+                run.Do("UIManager2 ResumeGame");
+                Assert.Equal(2f, Time.timeScale);
+            }
+        }
+
         [Fact]
         public void AChestGivesAPowerWithItsBannerAndBadge()
         {

@@ -216,16 +216,7 @@ namespace Tests
         {
             using (GameRun run = Start())
             {
-                SelectFirstRoom(run);
-                run.Do("OnlineGameOptionsView OnHostGame");
-                run.Do("wait 1");
-                PhotonRemotePlayer guest = new PhotonRemotePlayer("Guest2", "0.9");
-                guest.JoinRoom(PhotonNetwork.room.name);
-                guest.RpcReceived += rpc => { if (rpc.Method == "StartGame") guest.Disconnect(); };
-                guest.RPC(ViewID, "OnNetworkName", PhotonTargets.MasterClient, JsonConvert.SerializeObject(new NetworkPlayerConfig { vieID = guest.ID.ToString(), playerName = "Guest2" }));
-                run.Do("wait 1");
-                run.Do("StartGameButton Press");
-                Assert.True(Until(run, () => MultiPlayerManager.Instance.isReadyToPlayGame && MultiPlayerManager.Instance.IsMyTurn(), 10));
+                HostAndLoseTheGuest(run);
                 Assert.Equal(new[] { 1 }, MultiPlayerManager.Instance.dissconnectedPlayersTurdID);
 
                 bool turnOver = false;
@@ -237,6 +228,58 @@ namespace Tests
                 Assert.Equal(0, GameManager.Instance.turnCounter);
                 Assert.True(Until(run, () => MultiPlayerManager.Instance.IsMyTurn(), 5));
             }
+        }
+
+        // Jobs 7, 10 and 13 online: a won match pays the room's rewards and counts the win, the
+        // throws and the stairs climbed; back in the menu the win has unlocked the next power.
+        [Fact]
+        public void AWonOnlineMatchPaysItsRewardsCountsThePlayAndUnlocksAPower()
+        {
+            using (GameRun run = Start())
+            {
+                HostAndLoseTheGuest(run);
+                GameManager.Instance.currentPlayer.SetPosition(GlobalProperties.totalGameplayStair - 6, 0.5f);
+                int throws = 0;
+                for (; throws < 30 && !MainUIManager.instance.gameOverPanel.gameObject.activeSelf; throws++)
+                {
+                    run.Do("UIManager2 OnDiceHelperDown");
+                    run.Do("swipe 400 100 400 700");
+                    Until(run, () => MainUIManager.instance.gameOverPanel.gameObject.activeSelf || (MultiPlayerManager.Instance.IsMyTurn() && DiceSwipeControl.Instance.isDiceThrowable && !GameManager.Instance.isWalking), 30);
+                }
+                Assert.True(MainUIManager.instance.gameOverPanel.gameObject.activeSelf);
+                SNLUserData saved = EconomyTests.Saved();
+                Assert.Equal(1, saved.playerStatistics.totalWon);
+                Assert.Equal(1, saved.playerStatistics.winningSteak);
+                Assert.Contains(run.Log, l => l.Contains("Multiplayer Game Won"));
+
+                run.Do("AchievementManager OnApplicationPause true");
+                JArray progress = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "AchievementsStates.json")))["propertiesValue"];
+                Assert.Equal(throws, (float)progress.First(p => (int)p["propertyId"] == 1)["value"]);
+                Assert.True((float)progress.First(p => (int)p["propertyId"] == 3)["value"] >= 1);
+
+                run.Do("GameOverScreen OnMainMenu");
+                run.Do("wait 3");
+                run.Do("UIRoot OpenPowerUpgradePanel");
+                run.Do("wait 1");
+                run.Do("PowerUpgradesPanel ShowPowerDetails PowerItemDiceSubtractor");
+                Assert.False(EconomyTests.Saved().GetPowerLockState(PowerType.DiceSubtractor));
+            }
+        }
+
+        // A hosted Photon room for the first bet: a guest joins and leaves as the match starts, so
+        // every turn comes back to this game.
+        static void HostAndLoseTheGuest(GameRun run)
+        {
+            SelectFirstRoom(run);
+            run.Do("OnlineGameOptionsView OnHostGame");
+            run.Do("wait 1");
+            PhotonRemotePlayer guest = new PhotonRemotePlayer("Guest2", "0.9");
+            guest.JoinRoom(PhotonNetwork.room.name);
+            guest.RpcReceived += rpc => { if (rpc.Method == "StartGame") guest.Disconnect(); };
+            guest.RPC(ViewID, "OnNetworkName", PhotonTargets.MasterClient, JsonConvert.SerializeObject(new NetworkPlayerConfig { vieID = guest.ID.ToString(), playerName = "Guest2" }));
+            run.Do("wait 1");
+            run.Do("StartGameButton Press");
+            Assert.True(Until(run, () => MultiPlayerManager.Instance.isReadyToPlayGame && MultiPlayerManager.Instance.IsMyTurn(), 10));
         }
 
         // ---- the other players ----
