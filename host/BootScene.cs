@@ -48,7 +48,9 @@ namespace Host
             NetworkObjects.BuildBoot();
         }
 
-        // The menu's character models: a name, an id, a name bubble and an animated model.
+        // The menu's character models (also the board pieces): a name, an id, a name bubble, an
+        // animated model, and the power parts that the match shows on a piece: the shield, the
+        // helicopter cap and the wings.
         static List<GameObject> CharacterPrefabs()
         {
             var list = new List<GameObject>();
@@ -64,6 +66,15 @@ namespace Host
                     config.buubleParent = SceneKit.Make("Bubble", g.transform).transform;
                     config.nameTxt = config.buubleParent.gameObject.AddComponent<TextMesh>();
                     config.buubleParent.gameObject.SetActive(false);
+                    config.helicopterStarCurve = config.helicopterEndCurve = AnimationCurve.Linear(0, 0, 1, 1);
+                    config.shield = SceneKit.Make<PhysicalShield>("Shield", g.transform);
+                    config.shield.physicalShield = SceneKit.Make("ShieldBubble", config.shield.transform).transform;
+                    config.shield.gameObject.SetActive(false);
+                    config.helicopterCap = SceneKit.Make<HelicopterCap>("HelicopterCap", g.transform);
+                    config.helicopterCap.trails = SceneKit.Make("Trails", config.helicopterCap.transform);
+                    config.helicopterCap.rotator = SceneKit.Make<Rotator>("Blades", config.helicopterCap.transform);
+                    config.wings = SceneKit.Make<Wings>("Wings", g.transform);
+                    config.wings.animator = new[] { SceneKit.Make<Animator>("LeftWing", config.wings.transform), SceneKit.Make<Animator>("RightWing", config.wings.transform) };
                 }));
             }
             return list;

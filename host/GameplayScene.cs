@@ -34,11 +34,7 @@ namespace Host
         public static void Build()
         {
             PhysicsWorld.GroundHeight = TableHeight;
-            // The match coordinator's list of players who left, empty as the inspector saved it.
-            if (MultiPlayerManager.Instance.dissconnectedPlayersTurdID == null)
-                MultiPlayerManager.Instance.dissconnectedPlayersTurdID = new List<int>();
             RegisterCutScenes();
-            BoardPieces();
 
             // The slim girl's cloud on the board, which BoardView hides while the board is shown.
             SlimGirlAnimation cloud = SceneKit.Make<SlimGirlAnimation>("SlimGirlCloud", null);
@@ -119,30 +115,6 @@ namespace Host
                 }));
             }
             return list;
-        }
-
-        // The board pieces (PlayerManager.characterTypes, the menu's characters) get the power parts
-        // that the match shows on them: the shield, the helicopter cap and the wings.
-        static void BoardPieces()
-        {
-            foreach (GameObject piece in PlayerManager.instance.characterTypes)
-            {
-                UICharacterConfig config = piece.GetComponent<UICharacterConfig>();
-                if (config.shield != null) continue;
-                Engine.CreateAsset(() =>
-                {
-                    config.helicopterStarCurve = config.helicopterEndCurve = Curve;
-                    config.shield = SceneKit.Make<PhysicalShield>("Shield", piece.transform);
-                    config.shield.physicalShield = SceneKit.Make("ShieldBubble", config.shield.transform).transform;
-                    config.shield.gameObject.SetActive(false);
-                    config.helicopterCap = SceneKit.Make<HelicopterCap>("HelicopterCap", piece.transform);
-                    config.helicopterCap.trails = SceneKit.Make("Trails", config.helicopterCap.transform);
-                    config.helicopterCap.rotator = SceneKit.Make<Rotator>("Blades", config.helicopterCap.transform);
-                    config.wings = SceneKit.Make<Wings>("Wings", piece.transform);
-                    config.wings.animator = new[] { SceneKit.Make<Animator>("LeftWing", config.wings.transform), SceneKit.Make<Animator>("RightWing", config.wings.transform) };
-                    return piece;
-                });
-            }
         }
 
         // Where player `lane` stands on stair `stair` (0 is the start, before stair 1).

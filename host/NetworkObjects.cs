@@ -37,6 +37,7 @@ namespace Host
             multiPlayer.nView = nView;
             multiPlayer.photonView = photonView;
             multiPlayer.turnTime = 20;
+            multiPlayer.dissconnectedPlayersTurdID = new System.Collections.Generic.List<int>();
 
             Keep(SceneKit.Make<NodeCreateJoinRoom>("NodeCreateJoinRoom", null).gameObject);
             Keep(SceneKit.Make<FakePlayer>("FakePlayer", null).gameObject);
