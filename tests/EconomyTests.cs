@@ -78,6 +78,28 @@ namespace Tests
             }
         }
 
+        // The paid branch, set by the test's own call to billing: a gems card credits its gems, the
+        // character pack unlocks the paid character, and once owned it is not charged again.
+        [Fact]
+        public void PaidPurchasesCreditTheirCardAndAnOwnedPackIsNotChargedAgain()
+        {
+            using (var run = new GameRun())
+            {
+                run.Do("UIRoot OpenShopScreen");
+                run.Do("wait 1");
+                Soomla.Store.SoomlaStore.CompleteNextPurchaseForTest();
+                run.Do("ShopPanel PurchaseItem 2");
+                Assert.Equal(175, Saved().GetUserGems());
+                Assert.False(DataManager.Instance.isCharacterPurchased);
+                Soomla.Store.SoomlaStore.CompleteNextPurchaseForTest();
+                run.Do("ShopPanel PurchaseItem 7");
+                Assert.True(DataManager.Instance.isCharacterPurchased);
+                run.Do("ShopPanel PurchaseItem 7");
+                Assert.Single(run.Log, l => l.Contains("purchase of 7"));
+                Assert.DoesNotContain(run.Log, l => l.Contains("cancelled"));
+            }
+        }
+
         [Fact]
         public void WheelSpinPaysItsReward()
         {

@@ -1,19 +1,14 @@
-// Stand-in for the Appodeal ads plug-in's listener interfaces (AppodealAds.Unity.Common), with the callbacks the game's listeners implement.
+// Stand-in for the Appodeal ads plug-in's listener interfaces (AppodealAds.Unity.Common), with the callbacks the plug-in calls.
 namespace AppodealAds.Unity.Common
 {
     public interface IInterstitialAdListener
     {
-        void onInterstitialLoaded();
-        void onInterstitialFailedToLoad();
         void onInterstitialShown();
         void onInterstitialClosed();
-        void onInterstitialClicked();
     }
 
     public interface ISkippableVideoAdListener
     {
-        void onSkippableVideoLoaded();
-        void onSkippableVideoFailedToLoad();
         void onSkippableVideoShown();
         void onSkippableVideoFinished();
         void onSkippableVideoClosed();
@@ -21,8 +16,6 @@ namespace AppodealAds.Unity.Common
 
     public interface IRewardedVideoAdListener
     {
-        void onRewardedVideoLoaded();
-        void onRewardedVideoFailedToLoad();
         void onRewardedVideoShown();
         void onRewardedVideoFinished(int amount, string name);
         void onRewardedVideoClosed();

@@ -5,6 +5,5 @@ public class AudioCategory
     public string Name;
     public float Volume = 1f;
 
-    public AudioCategory() { }
     public AudioCategory(string name) { Name = name; }
 }

@@ -91,12 +91,6 @@ public class AudioController : MonoBehaviour
         if (c != null) c.Volume = volume;
     }
 
-    public static float GetGlobalVolume()
-    {
-        AudioController c = Current("GetGlobalVolume");
-        return c == null ? 0f : c.Volume;
-    }
-
     static AudioController Current(string call)
     {
         if (Instance == null) Debug.LogWarning("AudioController: no AudioController in the scene (" + call + ")");
@@ -118,7 +112,6 @@ public class AudioController : MonoBehaviour
         {
             GameObject go = new GameObject("AudioObject:" + audioID);
             o = go.AddComponent<AudioObject>();
-            o.audioID = audioID;
             playing[audioID] = o;
         }
         o.transform.SetParent(parentObj != null ? parentObj : transform, false);

@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, POST }
 
     public delegate void InitDelegate();
     public delegate void HideUnityDelegate(bool isUnityShown);
@@ -18,7 +18,7 @@ namespace Facebook
 }
 
 /// <summary>The answer to a request: the response text, or an error.</summary>
-public class FBResult : IDisposable
+public class FBResult
 {
     public FBResult(string text, string error = null)
     {
@@ -28,9 +28,6 @@ public class FBResult : IDisposable
 
     public string Text { get; private set; }
     public string Error { get; private set; }
-    public Texture2D Texture { get { return null; } }
-
-    public void Dispose() { }
 }
 
 /// <summary>A named group of friends offered by the app-request friend selector.</summary>
@@ -55,7 +52,6 @@ public sealed class FB : ScriptableObject
     static HashSet<string> grantedPermissions = new HashSet<string>();
     static int requestCounter;
 
-    public static bool IsInitialized { get; private set; }
     public static bool IsLoggedIn { get { return !string.IsNullOrEmpty(loggedInUser); } }
     public static string UserId { get { return loggedInUser ?? ""; } }
     public static string AccessToken { get { return IsLoggedIn ? (string)Account()["accessToken"] : ""; } }
@@ -76,7 +72,6 @@ public sealed class FB : ScriptableObject
                 if (lines.Length > 1) grantedPermissions.UnionWith(lines[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
             }
         }
-        IsInitialized = true;
         Later(() => { if (onInitComplete != null) onInitComplete(); });
     }
 

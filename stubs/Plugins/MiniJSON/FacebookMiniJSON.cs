@@ -8,10 +8,5 @@ namespace Facebook.MiniJSON
         {
             return global::MiniJSON.PlainJson.Deserialize(json);
         }
-
-        public static string Serialize(object obj)
-        {
-            return global::MiniJSON.PlainJson.Serialize(obj);
-        }
     }
 }

@@ -8,22 +8,12 @@ namespace ExitGames.Client.Photon
     public class Hashtable : Dictionary<object, object>
     {
         public Hashtable() { }
-        public Hashtable(int capacity) : base(capacity) { }
         internal Hashtable(IDictionary<object, object> from) : base(from) { }
 
         public new object this[object key]
         {
             get { object value; return key != null && TryGetValue(key, out value) ? value : null; }
             set { base[key] = value; }
-        }
-
-        public object Clone() { return new Hashtable(this); }
-
-        // Copies the entries of changes into this table (a property update).
-        internal void Merge(Hashtable changes)
-        {
-            if (changes == null) return;
-            foreach (KeyValuePair<object, object> e in changes) base[e.Key] = e.Value;
         }
 
         public override string ToString()
@@ -38,5 +28,5 @@ namespace ExitGames.Client.Photon
         }
     }
 
-    public enum DebugLevel : byte { OFF = 0, ERROR = 1, WARNING = 2, INFO = 3, ALL = 5 }
+    public enum DebugLevel : byte { ERROR = 1, WARNING = 2 }
 }

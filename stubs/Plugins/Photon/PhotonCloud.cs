@@ -1,7 +1,7 @@
 // Stands in for the Photon cloud servers (PUN's master and game servers; Photon Chat's server is in
 // Chat/PhotonCloudChat.cs): a plain in-process server, not part of the PUN API. Every PhotonNetwork client and
 // ChatClient of this process connects to the one PhotonCloud.Instance; tests play the other players through
-// PhotonRemotePlayer and PhotonRemoteChatUser, which connect to the same cloud.
+// PhotonRemotePlayer, which connects to the same cloud.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,7 @@ public sealed partial class PhotonCloud
     internal const string ServerAddress = "in-process Photon cloud";
 
     // Photon's operation error codes.
-    internal const short GameIdAlreadyExists = 32766, GameFull = 32765, GameClosed = 32764, NoRandomMatchFound = 32760, GameDoesNotExist = 32758;
+    internal const short GameIdAlreadyExists = 32766, GameFull = 32765, GameClosed = 32764, GameDoesNotExist = 32758;
 
     static PhotonCloud instance;
 
@@ -36,31 +36,6 @@ public sealed partial class PhotonCloud
 
     readonly List<CloudPeer> peers = new List<CloudPeer>();
     readonly List<CloudRoom> rooms = new List<CloudRoom>();
-
-    // ---- what tests may read ----
-
-    public string[] RoomNames { get { return rooms.Select(r => r.Name).ToArray(); } }
-
-    // The room with all its custom properties (not only those listed in the lobby), or null.
-    public RoomInfo GetRoom(string roomName)
-    {
-        CloudRoom r = rooms.FirstOrDefault(x => x.Name == roomName);
-        return r == null ? null : new RoomInfo(r.Name, r.Actors.Count, r.MaxPlayers, r.Open, r.Visible, Copy(r.Properties));
-    }
-
-    // The players in the room, in actor order (empty when there is no such room).
-    public PhotonPlayer[] GetPlayers(string roomName)
-    {
-        CloudRoom r = rooms.FirstOrDefault(x => x.Name == roomName);
-        if (r == null) return new PhotonPlayer[0];
-        return r.Actors.Select(a => { var p = new PhotonPlayer(false, a.Id, a.NickName); p.customProperties = Copy(a.Properties); return p; }).ToArray();
-    }
-
-    public int GetMasterClientID(string roomName)
-    {
-        CloudRoom r = rooms.FirstOrDefault(x => x.Name == roomName);
-        return r == null ? -1 : r.MasterId;
-    }
 
     // ---- connections and the lobby ----
 
@@ -134,22 +109,6 @@ public sealed partial class PhotonCloud
         return code;
     }
 
-    // Joins the oldest open, visible, not full room whose lobby properties hold every expected value.
-    internal short JoinRandomRoom(CloudPeer p, Hashtable expected, byte expectedMaxPlayers, out string message)
-    {
-        message = null;
-        foreach (CloudRoom r in rooms)
-        {
-            if (!SameVersion(r.Version, p.Version) || r.Lobby != string.Empty || !Listed(r)) continue;
-            if (expectedMaxPlayers != 0 && r.MaxPlayers != expectedMaxPlayers) continue;
-            if (expected != null && !expected.All(e => r.LobbyKeys.Contains(e.Key as string) && Equals(r.Properties[e.Key], e.Value))) continue;
-            Enter(p, r, false);
-            return 0;
-        }
-        message = "No match found";
-        return NoRandomMatchFound;
-    }
-
     static short CanJoin(CloudRoom room, out string message)
     {
         message = null;
@@ -162,15 +121,13 @@ public sealed partial class PhotonCloud
     void Enter(CloudPeer p, CloudRoom room, bool created)
     {
         if (p.Room != null) LeaveRoom(p);
-        var actor = new CloudActor { Id = room.NextActorId++, NickName = p.NickName, Properties = Copy(p.Properties), Peer = p };
+        var actor = new CloudActor { Id = room.NextActorId++, NickName = p.NickName, Peer = p };
         room.Actors.Add(actor);
         if (room.MasterId == 0) room.MasterId = actor.Id;
         p.Room = room;
         p.Actor = actor;
         p.Lobby = null;
         p.Joined(room.Snapshot(actor.Id), created);
-        foreach (BufferedRpc b in room.Buffer.ToArray())
-            p.Rpc(b.SenderId, b.ViewId, b.Method, CopyArgs(b.Args), b.Time);
         foreach (CloudActor other in room.Actors.ToArray())
             if (other != actor) other.Peer.PlayerEntered(actor.Data());
         LobbyChanged();
@@ -184,7 +141,6 @@ public sealed partial class PhotonCloud
         room.Actors.Remove(actor);
         p.Room = null;
         p.Actor = null;
-        room.Buffer.RemoveAll(b => b.SenderId == actor.Id);
         if (room.Actors.Count == 0)
         {
             rooms.Remove(room);
@@ -200,60 +156,28 @@ public sealed partial class PhotonCloud
         LobbyChanged();
     }
 
-    // Everyone in the room (the sender too) is told; the lobby sees the change.
-    internal void SetRoomProperties(CloudPeer p, Hashtable changes)
-    {
-        CloudRoom room = p.Room;
-        if (room == null || changes == null) return;
-        room.Properties.Merge(changes);
-        foreach (CloudActor a in room.Actors.ToArray()) a.Peer.RoomChanged(Copy(changes), room.Open, room.Visible);
-        LobbyChanged();
-    }
-
     internal void SetRoomFlags(CloudPeer p, bool open, bool visible)
     {
         CloudRoom room = p.Room;
         if (room == null) return;
         room.Open = open;
         room.Visible = visible;
-        foreach (CloudActor a in room.Actors.ToArray()) if (a.Peer != p) a.Peer.RoomChanged(null, open, visible);
+        foreach (CloudActor a in room.Actors.ToArray()) if (a.Peer != p) a.Peer.RoomChanged(open, visible);
         LobbyChanged();
     }
 
-    internal void SetPlayerProperties(CloudPeer p, int actorId, Hashtable changes)
-    {
-        CloudRoom room = p.Room;
-        CloudActor target = room == null ? null : room.Actors.FirstOrDefault(a => a.Id == actorId);
-        if (target == null || changes == null) return;
-        target.Properties.Merge(changes);
-        foreach (CloudActor a in room.Actors.ToArray()) a.Peer.PlayerChanged(actorId, target.NickName, Copy(changes));
-    }
-
-    internal void SetNickName(CloudPeer p, string nickName)
-    {
-        p.NickName = nickName;
-        if (p.Actor == null) return;
-        p.Actor.NickName = nickName;
-        foreach (CloudActor a in p.Room.Actors.ToArray()) if (a.Peer != p) a.Peer.PlayerChanged(p.Actor.Id, nickName, null);
-    }
-
-    // Routes an RPC to the other actors the target names (the sender runs its own part itself), and keeps
-    // buffered ones for later joiners until their sender leaves.
+    // Routes an RPC to the other actors the target names (the sender runs its own part itself).
     internal void Rpc(CloudPeer p, int viewId, string method, object[] args, PhotonTargets target, double time)
     {
         CloudRoom room = p.Room;
         if (room == null) return;
         int sender = p.Actor.Id;
-        if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered || target == PhotonTargets.AllBufferedViaServer)
-            room.Buffer.Add(new BufferedRpc { SenderId = sender, ViewId = viewId, Method = method, Args = CopyArgs(args), Time = time });
         foreach (CloudActor a in room.Actors.ToArray())
         {
             bool to;
             switch (target)
             {
                 case PhotonTargets.MasterClient: to = a.Id == room.MasterId && a.Id != sender; break;
-                case PhotonTargets.AllViaServer:
-                case PhotonTargets.AllBufferedViaServer: to = true; break;
                 default: to = a.Id != sender; break;
             }
             if (to) a.Peer.Rpc(sender, viewId, method, CopyArgs(args), time);
@@ -283,7 +207,6 @@ internal abstract class CloudPeer
 {
     internal string Version;                         // null: meets rooms of every version
     internal string NickName = string.Empty;
-    internal Hashtable Properties = new Hashtable(); // the player's properties, brought into the next room
     internal string Lobby;                           // null: not in a lobby
     internal CloudRoom Room;
     internal CloudActor Actor;
@@ -292,8 +215,7 @@ internal abstract class CloudPeer
     internal abstract void PlayerEntered(CloudPlayerData player);
     internal abstract void PlayerLeft(int actorId);
     internal abstract void MasterSwitched(int actorId);
-    internal abstract void RoomChanged(Hashtable changedProperties, bool open, bool visible);
-    internal abstract void PlayerChanged(int actorId, string nickName, Hashtable changedProperties);
+    internal abstract void RoomChanged(bool open, bool visible);
     internal abstract void Rpc(int senderId, int viewId, string method, object[] args, double time);
     internal abstract void RoomListChanged();
 }
@@ -302,7 +224,6 @@ internal sealed class CloudPlayerData
 {
     internal int Id;
     internal string NickName;
-    internal Hashtable Properties;
 }
 
 internal sealed class CloudRoomData
@@ -311,7 +232,6 @@ internal sealed class CloudRoomData
     internal byte MaxPlayers;
     internal bool Open, Visible;
     internal Hashtable Properties;
-    internal string[] LobbyKeys;
     internal int MasterId, LocalId;
     internal List<CloudPlayerData> Players;
 }
@@ -320,18 +240,9 @@ internal sealed class CloudActor
 {
     internal int Id;
     internal string NickName;
-    internal Hashtable Properties;
     internal CloudPeer Peer;
 
-    internal CloudPlayerData Data() { return new CloudPlayerData { Id = Id, NickName = NickName, Properties = PhotonCloud.Copy(Properties) }; }
-}
-
-internal sealed class BufferedRpc
-{
-    internal int SenderId, ViewId;
-    internal string Method;
-    internal object[] Args;
-    internal double Time;
+    internal CloudPlayerData Data() { return new CloudPlayerData { Id = Id, NickName = NickName }; }
 }
 
 internal sealed class CloudRoom
@@ -342,7 +253,6 @@ internal sealed class CloudRoom
     internal Hashtable Properties = new Hashtable();
     internal string[] LobbyKeys = new string[0];
     internal readonly List<CloudActor> Actors = new List<CloudActor>();
-    internal readonly List<BufferedRpc> Buffer = new List<BufferedRpc>();
     internal int MasterId, NextActorId = 1;
 
     internal CloudRoomData Snapshot(int localId)
@@ -350,7 +260,7 @@ internal sealed class CloudRoom
         return new CloudRoomData
         {
             Name = Name, MaxPlayers = MaxPlayers, Open = Open, Visible = Visible, Properties = PhotonCloud.Copy(Properties),
-            LobbyKeys = LobbyKeys.ToArray(), MasterId = MasterId, LocalId = localId, Players = Actors.Select(a => a.Data()).ToList(),
+            MasterId = MasterId, LocalId = localId, Players = Actors.Select(a => a.Data()).ToList(),
         };
     }
 

@@ -4,7 +4,7 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public enum ServerConnection { MasterServer, GameServer, NameServer }
 
-public enum DisconnectCause { ExceptionOnConnect, DisconnectByServer, InternalReceiveException }
+public enum DisconnectCause { ExceptionOnConnect }
 
 public class NetworkingPeer
 {
@@ -28,34 +28,21 @@ public static class PhotonNetwork
     public static bool connected { get { return PunClient.Local.Connected; } }
     public static bool connectedAndReady { get { return PunClient.Local.Ready; } }
     public static bool inRoom { get { return PunClient.Local.InRoom; } }
-    public static bool insideLobby { get { return PunClient.Local.InLobby; } }
 
     public static Room room { get { return PunClient.Local.InRoom ? PunClient.Local.room : null; } }
 
     public static PhotonPlayer player { get { return PunClient.Local.player; } }
-    public static PhotonPlayer masterClient { get { return PunClient.Local.MasterClient; } }
     public static bool isMasterClient { get { return PunClient.Local.IsMaster(PunClient.Local.player.ID); } }
     public static PhotonPlayer[] playerList { get { return PunClient.Local.PlayerList(false); } }
-    public static PhotonPlayer[] otherPlayers { get { return PunClient.Local.PlayerList(true); } }
-
-    public static string playerName
-    {
-        get { return player.NickName; }
-        set { player.NickName = value; }
-    }
 
     // Connects to the cloud; clients only meet others that connected with the same gameVersion.
     public static bool ConnectUsingSettings(string gameVersion) { return PunClient.Local.Connect(gameVersion); }
 
     public static void Disconnect() { PunClient.Local.Disconnect(); }
 
-    public static bool CreateRoom(string roomName) { return CreateRoom(roomName, new RoomOptions(), TypedLobby.Default); }
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return PunClient.Local.CreateRoom(roomName, roomOptions, typedLobby); }
 
     public static bool JoinRoom(string roomName) { return PunClient.Local.JoinRoom(roomName); }
-
-    public static bool JoinRandomRoom() { return JoinRandomRoom(null, 0); }
-    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers) { return PunClient.Local.JoinRandomRoom(expectedCustomRoomProperties, expectedMaxPlayers); }
 
     public static bool LeaveRoom() { return PunClient.Local.LeaveRoom(); }
 

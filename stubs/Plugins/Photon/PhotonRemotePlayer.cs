@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public sealed class PhotonRemotePlayer
 {
@@ -11,7 +10,6 @@ public sealed class PhotonRemotePlayer
     public sealed class ReceivedRpc
     {
         public int SenderID;
-        public int ViewID;
         public string Method;
         public object[] Args;
         public override string ToString() { return Method + "(" + string.Join(", ", Args.Select(a => a == null ? "null" : a.ToString())) + ") from #" + SenderID; }
@@ -30,21 +28,12 @@ public sealed class PhotonRemotePlayer
 
     public string NickName { get { return peer.NickName; } }
     public int ID { get { return peer.Actor == null ? -1 : peer.Actor.Id; } }
-    public string RoomName { get { return peer.Room == null ? null : peer.Room.Name; } }
-    public bool InRoom { get { return peer.Room != null; } }
-    public bool IsMasterClient { get { return peer.Room != null && peer.Room.MasterId == ID; } }
-    public int MasterClientID { get { return peer.Room == null ? -1 : peer.Room.MasterId; } }
-    public int[] PlayerIDs { get { return peer.Room == null ? new int[0] : peer.Room.Actors.Select(a => a.Id).ToArray(); } }
 
-    // Everything received, in order: RPCs here, and the events as text ("PlayerEntered 2", "PlayerLeft 1",
-    // "MasterSwitched 2", "RoomChanged {...}", "PlayerChanged 2 {...}") in Events.
+    // The RPCs received, in order.
     public readonly List<ReceivedRpc> ReceivedRpcs = new List<ReceivedRpc>();
-    public readonly List<string> Events = new List<string>();
 
     // Called as each RPC arrives (inside the sender's call), so a test can answer it.
     public event Action<ReceivedRpc> RpcReceived;
-
-    public RoomInfo[] GetRoomList() { return cloud.RoomList(peer, TypedLobby.Default.name); }
 
     // Each returns the Photon error code: 0 on success.
     public short CreateRoom(string roomName, RoomOptions options)
@@ -59,14 +48,6 @@ public sealed class PhotonRemotePlayer
         return cloud.JoinRoom(peer, roomName, out message);
     }
 
-    public short JoinRandomRoom(Hashtable expectedProperties = null, byte expectedMaxPlayers = 0)
-    {
-        string message;
-        return cloud.JoinRandomRoom(peer, expectedProperties, expectedMaxPlayers, out message);
-    }
-
-    public void LeaveRoom() { cloud.LeaveRoom(peer); }
-
     public void Disconnect() { cloud.Disconnect(peer); }
 
     // Sends an RPC through the room to the view with viewID on the other clients, as PhotonView.RPC does.
@@ -76,38 +57,21 @@ public sealed class PhotonRemotePlayer
         cloud.Rpc(peer, viewID, methodName, args ?? new object[0], target, UnityEngine.Time.realtimeSinceStartup);
     }
 
-    public void SetRoomProperties(Hashtable properties) { cloud.SetRoomProperties(peer, PhotonCloud.Copy(properties)); }
-
-    public void SetRoomOpenAndVisible(bool open, bool visible) { cloud.SetRoomFlags(peer, open, visible); }
-
-    // This player's own properties; before joining they are brought into the next room.
-    public void SetProperties(Hashtable properties)
-    {
-        peer.Properties.Merge(properties);
-        if (peer.Actor != null) cloud.SetPlayerProperties(peer, peer.Actor.Id, PhotonCloud.Copy(properties));
-    }
-
     sealed class Peer : CloudPeer
     {
         readonly PhotonRemotePlayer owner;
         internal Peer(PhotonRemotePlayer owner) { this.owner = owner; }
 
-        static string Show(Hashtable h) { return h == null ? "{}" : h.ToString(); }
-
-        internal override void Joined(CloudRoomData room, bool created) { owner.Events.Add((created ? "CreatedRoom " : "JoinedRoom ") + room.Name); }
-        internal override void PlayerEntered(CloudPlayerData player) { owner.Events.Add("PlayerEntered " + player.Id); }
-        internal override void PlayerLeft(int actorId) { owner.Events.Add("PlayerLeft " + actorId); }
-        internal override void MasterSwitched(int actorId) { owner.Events.Add("MasterSwitched " + actorId); }
-        internal override void RoomChanged(Hashtable changed, bool open, bool visible)
-        {
-            owner.Events.Add("RoomChanged " + Show(changed) + (open ? " open" : " closed") + (visible ? " visible" : " hidden"));
-        }
-        internal override void PlayerChanged(int actorId, string nickName, Hashtable changed) { owner.Events.Add("PlayerChanged " + actorId + " " + Show(changed)); }
+        internal override void Joined(CloudRoomData room, bool created) { }
+        internal override void PlayerEntered(CloudPlayerData player) { }
+        internal override void PlayerLeft(int actorId) { }
+        internal override void MasterSwitched(int actorId) { }
+        internal override void RoomChanged(bool open, bool visible) { }
         internal override void RoomListChanged() { }
 
         internal override void Rpc(int senderId, int viewId, string method, object[] args, double time)
         {
-            var rpc = new ReceivedRpc { SenderID = senderId, ViewID = viewId, Method = method, Args = args };
+            var rpc = new ReceivedRpc { SenderID = senderId, Method = method, Args = args };
             owner.ReceivedRpcs.Add(rpc);
             if (owner.RpcReceived != null) owner.RpcReceived(rpc);
         }

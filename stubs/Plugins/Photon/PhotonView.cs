@@ -5,23 +5,19 @@ using System;
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, MasterClient }
 
-// Who sent an RPC, when, and through which view; passed as the last argument to RPC methods that declare it.
+// Who sent an RPC and when; passed as the last argument to RPC methods that declare it.
 public struct PhotonMessageInfo
 {
     public readonly PhotonPlayer sender;
-    public readonly PhotonView photonView;
     readonly double sentTime;
 
-    public PhotonMessageInfo(PhotonPlayer player, double timestamp, PhotonView view)
+    public PhotonMessageInfo(PhotonPlayer player, double timestamp)
     {
         sender = player;
         sentTime = timestamp;
-        photonView = view;
     }
-
-    public double timestamp { get { return sentTime; } }
 
     public override string ToString() { return "[PhotonMessageInfo: Sender='" + sender + "' Timestamp=" + sentTime + "]"; }
 }
@@ -31,10 +27,9 @@ public class PhotonStream { }
 
 namespace Photon
 {
-    // A MonoBehaviour with a shortcut to the PhotonView on its GameObject.
+    // PUN's base class for scripts that use Photon.
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        public PhotonView photonView { get { return PhotonView.Get(this); } }
     }
 }
 
@@ -44,10 +39,7 @@ public class PhotonView : Photon.MonoBehaviour
 {
     public int viewID { get; set; }
 
-    public static PhotonView Get(UnityEngine.Component component) { return component == null ? null : component.GetComponent<PhotonView>(); }
-    public static PhotonView Get(UnityEngine.GameObject gameObj) { return gameObj == null ? null : gameObj.GetComponent<PhotonView>(); }
-
-    // Calls methodName on the targets: All and AllBuffered run it here at once and send it to the others;
+    // Calls methodName on the targets: All runs it here at once and sends it to the others;
     // MasterClient runs it here when this client is the master.
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {

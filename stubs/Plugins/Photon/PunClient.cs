@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Simulation;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 internal sealed class PunClient : CloudPeer
 {
@@ -17,7 +16,7 @@ internal sealed class PunClient : CloudPeer
 
     internal State state = State.Disconnected;
     internal bool autoJoinLobby = true;
-    internal readonly PhotonPlayer player = new PhotonPlayer(true, -1, string.Empty);
+    internal readonly PhotonPlayer player = new PhotonPlayer(-1, string.Empty);
     internal Room room;
     internal RoomInfo[] roomList = new RoomInfo[0];
 
@@ -34,7 +33,6 @@ internal sealed class PunClient : CloudPeer
     internal bool Connected { get { return state != State.Disconnected && state != State.Connecting; } }
     internal bool Ready { get { return state == State.OnMaster || state == State.InLobby || state == State.Joined; } }
     internal bool InRoom { get { return state == State.Joined; } }
-    internal bool InLobby { get { return state == State.InLobby; } }
 
     internal ServerConnection Server
     {
@@ -182,17 +180,6 @@ internal sealed class PunClient : CloudPeer
         return true;
     }
 
-    internal bool JoinRandomRoom(Hashtable expected, byte expectedMaxPlayers)
-    {
-        if (!CanEnterRoom("JoinRandomRoom")) return false;
-        State before = state;
-        state = State.Joining;
-        string message;
-        short code = cloud.JoinRandomRoom(this, expected, expectedMaxPlayers, out message);
-        if (code != 0) Later(() => { state = before; Send("OnPhotonRandomJoinFailed", new object[] { code, message }); });
-        return true;
-    }
-
     internal bool LeaveRoom()
     {
         if (state != State.Joined && state != State.Joining)
@@ -224,12 +211,12 @@ internal sealed class PunClient : CloudPeer
         Later(() =>
         {
             state = State.Joined;
-            room = new Room(data.Name, data.MaxPlayers, data.Open, data.Visible, data.Properties, data.LobbyKeys);
+            room = new Room(data.Name, data.MaxPlayers, data.Open, data.Visible, data.Properties);
             players.Clear();
             player.ID = data.LocalId;
             foreach (CloudPlayerData p in data.Players)
             {
-                if (p.Id == data.LocalId) { player.customProperties = p.Properties; players[p.Id] = player; }
+                if (p.Id == data.LocalId) players[p.Id] = player;
                 else players[p.Id] = Remote(p);
             }
             masterId = data.MasterId;
@@ -240,9 +227,7 @@ internal sealed class PunClient : CloudPeer
 
     static PhotonPlayer Remote(CloudPlayerData p)
     {
-        var remote = new PhotonPlayer(false, p.Id, p.NickName);
-        remote.customProperties = p.Properties;
-        return remote;
+        return new PhotonPlayer(p.Id, p.NickName);
     }
 
     internal override void PlayerEntered(CloudPlayerData data)
@@ -260,7 +245,7 @@ internal sealed class PunClient : CloudPeer
         Later(() =>
         {
             PhotonPlayer p;
-            if (!players.TryGetValue(actorId, out p)) p = new PhotonPlayer(false, actorId, string.Empty);
+            if (!players.TryGetValue(actorId, out p)) p = new PhotonPlayer(actorId, string.Empty);
             players.Remove(actorId);
             Send("OnPhotonPlayerDisconnected", p);
         });
@@ -275,30 +260,13 @@ internal sealed class PunClient : CloudPeer
         });
     }
 
-    internal override void RoomChanged(Hashtable changed, bool open, bool visible)
+    internal override void RoomChanged(bool open, bool visible)
     {
         Later(() =>
         {
             if (room == null) return;
             room.isOpen = open;
             room.isVisible = visible;
-            if (changed == null) return;
-            room.customProperties.Merge(changed);
-            Send("OnPhotonCustomRoomPropertiesChanged", changed);
-        });
-    }
-
-    internal override void PlayerChanged(int actorId, string nickName, Hashtable changed)
-    {
-        Later(() =>
-        {
-            PhotonPlayer p;
-            if (!players.TryGetValue(actorId, out p)) return;
-            p.SetNickNameQuietly(nickName);
-            if (changed == null) return;
-            p.customProperties.Merge(changed);
-            if (p == player) Properties.Merge(changed);
-            Send("OnPhotonPlayerPropertiesChanged", new object[] { p, changed });
         });
     }
 
@@ -316,8 +284,6 @@ internal sealed class PunClient : CloudPeer
     }
 
     // ---- what the API objects ask ----
-
-    internal int RoomPlayerCount(Room r) { return r == room ? players.Count : r.listedPlayerCount; }
 
     internal bool IsMaster(int actorId) { return state == State.Joined && actorId > 0 && actorId == masterId; }
 
@@ -337,23 +303,6 @@ internal sealed class PunClient : CloudPeer
         if (r == room && state == State.Joined) cloud.SetRoomFlags(this, r.isOpen, r.isVisible);
     }
 
-    internal void RoomPropertiesSet(Room r, Hashtable changes)
-    {
-        if (r == room && state == State.Joined) cloud.SetRoomProperties(this, PhotonCloud.Copy(changes));
-    }
-
-    internal void PlayerPropertiesSet(PhotonPlayer p, Hashtable changes)
-    {
-        if (p == player) Properties.Merge(changes);
-        if (state == State.Joined && players.ContainsKey(p.ID)) cloud.SetPlayerProperties(this, p.ID, PhotonCloud.Copy(changes));
-    }
-
-    internal void LocalNickNameChanged()
-    {
-        if (cloud != null) cloud.SetNickName(this, player.NickName);
-        else NickName = player.NickName;
-    }
-
     // ---- RPCs ----
 
     internal void SendRpc(PhotonView view, string method, PhotonTargets target, object[] args)
@@ -365,7 +314,7 @@ internal sealed class PunClient : CloudPeer
         }
         double time = Time.realtimeSinceStartup;
         cloud.Rpc(this, view.viewID, method, args, target, time);
-        bool runHere = target == PhotonTargets.All || target == PhotonTargets.AllBuffered
+        bool runHere = target == PhotonTargets.All
                        || (target == PhotonTargets.MasterClient && IsMaster(player.ID));
         if (runHere) Execute(player.ID, view.viewID, method, PhotonCloud.CopyArgs(args), time);
     }
@@ -384,8 +333,8 @@ internal sealed class PunClient : CloudPeer
             return;
         }
         PhotonPlayer sender;
-        if (!players.TryGetValue(senderId, out sender)) sender = new PhotonPlayer(false, senderId, string.Empty);
-        var info = new PhotonMessageInfo(sender, time, view);
+        if (!players.TryGetValue(senderId, out sender)) sender = new PhotonPlayer(senderId, string.Empty);
+        var info = new PhotonMessageInfo(sender, time);
         int found = 0;
         foreach (UnityEngine.MonoBehaviour script in view.gameObject.GetComponents<UnityEngine.MonoBehaviour>())
         {

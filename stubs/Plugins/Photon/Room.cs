@@ -21,8 +21,6 @@ public class RoomInfo
     public string name { get; internal set; }
     public int playerCount { get { return listedPlayerCount; } }
     public byte maxPlayers { get { return listedMaxPlayers; } }
-    public bool open { get { return isOpen; } }
-    public bool visible { get { return isVisible; } }
     public Hashtable customProperties { get; internal set; }
 
     public override string ToString()
@@ -31,37 +29,16 @@ public class RoomInfo
     }
 }
 
-// The room this client is in (PhotonNetwork.room). Setting open, visible or properties changes the room on the server.
+// The room this client is in (PhotonNetwork.room). Setting visible changes the room on the server.
 public class Room : RoomInfo
 {
-    internal Room(string name, byte maxPlayers, bool open, bool visible, Hashtable properties, string[] lobbyKeys)
-        : base(name, 0, maxPlayers, open, visible, properties)
-    {
-        propertiesListedInLobby = lobbyKeys ?? new string[0];
-    }
+    internal Room(string name, byte maxPlayers, bool open, bool visible, Hashtable properties)
+        : base(name, 0, maxPlayers, open, visible, properties) { }
 
-    public string[] propertiesListedInLobby { get; internal set; }
-
-    public new int playerCount { get { return PunClient.Local.RoomPlayerCount(this); } }
-
-    public new bool open
-    {
-        get { return isOpen; }
-        set { if (isOpen == value) return; isOpen = value; PunClient.Local.RoomFlagsChanged(this); }
-    }
-
-    public new bool visible
+    public bool visible
     {
         get { return isVisible; }
         set { if (isVisible == value) return; isVisible = value; PunClient.Local.RoomFlagsChanged(this); }
-    }
-
-    // Updates the properties here and on the server; everyone in the room gets OnPhotonCustomRoomPropertiesChanged.
-    public void SetCustomProperties(Hashtable propertiesToSet)
-    {
-        if (propertiesToSet == null) return;
-        customProperties.Merge(propertiesToSet);
-        PunClient.Local.RoomPropertiesSet(this, propertiesToSet);
     }
 }
 
@@ -81,5 +58,4 @@ public class TypedLobby
     public string name;
 
     public TypedLobby() { name = string.Empty; }
-    public TypedLobby(string name) { this.name = name ?? string.Empty; }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the JSONObject class shipped with Socket.IO for Unity: a JSON tree that is built with
-// AddField/Add, read with GetField, the indexers, list/keys and the typed values, parsed from text
+// AddField/Add, read with GetField, list/keys and the typed values, parsed from text
 // (through Newtonsoft.Json) and printed back as JSON.
 using System;
 using System.Collections.Generic;
@@ -57,28 +57,7 @@ public class JSONObject
 		}
 	}
 
-	public static JSONObject Create() { return new JSONObject(); }
-	public static JSONObject Create(Type t) { return new JSONObject(t); }
-	public static JSONObject Create(bool val) { return new JSONObject(val); }
-	public static JSONObject Create(float val) { return new JSONObject(val); }
-	public static JSONObject Create(int val) { return new JSONObject(val); }
-	public static JSONObject Create(long val) { return new JSONObject(val); }
-	public static JSONObject Create(string json) { return new JSONObject(json); }
 	public static JSONObject StringObject(string val) { JSONObject o = new JSONObject(); o.type = Type.STRING; o.str = val; return o; }
-
-	public int Count { get { return list == null ? -1 : list.Count; } }
-
-	public JSONObject this[int index]
-	{
-		get { return list != null && index >= 0 && index < list.Count ? list[index] : null; }
-		set { if (list != null && index >= 0 && index < list.Count) list[index] = value; }
-	}
-
-	public JSONObject this[string key]
-	{
-		get { return GetField(key); }
-		set { SetField(key, value); }
-	}
 
 	// ---- arrays ----
 
@@ -112,17 +91,8 @@ public class JSONObject
 		list.Add(obj);
 	}
 	public void AddField(string name, string val) { AddField(name, StringObject(val)); }
-	public void AddField(string name, bool val) { AddField(name, new JSONObject(val)); }
 	public void AddField(string name, float val) { AddField(name, new JSONObject(val)); }
 	public void AddField(string name, int val) { AddField(name, new JSONObject(val)); }
-	public void AddField(string name, long val) { AddField(name, new JSONObject(val)); }
-
-	public void SetField(string name, JSONObject obj)
-	{
-		int index = keys == null ? -1 : keys.IndexOf(name);
-		if (type == Type.OBJECT && index >= 0) list[index] = obj ?? new JSONObject();
-		else AddField(name, obj);
-	}
 
 	public JSONObject GetField(string name)
 	{
@@ -130,8 +100,6 @@ public class JSONObject
 		int index = keys.IndexOf(name);
 		return index >= 0 ? list[index] : null;
 	}
-
-	public bool HasField(string name) { return GetField(name) != null; }
 
 	// ---- text ----
 

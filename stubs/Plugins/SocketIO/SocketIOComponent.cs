@@ -19,7 +19,6 @@ namespace SocketIO
 	{
 		public string url = "ws://127.0.0.1:4567/socket.io/?EIO=4&transport=websocket";
 
-		public string sid { get; set; }
 		public bool IsConnected { get { return connected; } }
 
 		// What the reading thread hands to Update: a line, the end of the connection, or a failure.
@@ -76,16 +75,8 @@ namespace SocketIO
 			list.Add(callback);
 		}
 
-		public void Off(string ev, Action<SocketIOEvent> callback)
-		{
-			List<Action<SocketIOEvent>> list;
-			if (handlers.TryGetValue(ev, out list)) list.Remove(callback);
-		}
-
 		public void Emit(string ev) { Send(ev, null, null); }
-		public void Emit(string ev, Action<JSONObject> action) { Send(ev, null, action); }
 		public void Emit(string ev, JSONObject data) { Send(ev, data, null); }
-		public void Emit(string ev, JSONObject data, Action<JSONObject> action) { Send(ev, data, action); }
 
 		void Update()
 		{
@@ -138,8 +129,6 @@ namespace SocketIO
 			}
 			if (ev.str == "connect")
 			{
-				JSONObject id = data == null ? null : data.GetField("sid");
-				sid = id == null ? null : id.str;
 				connected = true;
 				connecting = false;
 				opened = true;

@@ -6,7 +6,6 @@ namespace SocketIO
 		public string name { get; set; }
 		public JSONObject data { get; set; }
 
-		public SocketIOEvent(string name) : this(name, null) { }
 		public SocketIOEvent(string name, JSONObject data)
 		{
 			this.name = name;

@@ -4,28 +4,19 @@ namespace Soomla.Store
     /// <summary>Anything the store knows by an item ID.</summary>
     public abstract class VirtualItem
     {
-        public string Name;
-        public string Description;
         public string ItemId;
 
         protected VirtualItem(string name, string description, string itemId)
         {
-            Name = name;
-            Description = description;
             ItemId = itemId;
         }
     }
 
-    /// <summary>A virtual item that is bought in a way its PurchaseType says.</summary>
+    /// <summary>A virtual item that is bought (in a way its PurchaseType says).</summary>
     public abstract class PurchasableVirtualItem : VirtualItem
     {
-        public PurchaseType PurchaseType;
-
         protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId)
-        {
-            PurchaseType = purchaseType;
-        }
+            : base(name, description, itemId) { }
     }
 
     public abstract class VirtualGood : PurchasableVirtualItem
@@ -84,23 +75,6 @@ namespace Soomla.Store
     /// <summary>Paid for in the platform's market, under the market's product ID and price.</summary>
     public class PurchaseWithMarket : PurchaseType
     {
-        public MarketItem MarketItem;
-
-        public PurchaseWithMarket(string productId, double price)
-        {
-            MarketItem = new MarketItem(productId, price);
-        }
-    }
-
-    public class MarketItem
-    {
-        public string ProductId;
-        public double Price;
-
-        public MarketItem(string productId, double price)
-        {
-            ProductId = productId;
-            Price = price;
-        }
+        public PurchaseWithMarket(string productId, double price) { }
     }
 }

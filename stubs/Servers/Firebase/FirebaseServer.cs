@@ -83,16 +83,6 @@ namespace Servers.Firebase
             if (t != null) t.Join(2000);
         }
 
-        /// <summary>The value stored at a path ("users/abc"), as JSON text; "null" when there is none.</summary>
-        public static string Read(string path)
-        {
-            lock (gate)
-            {
-                JToken node = Find(Segments(path));
-                return node == null ? "null" : node.ToString(Formatting.None);
-            }
-        }
-
         #region HTTP
 
         static void Serve(HttpListener l)

@@ -11,9 +11,6 @@ namespace Servers
 {
     public static class GameServer
     {
-        public const int DefaultSocketPort = 4567;    // SocketIOComponent.url's own default
-        public const int DefaultHttpPort = 8080;      // URLConstants.ServerAddress's own default
-
         public const string LoginPath = "/user/login";
         public const string OnlinePlayingPath = "/user/online-playing";
         public const string RandomProfilePath = "/random-profile";
@@ -34,12 +31,6 @@ namespace Servers
         // paths below follow it).
         public static string HttpUrl { get { return "http://127.0.0.1:" + HttpPort + "/"; } }
         public static string LoginUrl { get { return "http://127.0.0.1:" + HttpPort + LoginPath; } }
-        public static string OnlinePlayingUrl { get { return "http://127.0.0.1:" + HttpPort + OnlinePlayingPath; } }
-        public static string RandomProfileUrl { get { return "http://127.0.0.1:" + HttpPort + RandomProfilePath; } }
-        public static string FakeOrRealUrl { get { return "http://127.0.0.1:" + HttpPort + FakeOrRealPath; } }
-
-        // Starts both sides on 127.0.0.1 on the default ports, with a fresh state.
-        public static void Start() { Start(DefaultSocketPort, DefaultHttpPort); }
 
         // Starts both sides on 127.0.0.1 with a fresh state; a port of 0 takes a free one (see SocketPort
         // and HttpPort). Throws when a port is taken.
@@ -76,8 +67,6 @@ namespace Servers
         }
 
         // The server's state, as JSON, for tests and logs.
-        public static JArray Rooms() { GameState s = Current(); return s == null ? new JArray() : s.RoomsJson(); }
-        public static JArray Users() { GameState s = Current(); return s == null ? new JArray() : s.UsersJson(); }
         public static JArray OpponentReports() { GameState s = Current(); return s == null ? new JArray() : s.ReportsJson(); }
         // The last 1000 events the sockets sent: {"sid","user","event","data"}, oldest first.
         public static JArray EventLog() { GameState s = Current(); return s == null ? new JArray() : s.LogJson(); }

@@ -18,8 +18,6 @@ namespace Servers
         readonly object gate = new object();
         bool closed;
 
-        public string Sid { get; private set; }
-
         // Connects to the socket side on 127.0.0.1 and waits for its "connect".
         public GameServerClient(int port)
         {
@@ -27,7 +25,7 @@ namespace Servers
             tcp.Connect("127.0.0.1", port);
             tcp.NoDelay = true;
             new Thread(Read) { IsBackground = true, Name = "GameServerClient" }.Start();
-            Sid = (string)WaitFor("connect")["sid"];
+            WaitFor("connect");
         }
 
         public void Emit(string ev, JToken data = null)
@@ -54,9 +52,6 @@ namespace Servers
                 }
             }
         }
-
-        // Every event received and not read yet, oldest first.
-        public List<KeyValuePair<string, JToken>> Unread() { lock (gate) return new List<KeyValuePair<string, JToken>>(unread); }
 
         public void Dispose() { try { tcp.Close(); } catch (Exception) { } }
 

@@ -31,7 +31,6 @@ namespace Servers
         public string facebookId = "";
         public string deviceId = "";
         public string data = "";
-        public bool guest;
     }
 
     internal sealed class GameState
@@ -112,7 +111,7 @@ namespace Servers
         {
             if (c.userId == 0)
             {
-                GameUser u = new GameUser { id = ++lastUserId, guest = true };
+                GameUser u = new GameUser { id = ++lastUserId };
                 users[u.id] = u;
                 c.userId = u.id;
             }
@@ -352,7 +351,6 @@ namespace Servers
                 if (u == null && device.Length > 0) u = users.Values.FirstOrDefault(x => x.deviceId == device && (fb.Length == 0 || x.facebookId.Length == 0));
                 bool created = u == null;
                 if (created) { u = new GameUser { id = ++lastUserId }; users[u.id] = u; }
-                u.guest = false;
                 if (fb.Length > 0) u.facebookId = fb;
                 if (device.Length > 0) u.deviceId = device;
                 if (name.Length > 0) u.username = name;
@@ -433,22 +431,6 @@ namespace Servers
         }
 
         // ---- for tests and logs ----
-
-        public JArray RoomsJson()
-        {
-            lock (gate)
-                return new JArray(rooms.Values.Select(r => (JToken)Snapshot(r, null, "")["room"]));
-        }
-
-        public JArray UsersJson()
-        {
-            lock (gate)
-            {
-                JArray list = new JArray();
-                foreach (GameUser u in users.Values) list.Add(UserJson(u));
-                return list;
-            }
-        }
 
         public JArray ReportsJson() { lock (gate) return (JArray)reports.DeepClone(); }
 

@@ -31,27 +31,15 @@ namespace UnityEngine
                 return path;
             }
         }
-        public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static string version { get { return "1.0"; } }
         public static string bundleIdentifier { get { return "com.game.snakesandladders"; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
-        public static int loadedLevel { get { return Engine.LoadedScene; } }
-        public static string loadedLevelName { get { return Engine.LoadedSceneName; } }
         public static void LoadLevel(int index) { Engine.RequestScene(index); }
-        public static void LoadLevel(string name) { Engine.RequestScene(Engine.SceneIndex(name)); }
         public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestScene(index); }
-        public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestScene(Engine.SceneIndex(name)); }
 
         // The last address the game asked the system to open (a store page, a share link).
         public static string lastOpenedURL { get; private set; }

@@ -19,11 +19,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -39,30 +36,14 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-        public static bool GetKey(string name) { return GetKey(Parse(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-        public static bool GetButtonDown(string name) { return false; }
-        public static bool GetButton(string name) { return false; }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static bool multiTouchEnabled { get; set; }
         public static Touch[] touches { get { return touch.HasValue ? new[] { touch.Value } : new Touch[0]; } }
         public static int touchCount { get { return touch.HasValue ? 1 : 0; } }
         public static Touch GetTouch(int index) { if (!touch.HasValue || index != 0) throw new ArgumentException("Index out of bounds."); return touch.Value; }
-
-        static KeyCode Parse(string name)
-        {
-            KeyCode k;
-            return Enum.TryParse(name.Replace(" ", ""), true, out k) ? k : KeyCode.None;
-        }
 
         internal static void BeginFrame()
         {
@@ -102,7 +83,7 @@ namespace UnityEngine.Simulation
             Input.queued.Add(() =>
             {
                 Input.mouse = p; Input.down.Add(KeyCode.Mouse0); Input.held.Add(KeyCode.Mouse0);
-                Input.touch = new Touch { fingerId = 0, position = p, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.deltaTime };
+                Input.touch = new Touch { position = p, phase = TouchPhase.Began };
             });
         }
 
@@ -113,7 +94,7 @@ namespace UnityEngine.Simulation
                 Vector2 last = Input.mouse;
                 Input.mouse = p;
                 if (Input.touch.HasValue)
-                    Input.touch = new Touch { fingerId = 0, position = p, deltaPosition = p - last, phase = TouchPhase.Moved, tapCount = 1, deltaTime = Time.deltaTime };
+                    Input.touch = new Touch { position = p, deltaPosition = p - last, phase = TouchPhase.Moved };
             });
         }
 
@@ -123,7 +104,7 @@ namespace UnityEngine.Simulation
             {
                 Vector2 last = Input.mouse;
                 Input.mouse = p; Input.held.Remove(KeyCode.Mouse0); Input.up.Add(KeyCode.Mouse0);
-                Input.touch = new Touch { fingerId = 0, position = p, deltaPosition = p - last, phase = TouchPhase.Ended, tapCount = 1, deltaTime = Time.deltaTime };
+                Input.touch = new Touch { position = p, deltaPosition = p - last, phase = TouchPhase.Ended };
             });
         }
     }

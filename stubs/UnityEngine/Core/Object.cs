@@ -40,8 +40,6 @@ namespace UnityEngine
         }
         public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (Alive(obj)) obj.DestroyNow(); }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         // What a destroy does to this kind of object; GameObject and Component override it.
         internal virtual void DestroyNow() { isDestroyed = true; }
@@ -53,14 +51,8 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) { return Clone(original, null, null, null, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation, null, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, position, rotation, parent, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, null, null, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Clone(original, null, null, parent, instantiateInWorldSpace); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null, false); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, position, rotation, null, false); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, position, rotation, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, null, null, parent, false); }
 
         static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool worldStays)
         {

@@ -23,10 +23,7 @@ namespace UnityEngine
             if (found is GameObject && typeof(Component).IsAssignableFrom(type)) return ((GameObject)found).GetComponent(type);
             return Placeholder(path, type);
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-        public static void UnloadAsset(Object asset) { }
 
         static Object Placeholder(string path, Type type)
         {
@@ -53,8 +50,5 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public TextAsset() { }
-        public TextAsset(string text) { this.text = text; }
-        public string text { get; private set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
     }
 }

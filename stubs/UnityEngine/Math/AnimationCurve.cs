@@ -23,7 +23,6 @@ namespace UnityEngine
         // A copy of the keys; assigning replaces them (sorted by time).
         public Keyframe[] keys
         {
-            get { return m_Keys.ToArray(); }
             set
             {
                 m_Keys = new List<Keyframe>();
@@ -31,13 +30,6 @@ namespace UnityEngine
                 SortKeys();
             }
         }
-
-        public int length { get { return m_Keys.Count; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-        public WrapMode preWrapMode { get { return m_PreWrapMode; } set { m_PreWrapMode = value; } }
-        public WrapMode postWrapMode { get { return m_PostWrapMode; } set { m_PostWrapMode = value; } }
 
         // ---- Factories ------------------------------------------------------------------
 
@@ -60,94 +52,7 @@ namespace UnityEngine
                 new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
 
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, value));
-            return new AnimationCurve(
-                new Keyframe(timeStart, value, 0f, 0f),
-                new Keyframe(timeEnd, value, 0f, 0f));
-        }
-
         // ---- Editing --------------------------------------------------------------------
-
-        // Adds a key with automatically computed smooth tangents; returns its index, or -1
-        // when a key already exists at that time.
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index >= 0) SmoothTangents(index, 0f);
-            return index;
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-                if (m_Keys[i].time == key.time) return -1;
-
-            int index = 0;
-            while (index < m_Keys.Count && m_Keys[index].time < key.time) index++;
-            m_Keys.Insert(index, key);
-            return index;
-        }
-
-        // Replaces the key at index; returns the key's new index (keys stay sorted by time),
-        // or -1 when another key already sits at the new time.
-        public int MoveKey(int index, Keyframe key)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-                if (i != index && m_Keys[i].time == key.time) return -1;
-            m_Keys.RemoveAt(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-
-        public void ClearKeys() { m_Keys.Clear(); }
-
-        public void CopyFrom(AnimationCurve other)
-        {
-            if (other == null) throw new ArgumentNullException("other");
-            m_Keys = new List<Keyframe>(other.m_Keys);
-            m_PreWrapMode = other.m_PreWrapMode;
-            m_PostWrapMode = other.m_PostWrapMode;
-        }
-
-        // Sets the key's in and out tangents to one slope, from the neighbouring keys
-        // (weight 0 = average of the slopes to the previous and next key).
-        public void SmoothTangents(int index, float weight)
-        {
-            if (index < 0 || index >= m_Keys.Count) return;
-            Keyframe key = m_Keys[index];
-            float slope = 0f;
-            bool hasPrev = index > 0;
-            bool hasNext = index < m_Keys.Count - 1;
-            if (hasPrev && hasNext)
-            {
-                Keyframe prev = m_Keys[index - 1];
-                Keyframe next = m_Keys[index + 1];
-                float slopeIn = SafeSlope(prev, key);
-                float slopeOut = SafeSlope(key, next);
-                float w = (weight + 1f) * 0.5f; // weight -1..1 -> favour in..out slope
-                slope = slopeIn * (1f - w) + slopeOut * w;
-            }
-            else if (hasPrev)
-            {
-                slope = SafeSlope(m_Keys[index - 1], key);
-            }
-            else if (hasNext)
-            {
-                slope = SafeSlope(key, m_Keys[index + 1]);
-            }
-            key.inTangent = slope;
-            key.outTangent = slope;
-            m_Keys[index] = key;
-        }
-
-        private static float SafeSlope(Keyframe a, Keyframe b)
-        {
-            float dt = b.time - a.time;
-            return dt != 0f ? (b.value - a.value) / dt : 0f;
-        }
 
         private void SortKeys()
         {

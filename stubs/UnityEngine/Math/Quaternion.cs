@@ -17,35 +17,7 @@ namespace UnityEngine
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-        public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 
         // ---- Euler angles ---------------------------------------------------------------
         // Unity's order: rotate z degrees about Z, then x about X, then y about Y (all about
@@ -74,13 +46,7 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return ToEulerDegrees(Normalize(this)); }
-            set { this = Euler(value); }
         }
-
-        public void SetEulerAngles(float x, float y, float z) { this = Euler(x, y, z); }
-        public void SetEulerAngles(Vector3 euler) { this = Euler(euler); }
-        public Vector3 ToEulerAngles() { return eulerAngles * Mathf.Deg2Rad; }
-        public static Vector3 ToEulerAngles(Quaternion rotation) { return rotation.eulerAngles * Mathf.Deg2Rad; }
 
         private static Vector3 ToEulerDegrees(Quaternion q)
         {
@@ -136,8 +102,6 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion AxisAngle(Vector3 axis, float angle) { return AngleAxis(angle * Mathf.Rad2Deg, axis); }
-
         public void ToAngleAxis(out float angle, out Vector3 axis)
         {
             Quaternion q = Normalize(this);
@@ -172,9 +136,6 @@ namespace UnityEngine
             Vector3 u = Vector3.Cross(f, r);
             return FromBasis(r, u, f);
         }
-
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
         // Quaternion from an orthonormal basis (the matrix columns).
         private static Quaternion FromBasis(Vector3 right, Vector3 up, Vector3 forward)
@@ -233,8 +194,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
         }
 
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
-
         // ---- Interpolation --------------------------------------------------------------
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
@@ -280,13 +239,6 @@ namespace UnityEngine
                 ta * a.w + tb * b.w));
         }
 
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f) return to;
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
         // ---- Algebra --------------------------------------------------------------------
 
         public static Quaternion Inverse(Quaternion rotation)
@@ -299,13 +251,6 @@ namespace UnityEngine
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-        // Angle in degrees between two rotations.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return IsEqualUsingDot(dot) ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
         private static bool IsEqualUsingDot(float dot) { return dot > 1f - kEpsilon; }
 
         public static Quaternion Normalize(Quaternion q)
@@ -314,8 +259,6 @@ namespace UnityEngine
             if (mag < Mathf.Epsilon) return identity;
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
-
-        public void Normalize() { this = Normalize(this); }
 
         public Quaternion normalized { get { return Normalize(this); } }
 
@@ -354,7 +297,6 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 
         public override string ToString() { return ToString(null, null); }
-        public string ToString(string format) { return ToString(format, null); }
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

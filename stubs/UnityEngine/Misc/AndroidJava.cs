@@ -16,11 +16,7 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { Answer(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Result<T>(Answer(methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { Answer(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Answer(methodName, args)); }
-        public T Get<T>(string fieldName) { return Result<T>(Answer(fieldName, new object[0])); }
         public T GetStatic<T>(string fieldName) { return Result<T>(Answer(fieldName, new object[0])); }
-        public void Set<T>(string fieldName, T val) { }
-        public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }
 
         object Answer(string member, object[] args)

@@ -6,20 +6,10 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 720;
-        public static int height { get; private set; } = 1280;
-        public static float dpi { get { return 320f; } }
-        public static bool fullScreen { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        public static int width { get; } = 720;
+        public static int height { get; } = 1280;
         // SleepTimeout.NeverSleep or SleepTimeout.SystemSetting, or seconds.
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
     }
 
     public static class SleepTimeout

@@ -31,11 +31,5 @@ namespace UnityEngine
                 catch (UnauthorizedAccessException) { return "00000000000000000000000000000000"; }
             }
         }
-        public static string deviceName { get { return "Phone"; } }
-        public static string deviceModel { get { return "Stand-in Phone"; } }
-        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-        public static string operatingSystem { get { return "Android OS 7.0 / API-24"; } }
-        public static int systemMemorySize { get { return 2048; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 }

@@ -388,7 +388,7 @@ namespace UnityEngine
                 Debug.LogWarning("Could't find network view with id " + key + " for RPC " + name);
                 return;
             }
-            NetworkMessageInfo info = new NetworkMessageInfo { senderPlayer = new NetworkPlayer(sender), sentAt = Time.realtimeSinceStartup, view = view };
+            NetworkMessageInfo info = new NetworkMessageInfo();
             if (!NetworkArgs.Invoke(view.gameObject, name, args, info))
                 Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to'" + view.gameObject.name + "'");
         }

@@ -13,8 +13,6 @@ namespace UnityEngine
         public override string ToString() { return index.ToString(); }
         public override bool Equals(object other) { return other is NetworkPlayer && ((NetworkPlayer)other).index == index; }
         public override int GetHashCode() { return index; }
-        public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.index == b.index; }
-        public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a.index != b.index; }
     }
 
     // Names a NetworkView on every peer: here derived from the path of its GameObject in the scene.
@@ -25,8 +23,6 @@ namespace UnityEngine
         public override string ToString() { return "ViewID " + key; }
         public override bool Equals(object other) { return other is NetworkViewID && ((NetworkViewID)other).key == key; }
         public override int GetHashCode() { return key == null ? 0 : key.GetHashCode(); }
-        public static bool operator ==(NetworkViewID a, NetworkViewID b) { return a.key == b.key; }
-        public static bool operator !=(NetworkViewID a, NetworkViewID b) { return a.key != b.key; }
     }
 
     // Marks a method that NetworkView.RPC may call.
@@ -52,11 +48,5 @@ namespace UnityEngine
     // Passed as the last argument of an [RPC] method that declares it.
     public struct NetworkMessageInfo
     {
-        internal NetworkPlayer senderPlayer;
-        internal double sentAt;
-        internal NetworkView view;
-        public NetworkPlayer sender { get { return senderPlayer; } }
-        public double timestamp { get { return sentAt; } }
-        public NetworkView networkView { get { return view; } }
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public class NetworkView : Behaviour
     {
-        public NetworkViewID viewID { get { return new NetworkViewID(Key); } }
-
         public void RPC(string name, RPCMode mode, params object[] args)
         {
             Network.SendRPC(this, name, mode, args);

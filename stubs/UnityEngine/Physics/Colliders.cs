@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return gameObject == null ? null : GetComponentInParent<Rigidbody>(); } }
     }
 
     public class BoxCollider : Collider
@@ -20,8 +19,8 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
+        public Vector3 center { get; }
+        public float radius { get; } = 0.5f;
     }
 
     [System.Flags]
@@ -31,12 +30,6 @@ namespace UnityEngine
     {
         public CharacterController() { Simulation.PhysicsWorld.Attach(); }
 
-        public float height { get; set; } = 2f;
-        public float radius { get; set; } = 0.5f;
-        public Vector3 center { get; set; }
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
-        public Vector3 velocity { get; private set; }
         // Nothing is there to stand on; a move that does not go up counts as pressed to the ground.
         public bool isGrounded { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
@@ -46,8 +39,6 @@ namespace UnityEngine
         {
             if (!enabled || !gameObject.activeInHierarchy) return CollisionFlags.None;
             transform.position += motion;
-            float dt = Time.deltaTime;
-            velocity = dt > 0f ? motion / dt : Vector3.zero;
             isGrounded = motion.y <= 0f;
             collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
             return collisionFlags;

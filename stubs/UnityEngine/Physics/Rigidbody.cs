@@ -36,22 +36,12 @@ namespace UnityEngine
 
         public Rigidbody() { PhysicsWorld.Add(this); }
 
-        public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(value, 1e-7f); } }
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
-        public float maxAngularVelocity { get; set; } = 7f;
+        public float mass { set { m_Mass = Mathf.Max(value, 1e-7f); } }
+        public float drag { get; }
+        public float angularDrag { get; } = 0.05f;
+        public bool useGravity { get; } = true;
+        public float maxAngularVelocity { get; } = 7f;
         public RigidbodyConstraints constraints { get; set; }
-        public bool freezeRotation
-        {
-            get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-            set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
-        }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public Vector3 centerOfMass { get; set; }
-        public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
         // Unity computes it from the colliders; here it is that of a solid box of the body's size
         // (see PhysicsWorld.Size), until it is set.
         public Vector3 inertiaTensor
@@ -63,7 +53,6 @@ namespace UnityEngine
                 float x2 = s.x * s.x, y2 = s.y * s.y, z2 = s.z * s.z;
                 return new Vector3(y2 + z2, x2 + z2, x2 + y2) * (m_Mass / 12f);
             }
-            set { m_Inertia = value; }
         }
         Vector3? m_Inertia;
 
@@ -85,11 +74,6 @@ namespace UnityEngine
             set { m_AngularVelocity = value; if (value != Vector3.zero) WakeUp(); }
         }
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; WakeUp(); } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; WakeUp(); } }
-        public void MovePosition(Vector3 position) { this.position = position; }
-        public void MoveRotation(Quaternion rot) { rotation = rot; }
-
         public void Sleep()
         {
             m_Sleeping = true;
@@ -98,11 +82,8 @@ namespace UnityEngine
             if (gameObject != null) { m_RestPosition = transform.position; m_RestRotation = transform.rotation; }
         }
         public void WakeUp() { m_Sleeping = false; PhysicsWorld.Attach(); }
-        public bool IsSleeping() { return m_Sleeping; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             switch (mode)
@@ -115,12 +96,8 @@ namespace UnityEngine
             WakeUp();
         }
 
-        public void AddRelativeForce(Vector3 force) { AddRelativeForce(force, ForceMode.Force); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-
         public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
         public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z), ForceMode.Force); }
-        public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             switch (mode)
@@ -131,16 +108,6 @@ namespace UnityEngine
                 default: m_AngularVelocityChange += torque; break;
             }
             WakeUp();
-        }
-
-        public void AddRelativeTorque(Vector3 torque) { AddRelativeTorque(torque, ForceMode.Force); }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { AddTorque(transform.TransformDirection(torque), mode); }
-
-        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
-        {
-            AddForce(force, mode);
-            AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
         }
 
         // A torque divided by the inertia about the body's own axes.

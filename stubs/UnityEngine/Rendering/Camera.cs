@@ -10,28 +10,20 @@ namespace UnityEngine
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; }
+        public float orthographicSize { get; } = 5f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         // The part of the screen the camera draws to, from 0 to 1 (viewport coordinates).
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public Rect rect { get; } = new Rect(0f, 0f, 1f, 1f);
 
         public Rect pixelRect
         {
             get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
-            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect
         {
             get { if (m_Aspect > 0f) return m_Aspect; Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
-            set { m_Aspect = value; }
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // The first enabled camera tagged "MainCamera" among the live, active objects.
         public static Camera main
@@ -95,6 +87,5 @@ namespace UnityEngine
             Vector3 direction = orthographic ? transform.forward : near - transform.position;
             return new Ray(near, direction);
         }
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }
 }

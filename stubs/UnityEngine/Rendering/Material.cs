@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material and Shader: a material keeps its named colors, floats, textures and
+// Stand-in for Unity's Material and Shader: a material keeps its named colors, floats and
 // texture offsets and scales; nothing is drawn.
 using System.Collections.Generic;
 
@@ -64,30 +64,15 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-
-        public bool HasProperty(string name)
-        {
-            return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name);
-        }
 
         public void SetColor(string name, Color value) { Own(); colors[name] = value; }
         public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
 
         public void SetFloat(string name, float value) { Own(); floats[name] = value; }
-        public float GetFloat(string name) { float f; return floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
-
-        public void SetTexture(string name, Texture value) { Own(); textures[name] = value; }
-        public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
 
         public void SetTextureOffset(string name, Vector2 value) { Own(); offsets[name] = value; }
         public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
         public void SetTextureScale(string name, Vector2 value) { Own(); scales[name] = value; }
-        public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : Vector2.one; }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Mesh: keeps its vertex data (vertices, uv, normals, triangles, colors) as
-// copies, as Unity's properties do; nothing is drawn.
+// Stand-in for Unity's Mesh: keeps its vertex data (vertices, uv) as copies, as Unity's
+// properties do; nothing is drawn.
 namespace UnityEngine
 {
     public class Mesh : Object
@@ -13,24 +13,10 @@ namespace UnityEngine
 
         public Mesh() { name = ""; }
 
-        public int vertexCount { get { return m_Vertices.Length; } }
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = Copy(value); } }
-        public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = Copy(value); } }
-        public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = Copy(value); } }
-        public Vector2[] uv2 { get { return (Vector2[])m_UV2.Clone(); } set { m_UV2 = Copy(value); } }
-        public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = Copy(value); } }
-        public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = Copy(value); } }
+        public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } }
 
         static T[] Copy<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
-
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_UV = new Vector2[0];
-            m_UV2 = new Vector2[0]; m_Colors = new Color[0]; m_Triangles = new int[0];
-        }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
-        public void MarkDynamic() { }
 
         // The copy a MeshFilter makes for its own mesh.
         internal Mesh Copy()

@@ -24,18 +24,12 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.format = format;
             name = "";
         }
 
-        public TextureFormat format { get; private set; }
-
         // Reading the screen gives nothing to read here: the texture stays blank.
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public bool Resize(int width, int height) { this.width = width; this.height = height; return true; }
 
         // Takes the size of a PNG or JPEG image; other bytes leave the texture as it is and give false.
         public bool LoadImage(byte[] data)
@@ -129,26 +123,13 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-
-        Sprite() : this(new Texture2D(8, 8)) { }
-        Sprite(Texture2D texture) { this.texture = texture; rect = new Rect(0, 0, texture.width, texture.height); pixelsPerUnit = 100f; }
+        Sprite() { }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             if (texture == null) { Debug.LogError("Sprite.Create: the texture is null"); return null; }
-            // Unity's pivot argument is relative to the rect (0..1); the sprite keeps it in pixels.
-            return new Sprite(texture)
-            {
-                rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                pixelsPerUnit = pixelsPerUnit,
-                name = texture.name
-            };
+            return new Sprite { name = texture.name };
         }
     }
 }

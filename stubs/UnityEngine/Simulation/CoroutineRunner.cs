@@ -13,8 +13,6 @@ namespace UnityEngine.Simulation
     {
         readonly List<Coroutine> running = new List<Coroutine>();
 
-        public int Count { get { return running.Count; } }
-
         public Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             if (routine == null) return null;

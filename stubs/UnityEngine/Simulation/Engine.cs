@@ -39,17 +39,11 @@ namespace UnityEngine.Simulation
         public static bool CreatingAssets { get; private set; }
         public static bool QuitRequested { get; internal set; }
         public static int LoadedScene { get; private set; } = -1;
-        public static string LoadedSceneName { get; private set; } = "";
 
         // Registers the builder of a scene: it creates the scene's objects and sets their fields.
         public static void RegisterScene(int index, string name, Action build)
         {
             scenes[index] = new KeyValuePair<string, Action>(name, build);
-        }
-        public static int SceneIndex(string name)
-        {
-            foreach (var s in scenes) if (s.Value.Key == name) return s.Key;
-            return -1;
         }
 
         // Creates templates (prefabs, resources): objects that are not in the scene and never wake.
@@ -179,7 +173,6 @@ namespace UnityEngine.Simulation
             foreach (GameObject g in LiveObjects())
                 if (g.transform.parent == null && !g.keptOnLoad) g.DestroyNow();
             LoadedScene = index;
-            LoadedSceneName = scene.Key;
             BeginDefer();
             try { scene.Value(); }
             finally { EndDefer(); }

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: MonoBehaviour.Invoke and InvokeRepeating, in scaled time.
+// Part of the engine stand-in: MonoBehaviour.Invoke, in scaled time.
 using System.Collections.Generic;
 
 namespace UnityEngine.Simulation
@@ -15,10 +15,6 @@ namespace UnityEngine.Simulation
         public void Cancel(MonoBehaviour owner, string method)
         {
             pending.RemoveAll(p => ReferenceEquals(p.owner, owner) && (method == null || p.method == method));
-        }
-        public bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return pending.Exists(p => ReferenceEquals(p.owner, owner) && (method == null || p.method == method));
         }
         public void Clear() { pending.Clear(); }
 

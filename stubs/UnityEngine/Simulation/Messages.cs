@@ -30,8 +30,6 @@ namespace UnityEngine.Simulation
             return found;
         }
 
-        public static bool Has(object target, string name) { return Find(target.GetType(), name).Length > 0; }
-
         // Calls the message; returns whether the script has it.
         public static bool Send(MonoBehaviour target, string name, object value, bool runCoroutine)
         {

@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable() { }
 
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
     }
 
     public class EventSystem : UIBehaviour
@@ -19,10 +18,8 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { return s_Current != null ? s_Current : null; }
-            set { s_Current = value; }
         }
 
-        public GameObject currentSelectedGameObject { get { return m_CurrentSelected != null ? m_CurrentSelected : null; } }
         public bool alreadySelecting { get; private set; }
 
         public void SetSelectedGameObject(GameObject selected)
@@ -32,9 +29,6 @@ namespace UnityEngine.EventSystems
             m_CurrentSelected = selected;
             alreadySelecting = false;
         }
-
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
 
         protected override void OnEnable()
         {

@@ -1,6 +1,5 @@
-// Stand-in for Unity's UI InputField: keeps its text (cut to characterLimit, filtered by the
-// content type's character rule) and shows it in its text component; onValueChanged fires when the
-// text changes, onEndEdit when editing ends (DeactivateInputField) or when invoked.
+// Stand-in for Unity's UI InputField: keeps its text and shows it in its text component;
+// onValueChanged fires when the text changes.
 using System;
 using System.Text;
 using UnityEngine.Events;
@@ -13,72 +12,23 @@ namespace UnityEngine.UI
         public enum InputType { Standard, AutoCorrect, Password }
         public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] Text m_TextComponent;
         [SerializeField] Graphic m_Placeholder;
-        [SerializeField] ContentType m_ContentType = ContentType.Standard;
         [SerializeField] InputType m_InputType = InputType.Standard;
         [SerializeField] CharacterValidation m_CharacterValidation = CharacterValidation.None;
         [SerializeField] LineType m_LineType = LineType.SingleLine;
         [SerializeField] int m_CharacterLimit;
         [SerializeField] char m_AsteriskChar = '*';
-        [SerializeField] bool m_ReadOnly;
         [SerializeField] protected string m_Text = "";
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         bool m_Focused;
 
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
         public OnChangeEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
-
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; } }
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set { m_CharacterLimit = Math.Max(0, value); if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit) text = m_Text; }
-        }
-        public LineType lineType { get { return m_LineType; } set { m_LineType = value; } }
-        public bool multiLine { get { return m_LineType != LineType.SingleLine; } }
-        public InputType inputType { get { return m_InputType; } set { m_InputType = value; } }
-        public CharacterValidation characterValidation { get { return m_CharacterValidation; } set { m_CharacterValidation = value; } }
-        public char asteriskChar { get { return m_AsteriskChar; } set { m_AsteriskChar = value; UpdateLabel(); } }
-        public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-        public bool isFocused { get { return m_Focused; } }
-
-        // Setting a content type sets the line type, input type and character rule that go with it.
-        public ContentType contentType
-        {
-            get { return m_ContentType; }
-            set
-            {
-                m_ContentType = value;
-                switch (value)
-                {
-                    case ContentType.Standard: Apply(InputType.Standard, CharacterValidation.None); break;
-                    case ContentType.Autocorrected: Apply(InputType.AutoCorrect, CharacterValidation.None); break;
-                    case ContentType.IntegerNumber: case ContentType.Pin: m_LineType = LineType.SingleLine; Apply(value == ContentType.Pin ? InputType.Password : InputType.Standard, CharacterValidation.Integer); break;
-                    case ContentType.DecimalNumber: m_LineType = LineType.SingleLine; Apply(InputType.Standard, CharacterValidation.Decimal); break;
-                    case ContentType.Alphanumeric: m_LineType = LineType.SingleLine; Apply(InputType.Standard, CharacterValidation.Alphanumeric); break;
-                    case ContentType.Name: m_LineType = LineType.SingleLine; Apply(InputType.Standard, CharacterValidation.Name); break;
-                    case ContentType.EmailAddress: m_LineType = LineType.SingleLine; Apply(InputType.Standard, CharacterValidation.EmailAddress); break;
-                    case ContentType.Password: m_LineType = LineType.SingleLine; Apply(InputType.Password, CharacterValidation.None); break;
-                }
-                UpdateLabel();
-            }
-        }
-
-        void Apply(InputType input, CharacterValidation validation) { m_InputType = input; m_CharacterValidation = validation; }
 
         public string text
         {
@@ -136,14 +86,6 @@ namespace UnityEngine.UI
         {
             if (!IsActive() || !IsInteractable()) return;
             m_Focused = true;
-        }
-
-        // Ends editing: onEndEdit fires with the text if the field was being edited.
-        public void DeactivateInputField()
-        {
-            if (!m_Focused) return;
-            m_Focused = false;
-            onEndEdit.Invoke(m_Text);
         }
 
         public override void Select()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI Selectable: keeps interactable and its target graphic; selecting tells
+// Stand-in for Unity's UI Selectable: keeps interactable; selecting tells
 // the current EventSystem. Interaction is also refused under a CanvasGroup that is not interactable.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -9,11 +9,8 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+        public bool interactable { set { m_Interactable = value; } }
 
         // interactable, and every enabled CanvasGroup above (up to one that ignores its parents) allows it.
         public virtual bool IsInteractable()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI Shadow and Outline effects: keep their color and distance; draw nothing.
+// Stand-in for Unity's UI Shadow and Outline effects: keep their color; draw nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -6,13 +6,8 @@ namespace UnityEngine.UI
     public class Shadow : UIBehaviour
     {
         [SerializeField] Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] bool m_UseGraphicAlpha = true;
 
-        public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
-        public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; } }
-        public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } set { m_UseGraphicAlpha = value; } }
-        public Graphic graphic { get { return GetComponent<Graphic>(); } }
+        public Color effectColor { set { m_EffectColor = value; } }
     }
 
     public class Outline : Shadow { }

@@ -14,7 +14,6 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleTransition toggleTransition = ToggleTransition.Fade;
-        public Graphic graphic;
         [SerializeField] ToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
@@ -22,7 +21,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
@@ -31,7 +29,6 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get { return m_Group; }
-            set { SetToggleGroup(value, true); }
         }
 
         void SetToggleGroup(ToggleGroup newGroup, bool setMember)
@@ -76,7 +73,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_AllowSwitchOff;
         List<Toggle> m_Toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
+        public bool allowSwitchOff { get { return m_AllowSwitchOff; } }
 
         // Members: registered toggles that still name this group (a clone's list may hold others).
         List<Toggle> Members() { return m_Toggles.Where(t => t != null && t.group == this).ToList(); }
@@ -95,15 +92,5 @@ namespace UnityEngine.UI
         }
 
         public bool AnyTogglesOn() { return Members().Any(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return Members().Where(t => t.isOn); }
-
-        public void SetAllTogglesOff() { SetAllTogglesOff(true); }
-        public void SetAllTogglesOff(bool sendCallback)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in Members()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            m_AllowSwitchOff = old;
-        }
     }
 }

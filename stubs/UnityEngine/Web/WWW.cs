@@ -30,22 +30,17 @@ namespace UnityEngine
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             var h = headers == null ? new Dictionary<string, string>() : new Dictionary<string, string>(headers);
             if (postData != null && !h.ContainsKey("Content-Type")) h["Content-Type"] = "application/x-www-form-urlencoded";
             task = Task.Run(() => Run(url, postData, h));
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return done; } }
         // A coroutine that yields the request resumes on the next frame with it done: the frame
         // waits for the answer (up to 10 s), as simulated time does not pass while it is on its way.
         public override bool keepWaiting { get { if (!done) task.Wait(10000); return !done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public float uploadProgress { get { return done ? 1f : 0f; } }
         public int bytesDownloaded { get { return done ? body.Length : 0; } }
         public string error { get { return done ? failure : null; } }
-        public byte[] bytes { get { return done ? body : new byte[0]; } }
         public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
         public Dictionary<string, string> responseHeaders { get { return done ? received : new Dictionary<string, string>(); } }
 
@@ -58,7 +53,6 @@ namespace UnityEngine
                 return t;
             }
         }
-        public void LoadImageIntoTexture(Texture2D tex) { if (done && tex != null) tex.LoadImage(body); }
 
         public void Dispose() { cancel.Cancel(); }
 
@@ -110,7 +104,5 @@ namespace UnityEngine
         // Unity's URL escaping: spaces become '+', other reserved characters %xx (lower-case hex).
         public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
         public static string EscapeURL(string s, Encoding e) { return s == null ? null : HttpUtility.UrlEncode(s, e); }
-        public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
-        public static string UnEscapeURL(string s, Encoding e) { return s == null ? null : HttpUtility.UrlDecode(s, e); }
     }
 }

@@ -17,18 +17,11 @@ namespace ExitGames.Client.Photon.Chat
         {
             this.listener = listener;
             State = ChatState.Uninitialized;
-            PublicChannels = new Dictionary<string, ChatChannel>();
-            PrivateChannels = new Dictionary<string, ChatChannel>();
         }
 
         public ChatState State { get; private set; }
         public string UserId { get; private set; }
-        public string AppId { get; private set; }
-        public string AppVersion { get; private set; }
         public bool CanChat { get { return State == ChatState.ConnectedToFrontEnd; } }
-
-        public readonly Dictionary<string, ChatChannel> PublicChannels;
-        public readonly Dictionary<string, ChatChannel> PrivateChannels;
 
         string IChatPeer.ChatUserId { get { return UserId; } }
 
@@ -40,8 +33,6 @@ namespace ExitGames.Client.Photon.Chat
                 listener.DebugReturn(DebugLevel.WARNING, "Connect() ignored: the chat client is already connected or connecting.");
                 return false;
             }
-            AppId = appId;
-            AppVersion = appVersion;
             UserId = authValues != null && !string.IsNullOrEmpty(authValues.UserId) ? authValues.UserId : Guid.NewGuid().ToString();
             cloud = PhotonCloud.Instance;
             ChangeState(ChatState.ConnectingToFrontEnd);
@@ -107,16 +98,8 @@ namespace ExitGames.Client.Photon.Chat
             return true;
         }
 
-        public bool RemoveFriends(string[] friends)
-        {
-            if (!Ready("RemoveFriends") || friends == null) return false;
-            cloud.ChatRemoveFriends(this, friends);
-            return true;
-        }
-
         // Keeps the status message as it was.
         public bool SetOnlineStatus(int status) { return SetOnlineStatus(status, null, true); }
-        public bool SetOnlineStatus(int status, object message) { return SetOnlineStatus(status, message, false); }
         public bool SetOnlineStatus(int status, object message, bool skipMessage)
         {
             if (!Ready("SetOnlineStatus")) return false;
@@ -132,8 +115,6 @@ namespace ExitGames.Client.Photon.Chat
             return true;
         }
 
-        public bool Subscribe(string[] channels) { return Subscribe(channels, 0); }
-
         // No history is kept, so messagesFromHistory brings nothing.
         public bool Subscribe(string[] channels, int messagesFromHistory)
         {
@@ -145,32 +126,7 @@ namespace ExitGames.Client.Photon.Chat
             }
             string[] names = channels.ToArray();
             bool[] results = cloud.ChatSubscribe(this, names);
-            pending.Add(() =>
-            {
-                for (int i = 0; i < names.Length; i++)
-                    if (results[i] && !PublicChannels.ContainsKey(names[i])) PublicChannels[names[i]] = new ChatChannel(names[i]);
-                listener.OnSubscribed(names, results);
-            });
-            return true;
-        }
-
-        public bool Unsubscribe(string[] channels)
-        {
-            if (!Ready("Unsubscribe") || channels == null || channels.Length == 0) return false;
-            string[] names = channels.ToArray();
-            cloud.ChatUnsubscribe(this, names);
-            pending.Add(() =>
-            {
-                foreach (string c in names) PublicChannels.Remove(c);
-                listener.OnUnsubscribed(names);
-            });
-            return true;
-        }
-
-        public bool PublishMessage(string channelName, object message)
-        {
-            if (!Ready("PublishMessage")) return false;
-            cloud.ChatPublish(this, channelName, message);
+            pending.Add(() => listener.OnSubscribed(names, results));
             return true;
         }
 
@@ -181,24 +137,7 @@ namespace ExitGames.Client.Photon.Chat
 
         void IChatPeer.PrivateMessage(string sender, object message, string channelName)
         {
-            pending.Add(() =>
-            {
-                ChatChannel channel;
-                if (!PrivateChannels.TryGetValue(channelName, out channel))
-                    PrivateChannels[channelName] = channel = new ChatChannel(channelName) { IsPrivate = true };
-                channel.Add(sender, message);
-                listener.OnPrivateMessage(sender, message, channelName);
-            });
-        }
-
-        void IChatPeer.ChannelMessage(string channelName, string sender, object message)
-        {
-            pending.Add(() =>
-            {
-                ChatChannel channel;
-                if (PublicChannels.TryGetValue(channelName, out channel)) channel.Add(sender, message);
-                listener.OnGetMessages(channelName, new[] { sender }, new[] { message });
-            });
+            pending.Add(() => listener.OnPrivateMessage(sender, message, channelName));
         }
     }
 }

@@ -4,13 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon.Chat;
 
-// What the chat server tells a connected chat user: the game's ChatClient, or a test's PhotonRemoteChatUser.
+// What the chat server tells a connected chat user: the game's ChatClient.
 internal interface IChatPeer
 {
     string ChatUserId { get; }
     void StatusUpdate(string user, int status, bool gotMessage, object message);
     void PrivateMessage(string sender, object message, string channelName);
-    void ChannelMessage(string channelName, string sender, object message);
 }
 
 public sealed partial class PhotonCloud
@@ -19,7 +18,6 @@ public sealed partial class PhotonCloud
     {
         internal IChatPeer Peer;
         internal readonly HashSet<string> Friends = new HashSet<string>();
-        internal readonly HashSet<string> Channels = new HashSet<string>();
     }
 
     readonly List<ChatSession> chatSessions = new List<ChatSession>();
@@ -33,8 +31,6 @@ public sealed partial class PhotonCloud
         if (userId == null || !chatSessions.Any(s => s.Peer.ChatUserId == userId) || !chatStatus.TryGetValue(userId, out status)) return ChatUserStatus.Offline;
         return status == ChatUserStatus.Invisible ? ChatUserStatus.Offline : status;
     }
-
-    public string[] ChatUsers { get { return chatSessions.Select(s => s.Peer.ChatUserId).Distinct().ToArray(); } }
 
     ChatSession Session(IChatPeer p) { return chatSessions.FirstOrDefault(s => s.Peer == p); }
 
@@ -88,13 +84,6 @@ public sealed partial class PhotonCloud
         }
     }
 
-    internal void ChatRemoveFriends(IChatPeer p, string[] friends)
-    {
-        ChatSession s = Session(p);
-        if (s == null || friends == null) return;
-        foreach (string f in friends) s.Friends.Remove(f);
-    }
-
     void TellFriendsOf(string userId, bool withMessage)
     {
         int status = GetChatStatus(userId);
@@ -116,20 +105,6 @@ public sealed partial class PhotonCloud
     internal bool[] ChatSubscribe(IChatPeer p, string[] channels)
     {
         ChatSession s = Session(p);
-        return channels.Select(c => s != null && c != null && (s.Channels.Add(c) || true)).ToArray();
-    }
-
-    internal void ChatUnsubscribe(IChatPeer p, string[] channels)
-    {
-        ChatSession s = Session(p);
-        if (s != null) foreach (string c in channels) s.Channels.Remove(c);
-    }
-
-    internal void ChatPublish(IChatPeer p, string channel, object message)
-    {
-        ChatSession sender = Session(p);
-        if (sender == null || !sender.Channels.Contains(channel)) return;
-        foreach (ChatSession s in chatSessions.ToArray())
-            if (s.Channels.Contains(channel)) s.Peer.ChannelMessage(channel, p.ChatUserId, message);
+        return channels.Select(c => s != null && c != null).ToArray();
     }
 }
