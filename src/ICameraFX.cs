@@ -1,8 +1,5 @@
 /// <summary>
-/// A camera effect (GameWinFX): Initialize sets it up, Execute plays it, Destruct removes it.
+/// A camera effect (GameWinFX).
 /// </summary>
 public interface ICameraFX {
-	void Initialize();
-	void Execute();
-	void Destruct();
 }

@@ -5,5 +5,4 @@
 public interface IPower {
 	void Execute();
 	void Dispose();
-	PowerType GetPowerType();
 }

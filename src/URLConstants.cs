@@ -1,7 +1,6 @@
 /// <summary>
 /// The addresses the game's web calls go to. Each one is a setting: the host and the tests point
-/// them at the servers' stand-ins on 127.0.0.1. The addresses under a base follow the base unless
-/// they are set themselves.
+/// them at the servers' stand-ins on 127.0.0.1. The addresses under a base follow the base.
 /// </summary>
 public static class URLConstants
 {
@@ -17,55 +16,40 @@ public static class URLConstants
     /// <summary>The page MainUIManager fetches to tell whether the internet can be reached.</summary>
     public static string InternetCheckURL = "http://google.com";
 
-    static string randomProfile;
-    static string fakeOrRealOpponent;
-    static string upgrade;
-    static string roomAttribute;
-    static string adsAttribute;
-    static string wheelOfFortuneAttribute;
-    static string inApp;
-
     /// <summary>A random player profile for the fake opponent: {"results":[{"name":{"first"},"picture":{"thumbnail"}}]}.</summary>
     public static string randomProfileApi
     {
-        get { return randomProfile ?? ServerAddress + "random-profile"; }
-        set { randomProfile = value; }
+        get { return ServerAddress + "random-profile"; }
     }
 
     /// <summary>Tells the server whether a match's opponent was fake or real (form: emailId, oponentStat).</summary>
     public static string FakeOrRealOpponentApi
     {
-        get { return fakeOrRealOpponent ?? ServerAddress + "fake-or-real"; }
-        set { fakeOrRealOpponent = value; }
+        get { return ServerAddress + "fake-or-real"; }
     }
 
     public static string UpgradeURL
     {
-        get { return upgrade ?? SNLServerAddress + "SnakesNLadders/api/powers_upgrade/get"; }
-        set { upgrade = value; }
+        get { return SNLServerAddress + "SnakesNLadders/api/powers_upgrade/get"; }
     }
 
     public static string RoomAttributeURL
     {
-        get { return roomAttribute ?? SNLServerAddress + "SnakesNLadders/api/rooms/get"; }
-        set { roomAttribute = value; }
+        get { return SNLServerAddress + "SnakesNLadders/api/rooms/get"; }
     }
 
     public static string AdsAttributeURL
     {
-        get { return adsAttribute ?? SNLServerAddress + "SnakesNLadders/api/ads/get"; }
-        set { adsAttribute = value; }
+        get { return SNLServerAddress + "SnakesNLadders/api/ads/get"; }
     }
 
     public static string WheelOfFGortuneAttributeURL
     {
-        get { return wheelOfFortuneAttribute ?? SNLServerAddress + "SnakesNLadders/api/wheel_of_fortune/get"; }
-        set { wheelOfFortuneAttribute = value; }
+        get { return SNLServerAddress + "SnakesNLadders/api/wheel_of_fortune/get"; }
     }
 
     public static string InAppURL
     {
-        get { return inApp ?? SNLServerAddress + "SnakesNLadders/api/in_app_items/get"; }
-        set { inApp = value; }
+        get { return SNLServerAddress + "SnakesNLadders/api/in_app_items/get"; }
     }
 }
