@@ -44,15 +44,16 @@ namespace Host
         // Runs one command line; false on quit.
         public static bool Execute(string line)
         {
-            string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            line = line.Trim();
+            string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             // A name with spaces is quoted: "Toggle - Shake" OnClick
-            if (line.Trim().StartsWith("\""))
+            if (line.StartsWith("\""))
             {
-                string[] quoted = line.Trim().Substring(1).Split(new[] { '"' }, 2);
+                string[] quoted = line.Substring(1).Split(new[] { '"' }, 2);
                 w = new[] { quoted[0] }.Concat(quoted[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
             }
             if (w.Length == 0 || w[0].StartsWith("#")) return true;
-            Console.WriteLine("> " + line.Trim());
+            Console.WriteLine("> " + line);
             switch (w[0])
             {
                 case "quit":

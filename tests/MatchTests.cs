@@ -12,9 +12,7 @@ namespace Tests
         static GameRun Match(int players, int seed = 1, bool chests = false, int[] characterSteps = null)
         {
             GameRun run = new GameRun();
-            SNLRandom.SetSeed(seed);
-            GlobalProperties.random = new System.Random(seed);
-            Random.InitState(seed);
+            Seed(seed);
             run.Do("MainScreen OnTogglePowerChest " + chests);
             run.Do("MainScreen SetTotalPlayers " + players);
             run.Do("UIRoot OpenPlayerEditingScreen");
@@ -25,6 +23,14 @@ namespace Tests
             run.Do("UIRoot LoadGamePlay");
             run.Do("wait 3");
             return run;
+        }
+
+        // Seeds the game's random sources: the board, the chests, the BOT and the dice.
+        internal static void Seed(int seed)
+        {
+            SNLRandom.SetSeed(seed);
+            GlobalProperties.random = new System.Random(seed);
+            Random.InitState(seed);
         }
 
         // Throws the die by the swipe the game reads, then waits for the next throw.

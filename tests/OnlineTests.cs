@@ -238,9 +238,7 @@ namespace Tests
             using (GameRun run = Start())
             {
                 // Seeded, so that the board and the throws are the same each run.
-                SNLRandom.SetSeed(1);
-                GlobalProperties.random = new System.Random(1);
-                UnityEngine.Random.InitState(1);
+                MatchTests.Seed(1);
                 HostAndLoseTheGuest(run);
                 GameManager.Instance.currentPlayer.SetPosition(GlobalProperties.totalGameplayStair - 6, 0.5f);
                 int throws = 0;
