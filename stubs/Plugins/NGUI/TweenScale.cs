@@ -1,11 +1,9 @@
-// Stand-in for the NGUI plug-in's TweenScale: PlayForward/PlayReverse move the local scale from 'from' to 'to' (or back) over 'duration' in scaled time.
+// Stand-in for the NGUI plug-in's TweenScale: PlayForward/PlayReverse move the local scale from 'from' to one (or back) over a second of scaled time.
 using UnityEngine;
 
 public class TweenScale : MonoBehaviour
 {
     public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
-    public float duration = 1f;
 
     float factor;
     int direction;
@@ -22,14 +20,14 @@ public class TweenScale : MonoBehaviour
     void Update()
     {
         if (direction == 0) return;
-        factor += direction * (duration > 0f ? Time.deltaTime / duration : 1f);
+        factor += direction * Time.deltaTime;
         Apply();
     }
 
     void Apply()
     {
         factor = Mathf.Clamp01(factor);
-        transform.localScale = Vector3.Lerp(from, to, factor);
+        transform.localScale = Vector3.Lerp(from, Vector3.one, factor);
         if ((direction > 0 && factor >= 1f) || (direction < 0 && factor <= 0f)) direction = 0;
     }
 }

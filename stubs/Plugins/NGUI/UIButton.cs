@@ -1,4 +1,4 @@
-// Stand-in for the NGUI plug-in's UIButton: UIButton.current is the button being clicked, which the host sets for a tap.
+// Stand-in for the NGUI plug-in's UIButton: UIButton.current is the button being clicked; no NGUI button is clicked here, so it stays null.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour

@@ -12,7 +12,7 @@ public sealed partial class PhotonCloud
     internal const string ServerAddress = "in-process Photon cloud";
 
     // Photon's operation error codes.
-    internal const short GameIdAlreadyExists = 32766, GameFull = 32765, GameClosed = 32764, GameDoesNotExist = 32758;
+    internal const short GameIdAlreadyExists = 32766, GameFull = 32765, GameDoesNotExist = 32758;
 
     static PhotonCloud instance;
 
@@ -28,22 +28,14 @@ public sealed partial class PhotonCloud
         instance = new PhotonCloud();
     }
 
-    // False: connecting fails as it does without internet (OnFailedToConnectToPhoton; a ChatClient gets OnDisconnected).
-    public bool Reachable = true;
-
-    // What PhotonNetwork.GetPing() answers.
-    public int PingMilliseconds = 0;
-
     readonly List<CloudPeer> peers = new List<CloudPeer>();
     readonly List<CloudRoom> rooms = new List<CloudRoom>();
 
     // ---- connections and the lobby ----
 
-    internal bool Connect(CloudPeer p)
+    internal void Connect(CloudPeer p)
     {
-        if (!Reachable) return false;
         if (!peers.Contains(p)) peers.Add(p);
-        return true;
     }
 
     internal void Disconnect(CloudPeer p)
@@ -53,16 +45,16 @@ public sealed partial class PhotonCloud
         peers.Remove(p);
     }
 
-    internal void JoinLobby(CloudPeer p, string lobby) { p.Lobby = lobby ?? string.Empty; }
+    internal void JoinLobby(CloudPeer p) { p.Lobby = string.Empty; }
 
     static bool SameVersion(string a, string b) { return a == null || b == null || a == b; }
 
-    static bool Listed(CloudRoom r) { return r.Open && r.Visible && (r.MaxPlayers == 0 || r.Actors.Count < r.MaxPlayers); }
+    static bool Listed(CloudRoom r) { return r.Visible && (r.MaxPlayers == 0 || r.Actors.Count < r.MaxPlayers); }
 
-    // The lobby's list: the open, visible rooms that are not full, with their lobby properties only.
-    internal RoomInfo[] RoomList(CloudPeer p, string lobby)
+    // The lobby's list: the visible rooms that are not full, with their lobby properties only.
+    internal RoomInfo[] RoomList(CloudPeer p)
     {
-        return rooms.Where(r => SameVersion(r.Version, p.Version) && r.Lobby == (lobby ?? string.Empty) && Listed(r))
+        return rooms.Where(r => SameVersion(r.Version, p.Version) && Listed(r))
                     .Select(r => r.ListEntry()).ToArray();
     }
 
@@ -75,7 +67,7 @@ public sealed partial class PhotonCloud
     // ---- rooms ----
 
     // 0 when created (the peer is told Joined at once), else an error code.
-    internal short CreateRoom(CloudPeer p, string name, RoomOptions options, TypedLobby lobby, out string message)
+    internal short CreateRoom(CloudPeer p, string name, RoomOptions options, out string message)
     {
         message = null;
         if (string.IsNullOrEmpty(name)) name = Guid.NewGuid().ToString();
@@ -89,10 +81,7 @@ public sealed partial class PhotonCloud
         {
             Name = name,
             Version = p.Version,
-            Lobby = lobby == null ? string.Empty : lobby.name ?? string.Empty,
             MaxPlayers = options.maxPlayers,
-            Open = options.isOpen,
-            Visible = options.isVisible,
             Properties = Copy(options.customRoomProperties),
             LobbyKeys = (options.customRoomPropertiesForLobby ?? new string[0]).ToArray(),
         };
@@ -113,7 +102,6 @@ public sealed partial class PhotonCloud
     {
         message = null;
         if (room == null) { message = "Game does not exist"; return GameDoesNotExist; }
-        if (!room.Open) { message = "Game closed"; return GameClosed; }
         if (room.MaxPlayers != 0 && room.Actors.Count >= room.MaxPlayers) { message = "Game full"; return GameFull; }
         return 0;
     }
@@ -156,13 +144,12 @@ public sealed partial class PhotonCloud
         LobbyChanged();
     }
 
-    internal void SetRoomFlags(CloudPeer p, bool open, bool visible)
+    internal void SetRoomFlags(CloudPeer p, bool visible)
     {
         CloudRoom room = p.Room;
         if (room == null) return;
-        room.Open = open;
         room.Visible = visible;
-        foreach (CloudActor a in room.Actors.ToArray()) if (a.Peer != p) a.Peer.RoomChanged(open, visible);
+        foreach (CloudActor a in room.Actors.ToArray()) if (a.Peer != p) a.Peer.RoomChanged(visible);
         LobbyChanged();
     }
 
@@ -215,7 +202,7 @@ internal abstract class CloudPeer
     internal abstract void PlayerEntered(CloudPlayerData player);
     internal abstract void PlayerLeft(int actorId);
     internal abstract void MasterSwitched(int actorId);
-    internal abstract void RoomChanged(bool open, bool visible);
+    internal abstract void RoomChanged(bool visible);
     internal abstract void Rpc(int senderId, int viewId, string method, object[] args, double time);
     internal abstract void RoomListChanged();
 }
@@ -230,7 +217,7 @@ internal sealed class CloudRoomData
 {
     internal string Name;
     internal byte MaxPlayers;
-    internal bool Open, Visible;
+    internal bool Visible;
     internal Hashtable Properties;
     internal int MasterId, LocalId;
     internal List<CloudPlayerData> Players;
@@ -247,9 +234,9 @@ internal sealed class CloudActor
 
 internal sealed class CloudRoom
 {
-    internal string Name, Version, Lobby;
+    internal string Name, Version;
     internal byte MaxPlayers;
-    internal bool Open = true, Visible = true;
+    internal bool Visible = true;
     internal Hashtable Properties = new Hashtable();
     internal string[] LobbyKeys = new string[0];
     internal readonly List<CloudActor> Actors = new List<CloudActor>();
@@ -259,7 +246,7 @@ internal sealed class CloudRoom
     {
         return new CloudRoomData
         {
-            Name = Name, MaxPlayers = MaxPlayers, Open = Open, Visible = Visible, Properties = PhotonCloud.Copy(Properties),
+            Name = Name, MaxPlayers = MaxPlayers, Visible = Visible, Properties = PhotonCloud.Copy(Properties),
             MasterId = MasterId, LocalId = localId, Players = Actors.Select(a => a.Data()).ToList(),
         };
     }
@@ -269,6 +256,6 @@ internal sealed class CloudRoom
         var listed = new Hashtable();
         foreach (string key in LobbyKeys)
             if (key != null && Properties.ContainsKey(key)) listed[key] = Properties[key];
-        return new RoomInfo(Name, Actors.Count, MaxPlayers, Open, Visible, listed);
+        return new RoomInfo(Name, Actors.Count, MaxPlayers, Visible, listed);
     }
 }

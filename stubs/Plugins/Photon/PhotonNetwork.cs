@@ -1,10 +1,8 @@
-// Stands in for PUN's PhotonNetwork (the static client API) and the little of NetworkingPeer, ServerConnection
-// and DisconnectCause the game reads; the work is done by PunClient over the in-process PhotonCloud.
+// Stands in for PUN's PhotonNetwork (the static client API) and the little of NetworkingPeer and ServerConnection
+// the game reads; the work is done by PunClient over the in-process PhotonCloud.
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public enum ServerConnection { MasterServer, GameServer, NameServer }
-
-public enum DisconnectCause { ExceptionOnConnect }
 
 public class NetworkingPeer
 {
@@ -40,7 +38,7 @@ public static class PhotonNetwork
 
     public static void Disconnect() { PunClient.Local.Disconnect(); }
 
-    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return PunClient.Local.CreateRoom(roomName, roomOptions, typedLobby); }
+    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby) { return PunClient.Local.CreateRoom(roomName, roomOptions); }
 
     public static bool JoinRoom(string roomName) { return PunClient.Local.JoinRoom(roomName); }
 
@@ -49,5 +47,5 @@ public static class PhotonNetwork
     // The rooms of the lobby as last received (open, visible and not full ones).
     public static RoomInfo[] GetRoomList() { return (RoomInfo[])PunClient.Local.roomList.Clone(); }
 
-    public static int GetPing() { return PhotonCloud.Instance.PingMilliseconds; }
+    public static int GetPing() { return 0; }
 }

@@ -23,7 +23,7 @@ public sealed class PhotonRemotePlayer
     {
         cloud = PhotonCloud.Instance;
         peer = new Peer(this) { NickName = nickName ?? string.Empty, Version = gameVersion };
-        if (!cloud.Connect(peer)) throw new InvalidOperationException("The Photon cloud is not reachable.");
+        cloud.Connect(peer);
     }
 
     public string NickName { get { return peer.NickName; } }
@@ -39,7 +39,7 @@ public sealed class PhotonRemotePlayer
     public short CreateRoom(string roomName, RoomOptions options)
     {
         string message;
-        return cloud.CreateRoom(peer, roomName, options, TypedLobby.Default, out message);
+        return cloud.CreateRoom(peer, roomName, options, out message);
     }
 
     public short JoinRoom(string roomName)
@@ -66,7 +66,7 @@ public sealed class PhotonRemotePlayer
         internal override void PlayerEntered(CloudPlayerData player) { }
         internal override void PlayerLeft(int actorId) { }
         internal override void MasterSwitched(int actorId) { }
-        internal override void RoomChanged(bool open, bool visible) { }
+        internal override void RoomChanged(bool visible) { }
         internal override void RoomListChanged() { }
 
         internal override void Rpc(int senderId, int viewId, string method, object[] args, double time)

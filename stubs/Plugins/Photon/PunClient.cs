@@ -99,12 +99,7 @@ internal sealed class PunClient : CloudPeer
         PhotonCloud target = PhotonCloud.Instance;
         Later(() =>
         {
-            if (!target.Connect(this))
-            {
-                state = State.Disconnected;
-                Send("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
-                return;
-            }
+            target.Connect(this);
             cloud = target;
             state = State.OnMaster;
             Send("OnConnectedToPhoton");
@@ -119,9 +114,9 @@ internal sealed class PunClient : CloudPeer
         if (autoJoinLobby)
         {
             state = State.InLobby;
-            cloud.JoinLobby(this, TypedLobby.Default.name);
+            cloud.JoinLobby(this);
             Send("OnJoinedLobby");
-            roomList = cloud.RoomList(this, Lobby);
+            roomList = cloud.RoomList(this);
             Send("OnReceivedRoomListUpdate");
         }
         else
@@ -158,13 +153,13 @@ internal sealed class PunClient : CloudPeer
         return false;
     }
 
-    internal bool CreateRoom(string roomName, RoomOptions options, TypedLobby lobby)
+    internal bool CreateRoom(string roomName, RoomOptions options)
     {
         if (!CanEnterRoom("CreateRoom")) return false;
         State before = state;
         state = State.Joining;
         string message;
-        short code = cloud.CreateRoom(this, roomName, options, lobby, out message);
+        short code = cloud.CreateRoom(this, roomName, options, out message);
         if (code != 0) Later(() => { state = before; Send("OnPhotonCreateRoomFailed", new object[] { code, message }); });
         return true;
     }
@@ -211,7 +206,7 @@ internal sealed class PunClient : CloudPeer
         Later(() =>
         {
             state = State.Joined;
-            room = new Room(data.Name, data.MaxPlayers, data.Open, data.Visible, data.Properties);
+            room = new Room(data.Name, data.MaxPlayers, data.Visible, data.Properties);
             players.Clear();
             player.ID = data.LocalId;
             foreach (CloudPlayerData p in data.Players)
@@ -260,12 +255,11 @@ internal sealed class PunClient : CloudPeer
         });
     }
 
-    internal override void RoomChanged(bool open, bool visible)
+    internal override void RoomChanged(bool visible)
     {
         Later(() =>
         {
             if (room == null) return;
-            room.isOpen = open;
             room.isVisible = visible;
         });
     }
@@ -278,7 +272,7 @@ internal sealed class PunClient : CloudPeer
         {
             roomListPending = false;
             if (state != State.InLobby) return;
-            roomList = cloud.RoomList(this, Lobby);
+            roomList = cloud.RoomList(this);
             Send("OnReceivedRoomListUpdate");
         });
     }
@@ -300,7 +294,7 @@ internal sealed class PunClient : CloudPeer
 
     internal void RoomFlagsChanged(Room r)
     {
-        if (r == room && state == State.Joined) cloud.SetRoomFlags(this, r.isOpen, r.isVisible);
+        if (r == room && state == State.Joined) cloud.SetRoomFlags(this, r.isVisible);
     }
 
     // ---- RPCs ----

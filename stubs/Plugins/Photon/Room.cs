@@ -4,19 +4,18 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 // A room as listed in the lobby: only the custom properties named for the lobby are included.
 public class RoomInfo
 {
-    internal RoomInfo(string name, int playerCount, byte maxPlayers, bool open, bool visible, Hashtable properties)
+    internal RoomInfo(string name, int playerCount, byte maxPlayers, bool visible, Hashtable properties)
     {
         this.name = name;
         listedPlayerCount = playerCount;
         listedMaxPlayers = maxPlayers;
-        isOpen = open;
         isVisible = visible;
         customProperties = properties ?? new Hashtable();
     }
 
     internal int listedPlayerCount;
     internal byte listedMaxPlayers;
-    internal bool isOpen, isVisible;
+    internal bool isVisible;
 
     public string name { get; internal set; }
     public int playerCount { get { return listedPlayerCount; } }
@@ -25,15 +24,15 @@ public class RoomInfo
 
     public override string ToString()
     {
-        return "Room: '" + name + "' " + (isVisible ? "visible" : "hidden") + "," + (isOpen ? "open" : "closed") + " " + playerCount + "/" + maxPlayers + " players.";
+        return "Room: '" + name + "' " + (isVisible ? "visible" : "hidden") + ",open " + playerCount + "/" + maxPlayers + " players.";
     }
 }
 
 // The room this client is in (PhotonNetwork.room). Setting visible changes the room on the server.
 public class Room : RoomInfo
 {
-    internal Room(string name, byte maxPlayers, bool open, bool visible, Hashtable properties)
-        : base(name, 0, maxPlayers, open, visible, properties) { }
+    internal Room(string name, byte maxPlayers, bool visible, Hashtable properties)
+        : base(name, 0, maxPlayers, visible, properties) { }
 
     public bool visible
     {
@@ -45,8 +44,6 @@ public class Room : RoomInfo
 public class RoomOptions
 {
     public byte maxPlayers;
-    public bool isVisible = true;
-    public bool isOpen = true;
     public Hashtable customRoomProperties;
     public string[] customRoomPropertiesForLobby = new string[0];
 }
@@ -54,8 +51,4 @@ public class RoomOptions
 public class TypedLobby
 {
     public static readonly TypedLobby Default = new TypedLobby();
-
-    public string name;
-
-    public TypedLobby() { name = string.Empty; }
 }

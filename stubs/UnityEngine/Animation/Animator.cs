@@ -1,26 +1,16 @@
-// Stand-in for Unity's Animator: keeps its parameters (triggers, bools, floats) and the name of the
-// state last played; no clip plays and no animation event fires.
+// Stand-in for Unity's Animator: keeps its parameters (triggers, bools, floats); no state is played,
+// no clip plays and no animation event fires.
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-
+    // The current state: none, so its name is empty.
     public struct AnimatorStateInfo
     {
-        internal string m_Name;     // the full path, "Layer.State"
-
-        public bool IsName(string name) { return name == m_Name || name == ShortName(m_Name); }
-        public int fullPathHash { get { return Animator.StringToHash(m_Name ?? ""); } }
+        public bool IsName(string name) { return name == ""; }
+        public int fullPathHash { get { return Animator.StringToHash(""); } }
         public int nameHash { get { return fullPathHash; } }
-
-        static string ShortName(string path)
-        {
-            if (path == null) return "";
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? path : path.Substring(dot + 1);
-        }
     }
 
     public class Animator : Behaviour
@@ -29,20 +19,12 @@ namespace UnityEngine
         {
             public string name;
             public int hash;
-            public AnimatorControllerParameterType type;
             public float value;
         }
 
         List<Parameter> m_Parameters = new List<Parameter>();
-        string m_State = "";
-        float m_StateTime;      // normalized time at m_StateClock
-        float m_StateClock;
-        float m_Speed = 1f;
 
-        public float speed
-        {
-            set { m_StateTime = CurrentTime(); m_StateClock = Time.time; m_Speed = value; }
-        }
+        public float speed { set { } }
 
         // Unity's hash of a state or parameter name (a CRC-32 of its text).
         public static int StringToHash(string name)
@@ -63,10 +45,10 @@ namespace UnityEngine
             return -1;
         }
 
-        void Set(string name, int hash, AnimatorControllerParameterType type, float value)
+        void Set(string name, int hash, float value)
         {
             int i = Find(name, hash);
-            Parameter p = i >= 0 ? m_Parameters[i] : new Parameter { name = name, hash = name != null ? StringToHash(name) : hash, type = type };
+            Parameter p = i >= 0 ? m_Parameters[i] : new Parameter { name = name, hash = name != null ? StringToHash(name) : hash };
             p.value = value;
             if (i >= 0) m_Parameters[i] = p; else m_Parameters.Add(p);
         }
@@ -77,25 +59,20 @@ namespace UnityEngine
             return i >= 0 ? m_Parameters[i].value : 0f;
         }
 
-        public void SetTrigger(string name) { Set(name, 0, AnimatorControllerParameterType.Trigger, 1f); }
-        public void SetBool(string name, bool value) { Set(name, 0, AnimatorControllerParameterType.Bool, value ? 1f : 0f); }
+        public void SetTrigger(string name) { Set(name, 0, 1f); }
+        public void SetBool(string name, bool value) { Set(name, 0, value ? 1f : 0f); }
         public bool GetBool(string name) { return Get(name, 0) != 0f; }
         public float GetFloat(string name) { return Get(name, 0); }
 
-        float CurrentTime() { return m_StateTime + (Time.time - m_StateClock) * m_Speed; }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { m_Name = m_State };
+            return new AnimatorStateInfo();
         }
 
-        // Back to the start: parameters cleared, no state played.
+        // Back to the start: parameters cleared.
         public void Rebind()
         {
             m_Parameters.Clear();
-            m_State = "";
-            m_StateTime = 0f;
-            m_StateClock = Time.time;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's ParticleSystem: keeps its settings and play state, and the particles given
+// Stand-in for Unity's ParticleSystem: keeps its settings and the particles given
 // to it by SetParticles (they stay where they are put and die when their lifetime is
 // over); nothing is drawn and no particle is emitted on its own.
 using System.Collections.Generic;
@@ -11,49 +11,25 @@ namespace UnityEngine
         {
             internal float birth;
             public Vector3 position { get; set; }
-            public float startLifetime { get; }
             public float remainingLifetime { get; set; }
         }
 
         List<Particle> m_Particles = new List<Particle>();
-        bool m_Playing;
-        bool m_Paused;
-        float m_PlayedAt;
-        float m_PausedTime;     // time into the play when paused
 
         public float playbackSpeed { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
 
-        IEnumerable<ParticleSystem> Systems(bool withChildren)
+        public void Play() { }
+        public void Stop() { }
+        public void Clear()
         {
-            if (!withChildren) return new[] { this };
-            return GetComponentsInChildren<ParticleSystem>(true);
-        }
-
-        public void Play() { Play(true); }
-        public void Play(bool withChildren)
-        {
-            foreach (ParticleSystem s in Systems(withChildren))
-            {
-                s.m_PlayedAt = s.m_Paused && s.m_Playing ? Time.time - s.m_PausedTime : Time.time;
-                s.m_Playing = true; s.m_Paused = false;
-            }
-        }
-        public void Stop() { Stop(true); }
-        public void Stop(bool withChildren)
-        {
-            foreach (ParticleSystem s in Systems(withChildren)) { s.m_Playing = false; s.m_Paused = false; }
-        }
-        public void Clear() { Clear(true); }
-        public void Clear(bool withChildren)
-        {
-            foreach (ParticleSystem s in Systems(withChildren)) s.m_Particles.Clear();
+            foreach (ParticleSystem s in GetComponentsInChildren<ParticleSystem>(true)) s.m_Particles.Clear();
         }
 
         int AliveCount()
         {
             float now = Time.time;
-            m_Particles.RemoveAll(p => (now - p.birth) * playbackSpeed >= p.startLifetime);
+            m_Particles.RemoveAll(p => (now - p.birth) * playbackSpeed >= 0f);
             return m_Particles.Count;
         }
 
@@ -65,7 +41,7 @@ namespace UnityEngine
             for (int i = 0; i < n; i++)
             {
                 Particle p = m_Particles[i];
-                p.remainingLifetime = p.startLifetime - (now - p.birth) * playbackSpeed;
+                p.remainingLifetime = (p.birth - now) * playbackSpeed;
                 particles[i] = p;
             }
             return n;
@@ -81,7 +57,7 @@ namespace UnityEngine
             {
                 Particle p = particles[i];
                 if (p.remainingLifetime <= 0f) continue;
-                p.birth = now - (p.startLifetime - p.remainingLifetime) / rate;
+                p.birth = now + p.remainingLifetime / rate;
                 m_Particles.Add(p);
             }
         }

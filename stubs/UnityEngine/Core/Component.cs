@@ -1,6 +1,5 @@
 // Stand-in for Unity's Component and Behaviour: a part of a GameObject; a Behaviour can be enabled
 // and disabled (OnEnable / OnDisable).
-using System.Collections.Generic;
 using UnityEngine.Simulation;
 
 namespace UnityEngine
@@ -22,7 +21,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(string type) { return owner.GetComponent(type); }
-        public void GetComponents<T>(List<T> results) { owner.GetComponents(results); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }

@@ -18,9 +18,8 @@ namespace UnityEngine
         public static float Atan(float f) { return (float)Math.Atan(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int value) { return Math.Abs(value); }
-        // Halfway values round to the even neighbour (as documented by Unity).
-        public static float Round(float f) { return (float)Math.Round(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+        // Halfway values round to the even neighbour (as documented by Unity).
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
         public static float Max(float a, float b) { return a > b ? a : b; }
@@ -93,13 +92,6 @@ namespace UnityEngine
         public static float Repeat(float t, float length)
         {
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        // Bounces t back and forth between 0 and length.
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
         }
     }
 }

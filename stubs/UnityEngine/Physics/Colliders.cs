@@ -17,11 +17,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; }
-        public float radius { get; } = 0.5f;
-    }
+    public class SphereCollider : Collider { }
 
     [System.Flags]
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }

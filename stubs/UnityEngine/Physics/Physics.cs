@@ -5,8 +5,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; }
-        public Collider collider { get; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Transform transform { get { return null; } }
     }
 
     public static class Physics

@@ -1,7 +1,7 @@
 // Part of the engine stand-in: the plain physics that moves Rigidbodies. Each physics step (the
 // engine's Engine.PhysicsStep, in steps of Time.fixedDeltaTime of scaled time) an awake,
-// non-kinematic body takes its pending forces, gravity and drag, moves by its velocity and turns by
-// its angular velocity. The ground is the horizontal plane y = GroundHeight: a body reaching it
+// non-kinematic body takes its pending forces, gravity and angular drag, moves by its velocity and
+// turns by its angular velocity. The ground is the horizontal plane y = GroundHeight: a body reaching it
 // stops falling (a fast one bounces a little), friction slows its sliding and spinning, and once
 // nearly still it settles: its rotation snaps to the nearest of the 24 axis-aligned orientations
 // (so one face of a die points up), its velocities become zero and it sleeps. The body's size is
@@ -22,6 +22,8 @@ namespace UnityEngine.Simulation
         // The height of the ground plane (the host may move it under a scene's table).
         public static float GroundHeight = 0f;
 
+        const float AngularDrag = 0.05f;        // per second
+        const float MaxAngularVelocity = 7f;    // radians per second
         const float Bounciness = 0.3f;
         const float BounceSpeed = 2f;           // slower falls do not bounce
         const float Friction = 0.6f;            // sliding deceleration is Friction * gravity
@@ -118,8 +120,7 @@ namespace UnityEngine.Simulation
                 Vector3 d = local - box.center, h = box.size * 0.5f;
                 return Mathf.Abs(d.x) <= h.x && Mathf.Abs(d.y) <= h.y && Mathf.Abs(d.z) <= h.z;
             }
-            SphereCollider sphere = (SphereCollider)c;
-            return (local - sphere.center).magnitude <= sphere.radius;
+            return local.magnitude <= 0.5f;     // a sphere collider's radius
         }
 
         static void Move(Rigidbody b, float dt)
@@ -139,10 +140,9 @@ namespace UnityEngine.Simulation
             Vector3 v = b.m_Velocity + b.m_VelocityChange + b.m_Acceleration * dt;
             Vector3 w = b.m_AngularVelocity + b.m_AngularVelocityChange + b.m_AngularAcceleration * dt;
             b.m_VelocityChange = b.m_Acceleration = b.m_AngularVelocityChange = b.m_AngularAcceleration = Vector3.zero;
-            if (b.useGravity) v += Physics.gravity * dt;
-            v *= Mathf.Clamp01(1f - b.drag * dt);
-            w *= Mathf.Clamp01(1f - b.angularDrag * dt);
-            if (w.magnitude > b.maxAngularVelocity) w = w.normalized * b.maxAngularVelocity;
+            v += Physics.gravity * dt;
+            w *= Mathf.Clamp01(1f - AngularDrag * dt);
+            if (w.magnitude > MaxAngularVelocity) w = w.normalized * MaxAngularVelocity;
             Constrain(b.constraints, ref v, ref w);
 
             Vector3 p = t.position + v * dt;
@@ -212,7 +212,7 @@ namespace UnityEngine.Simulation
             BoxCollider box = b.gameObject == null ? null : b.GetComponent<BoxCollider>();
             if (box != null) return Vector3.Scale(box.size, scale);
             SphereCollider sphere = b.gameObject == null ? null : b.GetComponent<SphereCollider>();
-            if (sphere != null) return Vector3.one * (2f * sphere.radius * Mathf.Max(scale.x, Mathf.Max(scale.y, scale.z)));
+            if (sphere != null) return Vector3.one * Mathf.Max(scale.x, Mathf.Max(scale.y, scale.z));
             return scale;
         }
 
@@ -224,7 +224,6 @@ namespace UnityEngine.Simulation
             BoxCollider box = b.GetComponent<BoxCollider>();
             SphereCollider sphere = box == null ? b.GetComponent<SphereCollider>() : null;
             if (box != null) center = box.center;
-            else if (sphere != null) center = sphere.center;
             float centerHeight = (r * Vector3.Scale(center, scale)).y;
             Vector3 half = Size(b) * 0.5f;
             if (sphere != null) return half.x - centerHeight;

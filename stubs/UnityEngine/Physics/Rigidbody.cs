@@ -1,5 +1,5 @@
 // Stand-in for Unity's Rigidbody: a body moved each physics step by its velocity, forces and
-// torques, with gravity and drag, until it comes to rest on the ground plane (see
+// torques, with gravity and angular drag, until it comes to rest on the ground plane (see
 // UnityEngine.Simulation.PhysicsWorld); its rotation turns with its angular velocity. Nothing else
 // collides with it.
 using UnityEngine.Simulation;
@@ -37,24 +37,18 @@ namespace UnityEngine
         public Rigidbody() { PhysicsWorld.Add(this); }
 
         public float mass { set { m_Mass = Mathf.Max(value, 1e-7f); } }
-        public float drag { get; }
-        public float angularDrag { get; } = 0.05f;
-        public bool useGravity { get; } = true;
-        public float maxAngularVelocity { get; } = 7f;
         public RigidbodyConstraints constraints { get; set; }
         // Unity computes it from the colliders; here it is that of a solid box of the body's size
-        // (see PhysicsWorld.Size), until it is set.
+        // (see PhysicsWorld.Size).
         public Vector3 inertiaTensor
         {
             get
             {
-                if (m_Inertia.HasValue) return m_Inertia.Value;
                 Vector3 s = PhysicsWorld.Size(this);
                 float x2 = s.x * s.x, y2 = s.y * s.y, z2 = s.z * s.z;
                 return new Vector3(y2 + z2, x2 + z2, x2 + y2) * (m_Mass / 12f);
             }
         }
-        Vector3? m_Inertia;
 
         public bool isKinematic
         {

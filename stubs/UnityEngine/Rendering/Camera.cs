@@ -1,28 +1,22 @@
 // Stand-in for Unity's Camera: draws nothing; keeps its settings and converts points between world,
-// viewport and screen with a plain perspective (or orthographic) projection over the Screen's size.
+// viewport and screen with a plain perspective projection over the whole Screen.
 using UnityEngine.Simulation;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        float m_Aspect = -1f;
-
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public bool orthographic { get; }
-        public float orthographicSize { get; } = 5f;
         public float depth { get; set; }
-        // The part of the screen the camera draws to, from 0 to 1 (viewport coordinates).
-        public Rect rect { get; } = new Rect(0f, 0f, 1f, 1f);
 
         public Rect pixelRect
         {
-            get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); }
+            get { return new Rect(0f, 0f, Screen.width, Screen.height); }
         }
         public float aspect
         {
-            get { if (m_Aspect > 0f) return m_Aspect; Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
+            get { Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; }
         }
 
         // The first enabled camera tagged "MainCamera" among the live, active objects.
@@ -42,7 +36,7 @@ namespace UnityEngine
         // Half the height and width of the view at a distance along the camera's forward axis.
         void HalfExtents(float distance, out float halfWidth, out float halfHeight)
         {
-            halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
+            halfHeight = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
             halfWidth = halfHeight * aspect;
         }
 
@@ -50,7 +44,7 @@ namespace UnityEngine
         {
             Vector3 c = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float d = c.z;
-            if (!orthographic && Mathf.Abs(d) < 1e-6f) d = d < 0f ? -1e-6f : 1e-6f;
+            if (Mathf.Abs(d) < 1e-6f) d = d < 0f ? -1e-6f : 1e-6f;
             float hw, hh;
             HalfExtents(d, out hw, out hh);
             return new Vector3(0.5f + c.x / (2f * hw), 0.5f + c.y / (2f * hh), c.z);
@@ -79,13 +73,11 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
-        // A ray from the near plane through the point: from the camera's eye in perspective,
-        // along the camera's forward axis when orthographic.
+        // A ray from the camera's eye through the point, starting on the near plane.
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 direction = orthographic ? transform.forward : near - transform.position;
-            return new Ray(near, direction);
+            return new Ray(near, near - transform.position);
         }
     }
 }

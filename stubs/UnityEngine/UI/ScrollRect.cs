@@ -13,8 +13,6 @@ namespace UnityEngine.UI
         public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
-        [SerializeField] Scrollbar m_HorizontalScrollbar;
-        [SerializeField] Scrollbar m_VerticalScrollbar;
         [SerializeField] Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
@@ -33,13 +31,10 @@ namespace UnityEngine.UI
             set { SetNormalizedPosition(new Vector2(m_NormalizedPosition.x, value)); }
         }
 
-        // The scrollbars follow the position, as Unity's do.
         void SetNormalizedPosition(Vector2 p)
         {
             if (p.x == m_NormalizedPosition.x && p.y == m_NormalizedPosition.y) return;
             m_NormalizedPosition = p;
-            if (m_HorizontalScrollbar != null) m_HorizontalScrollbar.SetValueWithoutNotify(p.x);
-            if (m_VerticalScrollbar != null) m_VerticalScrollbar.SetValueWithoutNotify(p.y);
             onValueChanged.Invoke(p);
         }
     }

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
 
         [SerializeField] float m_Value;
-        [SerializeField] int m_NumberOfSteps;
         [SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         public ScrollEvent onValueChanged
@@ -21,12 +20,7 @@ namespace UnityEngine.UI
 
         public float value
         {
-            get
-            {
-                float v = m_Value;
-                if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
-                return v;
-            }
+            get { return m_Value; }
             set { Set(value, true); }
         }
 

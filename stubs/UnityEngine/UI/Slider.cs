@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI Slider: value kept between minValue and maxValue (whole numbers when
-// wholeNumbers is set); onValueChanged fires when the value changes.
+// Stand-in for Unity's UI Slider: value kept between 0 and 1; onValueChanged fires when the value
+// changes.
 using System;
 using UnityEngine.Events;
 
@@ -10,9 +10,6 @@ namespace UnityEngine.UI
         public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
-        [SerializeField] float m_MinValue = 0f;
-        [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -21,14 +18,9 @@ namespace UnityEngine.UI
             get { return m_OnValueChanged; }
         }
 
-        // Changing the range or wholeNumbers brings the value back into it (firing onValueChanged).
-        public float minValue { get { return m_MinValue; } }
-        public float maxValue { get { return m_MaxValue; } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } }
-
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value, true); }
         }
 
@@ -36,17 +28,10 @@ namespace UnityEngine.UI
 
         protected virtual void Set(float input, bool sendCallback)
         {
-            float v = ClampValue(input);
+            float v = Mathf.Clamp01(input);
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) onValueChanged.Invoke(v);
-        }
-
-        float ClampValue(float input)
-        {
-            float v = Mathf.Clamp(input, minValue, maxValue);
-            if (wholeNumbers) v = Mathf.Round(v);
-            return v;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace ExitGames.Client.Photon.Chat
 
         string IChatPeer.ChatUserId { get { return UserId; } }
 
-        // Connects on the next Service(): OnChatStateChange and OnConnected, or OnDisconnected when unreachable.
+        // Connects on the next Service(): OnChatStateChange and OnConnected.
         public bool Connect(string appId, string appVersion, AuthenticationValues authValues)
         {
             if (State != ChatState.Uninitialized && State != ChatState.Disconnected)
@@ -39,13 +39,7 @@ namespace ExitGames.Client.Photon.Chat
             pending.Add(() =>
             {
                 if (State != ChatState.ConnectingToFrontEnd) return;
-                if (!cloud.ChatConnect(this))
-                {
-                    State = ChatState.Disconnected;
-                    listener.OnChatStateChange(State);
-                    listener.OnDisconnected();
-                    return;
-                }
+                cloud.ChatConnect(this);
                 registered = true;
                 State = ChatState.ConnectedToFrontEnd;
                 listener.OnChatStateChange(State);

@@ -35,10 +35,9 @@ public sealed partial class PhotonCloud
     ChatSession Session(IChatPeer p) { return chatSessions.FirstOrDefault(s => s.Peer == p); }
 
     // A user is Online when it connects.
-    internal bool ChatConnect(IChatPeer p)
+    internal void ChatConnect(IChatPeer p)
     {
-        if (!Reachable) return false;
-        if (Session(p) != null) return true;
+        if (Session(p) != null) return;
         chatSessions.Add(new ChatSession { Peer = p });
         if (chatSessions.Count(s => s.Peer.ChatUserId == p.ChatUserId) == 1)
         {
@@ -46,7 +45,6 @@ public sealed partial class PhotonCloud
             chatStatusMessage.Remove(p.ChatUserId);
             TellFriendsOf(p.ChatUserId, false);
         }
-        return true;
     }
 
     internal void ChatDisconnect(IChatPeer p)
