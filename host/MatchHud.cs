@@ -150,7 +150,9 @@ namespace Host
             view.powerNameText = SceneKit.UI<Text>("PowerName", v);
             view.powerDescText = SceneKit.UI<Text>("PowerDesc", v);
             view.skipButton = SceneKit.Hidden(SceneKit.UI<Button>("SkipButton", v)).gameObject;
-            view.openChestGO = SceneKit.UI<Button>("OpenChestButton", v).gameObject;
+            Button openChest = SceneKit.UI<Button>("OpenChestButton", v);
+            openChest.onClick.AddListener(view.OpenChestOnBoard);
+            view.openChestGO = openChest.gameObject;
             view.loadedLevelText = SceneKit.UI<Text>("LevelText", v);
             view.snlMarkerTexts = new Text[6];
             view.snlMarkerImages = new Image[6];

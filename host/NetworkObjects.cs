@@ -1,6 +1,9 @@
 // The network managers of the boot and gameplay scenes: the match coordinator, the Node/Socket.IO,
 // Photon, chat and LAN managers, the Wi-Fi hotspot flow, and the board coins of a match.
 using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
 using SocketIO;
 using UnityEngine;
 using UnityEngine.Simulation;
@@ -102,10 +105,46 @@ namespace Host
                 case "isWifiOn": return wifiOn;
                 case "enableWifi": wifiOn = (bool)args[0]; return null;
                 case "isWifiHotSpotAvailable": return hotSpotOn;
-                case "stopHotSpot": hotSpotOn = false; return true;
-                case "startHotSpot": hotSpotOn = true; wifiOn = false; Debug.Log("Wi-Fi hotspot " + args[0] + " started"); return true;
+                case "stopHotSpot": hotSpotOn = false; File.Delete(MyHotSpot); return true;
+                case "startHotSpot":
+                    hotSpotOn = true; wifiOn = false;
+                    Directory.CreateDirectory(HotSpots);
+                    File.WriteAllText(MyHotSpot, (string)args[0]);
+                    Debug.Log("Wi-Fi hotspot " + args[0] + " started");
+                    return true;
+                case "ScanWifiHotSpot":
+                    string[] names = OtherHotSpots();
+                    Reply("_onWifiScanResult", JsonConvert.SerializeObject(new object[] { names, names.Select(n => "OPEN"), names.Select(n => false) }));
+                    return null;
+                case "ConnectToHotSpotWifi":
+                    if (OtherHotSpots().Contains((string)args[0])) Reply("_onConnectedToWifiNetwork", args[0]);
+                    else Reply("_onWifiConnectionFailed", "no network " + args[0]);
+                    return null;
                 default: return null;
             }
+        }
+
+        // The hotspots that the games on this machine started: a file each, named by the game's process.
+        static readonly string HotSpots = Path.Combine(Path.GetTempPath(), "wifi-hotspots");
+        static string MyHotSpot { get { return Path.Combine(HotSpots, Environment.ProcessId.ToString()); } }
+
+        static string[] OtherHotSpots()
+        {
+            if (!Directory.Exists(HotSpots)) return new string[0];
+            return Directory.GetFiles(HotSpots).Where(f => f != MyHotSpot && Running(Path.GetFileName(f))).Select(File.ReadAllText).ToArray();
+        }
+
+        static bool Running(string processId)
+        {
+            try { return !System.Diagnostics.Process.GetProcessById(int.Parse(processId)).HasExited; }
+            catch (ArgumentException) { return false; }
+        }
+
+        // The device's answer, as a message to the object that the game's Java plug-in names.
+        static void Reply(string message, object value)
+        {
+            GameObject target = GameObject.Find("WifiCallbacks");
+            if (target != null) target.SendMessage(message, value);
         }
     }
 }

@@ -25,6 +25,8 @@ namespace Host
                 ui.playerModel = SceneKit.Make("PlayerModel", r);
                 ui.mainScreenPlayer = SceneKit.Make("MainScreenPlayer", ui.playerModel.transform);
 
+                // The main canvas holds the login view; the main screen stands beside it, as the room
+                // selection fades the canvas out for good and ResetGame brings back the main screen.
                 MainScreenUIManager main = MainScreen(ui);
                 Login(ui.mainCanvas.transform, main);
                 ui.characterSelectionScreen = SceneKit.Hidden(CharacterScreen(r)).gameObject;
@@ -79,7 +81,7 @@ namespace Host
 
         static MainScreenUIManager MainScreen(MainUIManager ui)
         {
-            MainScreenUIManager main = SceneKit.UI<MainScreenUIManager>("MainScreen", ui.mainCanvas.transform);
+            MainScreenUIManager main = SceneKit.UI<MainScreenUIManager>("MainScreen", ui.transform);
             Transform m = main.transform;
             ui.mainScreen = main.gameObject;
             main.animationCurve = main.screenAnimationCurve = Curve;
@@ -103,6 +105,7 @@ namespace Host
             settings.musicSlider = SceneKit.UI<Scrollbar>("MusicScrollbar", settings.transform);
             settings.soundSlider = SceneKit.UI<Scrollbar>("SoundScrollbar", settings.transform);
             settings.fxSlider = SceneKit.UI<Scrollbar>("FxScrollbar", settings.transform);
+            SceneKit.UI<Button>("SettingsFacebookButton", settings.transform).onClick.AddListener(settings.gameObject.AddComponent<PanelSettings>().Login);
 
             main.quitBox = SceneKit.Hidden(SceneKit.UI<QuitBox>("QuitBox", m)).gameObject;
             main.miniGame = SceneKit.Hidden(SceneKit.UI<RectTransform>("MiniGame", m)).gameObject;

@@ -12,7 +12,7 @@ public class CinematicAnimator : MonoBehaviour {
 	public Animator thisAnimator;
 
 	/// <summary>
-	/// Set when the player skips the cutscene; a new cutscene clears it.
+	/// Cleared when a snake's cutscene starts (DefaultSnake).
 	/// </summary>
 	public bool isSkipped;
 
@@ -21,18 +21,6 @@ public class CinematicAnimator : MonoBehaviour {
 		if (thisAnimator == null) {
 			thisAnimator = GetComponent<Animator>();
 		}
-	}
-
-	void OnEnable () {
-		GamePlayView.skipAnimation += GamePlayView_skipAnimation;
-	}
-
-	void OnDisable () {
-		GamePlayView.skipAnimation -= GamePlayView_skipAnimation;
-	}
-
-	void GamePlayView_skipAnimation () {
-		isSkipped = true;
 	}
 
 	public void StartSnakeCinematics () {

@@ -288,8 +288,9 @@ public class GameManager : MonoBehaviour {
 			}
 		}
 
+        currentPlayer = Players[turnCounter].GetComponent<PlayerControl>();
         if(configureBoard != null)
-            configureBoard(Players[turnCounter].GetComponent<PlayerControl>());
+            configureBoard(currentPlayer);
 
         GlobalProperties.isResumingGame = false;
         PlayerPrefs.DeleteKey(GlobalProperties.PlayerGameDataKey);

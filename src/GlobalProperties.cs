@@ -22,9 +22,10 @@ public static class GlobalProperties {
 	/// </summary>
 	public static int totalGameplayStair = 50;
 	/// <summary>
-	/// Seconds a power waits on its banner before it takes effect.
+	/// Seconds a power waits on its banner before it takes effect: the banner's time on screen
+	/// (PanelChestPower: in, a 5 s hold that ends with the HUD badge, out), so the badge comes first.
 	/// </summary>
-	public static float powerDisplayTime;
+	public static float powerDisplayTime = 6.5f;
 
 	public static System.Random random = new System.Random();
 

@@ -163,16 +163,21 @@ namespace Tests
             }
         }
 
+        // Job 8: the HUD's chest button opens a chest for the player whose turn it is; the power's
+        // banner, then its badge while the bonus turn lasts, gone once the turn is used.
         [Fact]
         public void AChestGivesAPowerWithItsBannerAndBadge()
         {
             using (GameRun run = Match(2, seed: 3, chests: true))
             {
-                OnlyPower(PowerType.Shield);
-                for (int turn = 0; turn < 20 && !run.Log.Any(l => l.Contains("chest power")); turn++) Throw(run, turn);
-                Assert.Contains(run.Log, l => l.Contains("chest power Shield for"));
+                OnlyPower(PowerType.TwoTurn);
+                run.Do("OpenChestButton Press");
+                run.Do("wait 8");
+                Assert.Contains(run.Log, l => l.Contains("chest power Two Turn for Player1"));
                 Throw(run);
-                Assert.Contains(run.Log, l => l.Contains("[Shield]"));
+                Assert.EndsWith("[Two Turn], Player2 on 0, next Player1", run.Log.Last(l => l.Contains("[match] threw")));
+                Throw(run);
+                Assert.DoesNotContain("[Two Turn]", run.Log.Last(l => l.Contains("[match] threw")));
                 NoExceptions(run);
             }
         }
@@ -185,7 +190,8 @@ namespace Tests
             int[] stairs;
             using (GameRun run = Match(2, seed: 2))
             {
-                for (int turn = 0; turn < 4; turn++) Throw(run, turn);
+                // Saved on the second player's turn.
+                for (int turn = 0; turn < 4 || GameManager.Instance.turnCounter != 1; turn++) Throw(run, turn);
                 run.Do("GamePlayView OnApplicationPause true");
                 board = SandLGenration.Instance.parttenNo;
                 stairs = new[] { Stair(0), Stair(1) };
@@ -199,6 +205,7 @@ namespace Tests
                 run.Do("wait 4");
                 Assert.Equal(board, SandLGenration.Instance.parttenNo);
                 Assert.Equal(stairs, new[] { Stair(0), Stair(1) });
+                Assert.Same(GameManager.Instance.Players[1].GetComponent<PlayerControl>(), GameManager.Instance.currentPlayer);
                 Assert.False(PlayerPrefs.HasKey(GlobalProperties.PlayerGameDataKey));
                 Throw(run);
                 NoExceptions(run);

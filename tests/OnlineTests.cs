@@ -143,17 +143,17 @@ namespace Tests
             }
         }
 
-        // Job 18 (and the LAN connection): a game hosted by a second host process is found by TAG's
-        // discovery on this machine; the game that joins it gets the host's start message.
+        // Job 18 (and the LAN connection): a second host process starts a hotspot and hosts a game; this
+        // game finds the hotspot, joins it, finds the game by TAG's discovery and gets the start message.
         [Fact]
         public void LanGameIsFoundAndTheJoiningGameReceivesTheStart()
         {
             using (GameRun run = Start())
             using (SecondHost host = new SecondHost())
             {
-                host.Do("OfflineGameSetup CreateGame");
+                host.Do("WifiStarter OnCreateHotSpot");
                 Assert.True(host.WaitFor("Server created..."), string.Join("\n", host.Output));
-                run.Do("OfflineGameSetup JoinGame");
+                run.Do("WifiStarter OnJoinHotSpot");
                 bool started = false;
                 for (int i = 0; i < 300 && !started; i++)
                 {
@@ -261,6 +261,7 @@ namespace Tests
 
                 run.Do("GameOverScreen OnMainMenu");
                 run.Do("wait 3");
+                Assert.True(MainUIManager.instance.mainScreen.activeInHierarchy);
                 run.Do("UIRoot OpenPowerUpgradePanel");
                 run.Do("wait 1");
                 run.Do("PowerUpgradesPanel ShowPowerDetails PowerItemDiceSubtractor");

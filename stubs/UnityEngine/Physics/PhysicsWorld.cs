@@ -6,8 +6,8 @@
 // nearly still it settles: its rotation snaps to the nearest of the 24 axis-aligned orientations
 // (so one face of a die points up), its velocities become zero and it sleeps. The body's size is
 // that of its BoxCollider or SphereCollider, else of a cube of side 1 scaled by its transform. A
-// body sliding on the ground also tumbles over as it slides, so where a thrown die stops turning
-// follows from how fast it was thrown.
+// body sliding on the ground also tumbles over as it slides and keeps the rest of its spin, so where
+// a thrown die stops turning follows from how fast and how it was thrown.
 // Each step also sends OnTriggerEnter, as Unity does, when the position of an active character
 // controller comes into a trigger box or sphere collider: to the controller's scripts with the
 // trigger, and to the trigger's scripts with the controller.
@@ -26,8 +26,8 @@ namespace UnityEngine.Simulation
         const float MaxAngularVelocity = 7f;    // radians per second
         const float Bounciness = 0.3f;
         const float BounceSpeed = 2f;           // slower falls do not bounce
-        const float Friction = 0.6f;            // sliding deceleration is Friction * gravity
-        const float GroundDamping = 2f;         // per second, on sliding and spinning on the ground
+        const float Friction = 0.15f;           // sliding deceleration is Friction * gravity
+        const float GroundDamping = 0.5f;       // per second, on sliding and spinning on the ground
         const float SpinFriction = 8f;          // radians per second per second, on the ground
         const float RollGrip = 10f;             // per second: how fast a sliding body takes up rolling
         const float RestSpeed = 0.1f;
@@ -165,8 +165,15 @@ namespace UnityEngine.Simulation
                 float spin = w.magnitude;
                 if (spin > 0f) w *= Mathf.Max(0f, spin - SpinFriction * dt) / spin;
                 w *= Mathf.Clamp01(1f - GroundDamping * dt);
-                // The ground's grip tumbles a sliding body over, about the axis across its slide.
-                w = Vector3.Lerp(w, Vector3.Cross(Vector3.up, slide) / Mathf.Max(below, 0.05f), Mathf.Clamp01(RollGrip * dt));
+                // The ground's grip tumbles a sliding body over, about the axis across its slide; the
+                // spin about the other axes is kept, as a die's is on its bounces.
+                Vector3 roll = Vector3.Cross(Vector3.up, slide) / Mathf.Max(below, 0.05f);
+                if (roll != Vector3.zero)
+                {
+                    Vector3 across = roll.normalized;
+                    float turning = Vector3.Dot(w, across);
+                    w += across * (Mathf.Lerp(turning, roll.magnitude, Mathf.Clamp01(RollGrip * dt)) - turning);
+                }
                 Constrain(b.constraints, ref v, ref w);
             }
 
