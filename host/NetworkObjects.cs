@@ -45,7 +45,11 @@ namespace Host
             Keep(SceneKit.Make<NodeCreateJoinRoom>("NodeCreateJoinRoom", null).gameObject);
             Keep(SceneKit.Make<FakePlayer>("FakePlayer", null).gameObject);
             Keep(SceneKit.Make<PhotonNetworkManager>("PhotonNetworkManager", null).gameObject);
-            Keep(SceneKit.Make<RandomCreateJoinRoom>("RandomCreateJoinRoom", null).gameObject);
+            // The random match listens from OnEnable: off until the room options' random button asks for
+            // it, so that a room joined from the options is not answered twice.
+            RandomCreateJoinRoom random = SceneKit.Make<RandomCreateJoinRoom>("RandomCreateJoinRoom", null);
+            random.enabled = false;
+            Keep(random.gameObject);
 
             ChatApiManager chat = SceneKit.Make<ChatApiManager>("ChatApiManager", null);
             chat.chatAppId = "snakes-and-ladders-chat";

@@ -14,6 +14,9 @@ namespace Host
             ui.multiplayerBetRoomPanel = ui.betSelectionView = BetRooms(root);
             ui.onlineGameOptionView = SceneKit.Hidden(SceneKit.UI<OnlineGameOptionsView>("OnlineGameOptionsView", root));
             ui.onlineGameOptionView.playerName_InputFieds = SceneKit.UI<InputField>("PlayerName", ui.onlineGameOptionView.transform);
+            Button random = SceneKit.UI<Button>("RandomMatchButton", ui.onlineGameOptionView.transform);
+            random.onClick.AddListener(ui.onlineGameOptionView.OnClose);
+            random.onClick.AddListener(() => { RandomCreateJoinRoom.instance.enabled = true; RandomCreateJoinRoom.instance.StartNetworkGame(); });
             ui.onlineGameJoiningView = OnlineLobby(root);
             ui.offlineGameOptionView = LanOptions(root);
             ui.offlineGameJoiningView = LanLobby(root);

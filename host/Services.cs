@@ -21,6 +21,15 @@ namespace Host
             catch (Exception e) { Console.WriteLine("[host] Firebase stand-in not started here: " + e.Message); }
             if (Servers.Firebase.FirebaseServer.IsRunning) URLConstants.FirebaseURL = Servers.Firebase.FirebaseServer.Url;
 
+            // The Photon cloud's stand-in; PHOTON_CLOUD_PORT names the one another game (a test) serves.
+            string photonPort = Environment.GetEnvironmentVariable("PHOTON_CLOUD_PORT");
+            if (photonPort != null) PhotonCloudServer.Port = int.Parse(photonPort);
+            else
+            {
+                try { PhotonCloudServer.Start(freePorts ? 0 : PhotonCloudServer.Port); }
+                catch (Exception e) { Console.WriteLine("[host] Photon cloud not started here: " + e.Message); }
+            }
+
             // The LAN search goes to this machine's other games, not the LAN's broadcast address.
             TAG.LocalNetwork.Peer2Peer.NetworkManager.BroadcastAddress = System.Net.IPAddress.Loopback;
         }
@@ -29,6 +38,7 @@ namespace Host
         {
             Servers.GameServer.Stop();
             Servers.Firebase.FirebaseServer.Stop();
+            PhotonCloudServer.Stop();
         }
     }
 }

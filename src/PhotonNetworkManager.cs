@@ -160,7 +160,7 @@ public class PhotonNetworkManager : Photon.MonoBehaviour , INetworkManager
 
     public void OnConnectedToPhoton()
     {
-     
+        RaiseOnConnectedToPhotonNetwork();
     }
 
     public void OnConnectedToMaster()
@@ -283,9 +283,6 @@ public class PhotonNetworkManager : Photon.MonoBehaviour , INetworkManager
         if (onFailedToConnectToPhoton != null) onFailedToConnectToPhoton();
     }
 
-    /// <summary>
-    /// Nothing calls this, since OnConnectedToPhoton is empty.
-    /// </summary>
     public static void RaiseOnConnectedToPhotonNetwork()
     {
         if (onConnectedToPhotonNetwork != null) onConnectedToPhotonNetwork();

@@ -34,6 +34,18 @@ namespace Tests
 
         static bool Logged(GameRun run, string line) { return run.Log.Any(l => l.Contains(line)); }
 
+        // Runs this game and the second a tenth of a second at a time until the condition holds.
+        static bool Together(GameRun run, SecondHost other, Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 10 && !done(); i++)
+            {
+                other.Do("wait 0.1");
+                run.Do("wait 0.1");
+                Thread.Sleep(20);
+            }
+            return done();
+        }
+
         // A fresh start, with an empty Photon cloud.
         static GameRun Start()
         {
@@ -66,27 +78,29 @@ namespace Tests
             }
         }
 
-        // Job 16: a Photon room hosted for the chosen bet; a player joins it, and the host starts the
-        // match from the lobby.
+        // Job 16: a Photon room hosted for the chosen bet; a second game, on the cloud that this one
+        // serves, joins it from the room options, the host starts the match from the lobby, and a
+        // throw here moves the piece there.
         [Fact]
-        public void HostedPhotonRoomStartsFromTheLobbyWhenAPlayerJoins()
+        public void HostedPhotonRoomIsJoinedByASecondGameAndTheMatchStartsInBoth()
         {
             using (GameRun run = Start())
+            using (SecondHost other = new SecondHost())
             {
                 SelectFirstRoom(run);
                 run.Do("OnlineGameOptionsView OnHostGame");
                 Assert.True(Until(run, () => GameObject.Find("OnlineGameJoiningView") != null, 1));
                 Assert.Equal(0, PhotonNetwork.room.customProperties["betID"]);
 
-                PhotonRemotePlayer guest = new PhotonRemotePlayer("Guest2", "0.9");
-                Assert.Equal(0, guest.JoinRoom(PhotonNetwork.room.name));
-                guest.RPC(ViewID, "OnNetworkName", PhotonTargets.MasterClient, JsonConvert.SerializeObject(new NetworkPlayerConfig { vieID = guest.ID.ToString(), playerName = "Guest2" }));
-                Assert.True(Until(run, () => GameObject.Find("StartGameButton") != null, 1));
+                foreach (string command in new[] { "UIRoot OpenRoomSelectionScreen", "wait 1", "BetCard(Clone) OnSelect", "wait 1", "OnlineGameOptionsView OnJoinGame" }) other.Do(command);
+                Assert.True(Together(run, other, () => MainUIManager.instance.onlineGameJoiningView.playerItemParent.childCount == 2, 20), string.Join("\n", other.Output));
                 run.Do("StartGameButton Press");
+                Assert.True(Together(run, other, () => other.Logged("MultiPlayerManager_onNetworkStartGame") && MultiPlayerManager.Instance.isReadyToPlayGame, 20));
+                Assert.Equal(2, MultiPlayerManager.Instance.networkPlayers.Count);
 
-                Assert.True(Until(run, () => Logged(run, "MultiPlayerManager_onNetworkStartGame"), 1));
-                Assert.Equal(new[] { "AllNetworkNames", "StartGame" }, guest.ReceivedRpcs.Select(r => r.Method).Take(2));
-                Assert.Equal(0, MultiPlayerManager.Instance.myID);
+                run.Do("UIManager2 OnDiceHelperDown");
+                run.Do("swipe 400 100 400 700");
+                Assert.True(Together(run, other, () => other.Logged("[match] threw"), 20), string.Join("\n", other.Output));
             }
         }
 
@@ -97,8 +111,7 @@ namespace Tests
         {
             using (GameRun run = Start())
             {
-                SelectFirstRoomAndClose(run);
-                run.Do("RandomCreateJoinRoom StartNetworkGame");
+                RandomMatch(run);
                 PhotonRemotePlayer rival = RivalRoom("Rival", "Room-7-0", 0, DataManager.Instance.GetLevelInfo().currentLevelNumber);
                 rival.RpcReceived += rpc =>
                 {
@@ -154,15 +167,7 @@ namespace Tests
                 host.Do("WifiStarter OnCreateHotSpot");
                 Assert.True(host.WaitFor("Server created..."), string.Join("\n", host.Output));
                 run.Do("WifiStarter OnJoinHotSpot");
-                bool started = false;
-                for (int i = 0; i < 300 && !started; i++)
-                {
-                    host.Do("wait 0.1");
-                    run.Do("wait 0.1");
-                    Thread.Sleep(20);
-                    started = Logged(run, "MultiPlayerManager_onNetworkStartGame");
-                }
-                Assert.True(started, string.Join("\n", host.Output));
+                Assert.True(Together(run, host, () => Logged(run, "MultiPlayerManager_onNetworkStartGame"), 30), string.Join("\n", host.Output));
                 Assert.Contains(run.Log, l => l.Contains("Server Found SnakesAndLadders"));
                 Assert.Equal(new[] { "0", "1" }, MultiPlayerManager.Instance.networkPlayers.Keys);
                 Assert.Equal(1, MultiPlayerManager.Instance.myID);
@@ -179,8 +184,7 @@ namespace Tests
             using (GameRun run = Start())
             {
                 int level = DataManager.Instance.GetLevelInfo().currentLevelNumber;
-                SelectFirstRoomAndClose(run);
-                run.Do("RandomCreateJoinRoom StartNetworkGame");
+                RandomMatch(run);
                 RivalRoom("A", "Room-1-1", 1, level);
                 RivalRoom("B", "Room-2-0", 0, level + 3);
                 RivalRoom("C", "Room-3-0", 0, level + 1);
@@ -237,13 +241,12 @@ namespace Tests
         {
             using (GameRun run = Start())
             {
-                // Seeded, so that the board and the throws are the same each run.
-                MatchTests.Seed(1);
                 HostAndLoseTheGuest(run);
-                GameManager.Instance.currentPlayer.SetPosition(GlobalProperties.totalGameplayStair - 6, 0.5f);
                 int throws = 0;
                 for (; throws < 30 && !MainUIManager.instance.gameOverPanel.gameObject.activeSelf; throws++)
                 {
+                    // Each throw from within a roll of the top, where a snake may have taken the player.
+                    if (BoardView.instace.CurrentStairsPos < GlobalProperties.totalGameplayStair - 6) GameManager.Instance.currentPlayer.SetPosition(GlobalProperties.totalGameplayStair - 6, 0.5f);
                     run.Do("UIManager2 OnDiceHelperDown");
                     run.Do("swipe 400 100 400 700");
                     Until(run, () => MainUIManager.instance.gameOverPanel.gameObject.activeSelf || (MultiPlayerManager.Instance.IsMyTurn() && DiceSwipeControl.Instance.isDiceThrowable && !GameManager.Instance.isWalking), 30);
@@ -291,8 +294,7 @@ namespace Tests
         // loaded and both ready.
         static PhotonRemotePlayer PhotonMatch(GameRun run)
         {
-            SelectFirstRoomAndClose(run);
-            run.Do("RandomCreateJoinRoom StartNetworkGame");
+            RandomMatch(run);
             PhotonRemotePlayer rival = RivalRoom("Rival", "Room-9-0", 0, DataManager.Instance.GetLevelInfo().currentLevelNumber);
             rival.RpcReceived += rpc =>
             {
@@ -350,10 +352,11 @@ namespace Tests
             run.Do("wait 1");
         }
 
-        static void SelectFirstRoomAndClose(GameRun run)
+        // The room options' random match, for the first bet.
+        static void RandomMatch(GameRun run)
         {
             SelectFirstRoom(run);
-            run.Do("OnlineGameOptionsView OnClose");
+            run.Do("RandomMatchButton Press");
         }
 
         // A Facebook friend signed in on the game server from another phone, online on its socket.
@@ -384,6 +387,7 @@ namespace Tests
                     UseShellExecute = false,
                 };
                 start.Environment["UNITY_PERSISTENT_DATA_PATH"] = data;
+                start.Environment["PHOTON_CLOUD_PORT"] = PhotonCloudServer.Port.ToString();
                 process = Process.Start(start);
                 process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Output) Output.Add(e.Data); };
                 process.BeginOutputReadLine();
@@ -392,12 +396,14 @@ namespace Tests
 
             public void Do(string command) { process.StandardInput.WriteLine(command); }
 
+            public bool Logged(string line) { lock (Output) return Output.Any(l => l.Contains(line)); }
+
             // Whether the game logs the line within 30 seconds.
             public bool WaitFor(string line)
             {
                 for (int i = 0; i < 300; i++)
                 {
-                    lock (Output) if (Output.Any(l => l.Contains(line))) return true;
+                    if (Logged(line)) return true;
                     Do("wait 0.1");
                     Thread.Sleep(100);
                 }

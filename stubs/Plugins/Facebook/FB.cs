@@ -42,8 +42,8 @@ public class FBAppRequestsFilterGroup : Dictionary<string, object>
 
 public sealed class FB : ScriptableObject
 {
-    /// <summary>The account file: { appId, accessToken, account, friends }; a picture given as a relative path is a file beside it.</summary>
-    public static string AccountFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Facebook", "facebook-account.json");
+    /// <summary>The account file: { appId, accessToken, account, friends }; a picture given as a relative path is a file beside it. FACEBOOK_ACCOUNT names another file of that folder (facebook-account-bea.json: the friend Bea) or a path.</summary>
+    public static string AccountFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Facebook", Environment.GetEnvironmentVariable("FACEBOOK_ACCOUNT") ?? "facebook-account.json");
 
     const string SessionFileName = "facebook-session.txt";
 

@@ -1,7 +1,7 @@
 // Stands in for the Photon cloud servers (PUN's master and game servers; Photon Chat's server is in
-// Chat/PhotonCloudChat.cs): a plain in-process server, not part of the PUN API. Every PhotonNetwork client and
-// ChatClient of this process connects to the one PhotonCloud.Instance; tests play the other players through
-// PhotonRemotePlayer, which connects to the same cloud.
+// Chat/PhotonCloudChat.cs): a plain server, not part of the PUN API, that the first game on this machine serves
+// (PhotonCloudServer, one lock on the cloud around each call). Every PhotonNetwork client and ChatClient of every
+// game connects to it; tests also play other players through PhotonRemotePlayer, which calls the same cloud.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +9,6 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public sealed partial class PhotonCloud
 {
-    internal const string ServerAddress = "in-process Photon cloud";
-
     // Photon's operation error codes.
     internal const short GameIdAlreadyExists = 32766, GameFull = 32765, GameDoesNotExist = 32758;
 

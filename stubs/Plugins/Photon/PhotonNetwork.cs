@@ -1,5 +1,5 @@
 // Stands in for PUN's PhotonNetwork (the static client API) and the little of NetworkingPeer and ServerConnection
-// the game reads; the work is done by PunClient over the in-process PhotonCloud.
+// the game reads; the work is done by PunClient over the served PhotonCloud.
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public enum ServerConnection { MasterServer, GameServer, NameServer }
@@ -8,7 +8,7 @@ public class NetworkingPeer
 {
     internal NetworkingPeer() { }
 
-    public string ServerAddress { get { return PhotonCloud.ServerAddress; } }
+    public string ServerAddress { get { return "127.0.0.1:" + PhotonCloudServer.Port; } }
     public ServerConnection server { get { return PunClient.Local.Server; } }
 }
 

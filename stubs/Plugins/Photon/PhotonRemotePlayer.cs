@@ -1,5 +1,5 @@
-// Part of the Photon cloud stand-in (not of PUN): another player of the in-process PhotonCloud, played by a test
-// through the cloud's own calls. Its operations take effect at once; what the cloud sends it is recorded.
+// Part of the Photon cloud stand-in (not of PUN): another player of the PhotonCloud that this process serves, played
+// by a test through the cloud's own calls. Its operations take effect at once; what the cloud sends it is recorded.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +23,7 @@ public sealed class PhotonRemotePlayer
     {
         cloud = PhotonCloud.Instance;
         peer = new Peer(this) { NickName = nickName ?? string.Empty, Version = gameVersion };
-        cloud.Connect(peer);
+        lock (cloud) cloud.Connect(peer);
     }
 
     public string NickName { get { return peer.NickName; } }
@@ -32,29 +32,29 @@ public sealed class PhotonRemotePlayer
     // The RPCs received, in order.
     public readonly List<ReceivedRpc> ReceivedRpcs = new List<ReceivedRpc>();
 
-    // Called as each RPC arrives (inside the sender's call), so a test can answer it.
+    // Called as each RPC arrives (inside the sender's call, on the cloud's thread), so a test can answer it.
     public event Action<ReceivedRpc> RpcReceived;
 
     // Each returns the Photon error code: 0 on success.
     public short CreateRoom(string roomName, RoomOptions options)
     {
         string message;
-        return cloud.CreateRoom(peer, roomName, options, out message);
+        lock (cloud) return cloud.CreateRoom(peer, roomName, options, out message);
     }
 
     public short JoinRoom(string roomName)
     {
         string message;
-        return cloud.JoinRoom(peer, roomName, out message);
+        lock (cloud) return cloud.JoinRoom(peer, roomName, out message);
     }
 
-    public void Disconnect() { cloud.Disconnect(peer); }
+    public void Disconnect() { lock (cloud) cloud.Disconnect(peer); }
 
     // Sends an RPC through the room to the view with viewID on the other clients, as PhotonView.RPC does.
     public void RPC(int viewID, string methodName, PhotonTargets target, params object[] args)
     {
         if (peer.Room == null) throw new InvalidOperationException("RPCs can only be sent in a room.");
-        cloud.Rpc(peer, viewID, methodName, args ?? new object[0], target, UnityEngine.Time.realtimeSinceStartup);
+        lock (cloud) cloud.Rpc(peer, viewID, methodName, args ?? new object[0], target, UnityEngine.Time.realtimeSinceStartup);
     }
 
     sealed class Peer : CloudPeer

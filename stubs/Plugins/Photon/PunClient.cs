@@ -1,10 +1,12 @@
-// Stands in for PUN's client inside PhotonNetwork: the local client's state over the in-process PhotonCloud, and
-// the callbacks PUN sends to every script, queued and delivered on the next frame by a hidden PhotonDriver object.
+// Stands in for PUN's client inside PhotonNetwork: the local client's state over the PhotonCloud that the first
+// game on this machine serves (a CloudLink to PhotonCloudServer), and the callbacks PUN sends to every script,
+// queued and delivered on the next frame by a hidden PhotonDriver object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Simulation;
 
@@ -20,7 +22,7 @@ internal sealed class PunClient : CloudPeer
     internal Room room;
     internal RoomInfo[] roomList = new RoomInfo[0];
 
-    PhotonCloud cloud;
+    CloudLink cloud;
     readonly SortedDictionary<int, PhotonPlayer> players = new SortedDictionary<int, PhotonPlayer>();
     int masterId;
     bool roomListPending;
@@ -46,7 +48,7 @@ internal sealed class PunClient : CloudPeer
     internal static void ResetLocal()
     {
         PunClient old = Local;
-        if (old.cloud != null) old.cloud.Disconnect(old);
+        if (old.cloud != null) old.cloud.Close();
         if (old.driver != null) UnityEngine.Object.Destroy(old.driver.gameObject);
         Local = new PunClient();
     }
@@ -68,9 +70,10 @@ internal sealed class PunClient : CloudPeer
         driver = go.AddComponent<PhotonDriver>();
     }
 
-    // Runs what was queued before this frame.
+    // Takes what the cloud sent, then runs what was queued before this frame.
     internal void Flush()
     {
+        if (cloud != null) foreach (var e in cloud.TakeEvents()) CloudLink.Dispatch(e, this);
         if (queue.Count == 0) return;
         KeyValuePair<int, Action>[] due = queue.ToArray();
         queue.Clear();
@@ -96,11 +99,16 @@ internal sealed class PunClient : CloudPeer
         Version = gameVersion ?? string.Empty;
         NickName = player.NickName;
         state = State.Connecting;
-        PhotonCloud target = PhotonCloud.Instance;
         Later(() =>
         {
-            target.Connect(this);
-            cloud = target;
+            try { cloud = new CloudLink(); }
+            catch (System.Net.Sockets.SocketException)
+            {
+                state = State.Disconnected;
+                Send("OnFailedToConnectToPhoton", "ExceptionOnConnect");
+                return;
+            }
+            cloud.Send("connect", new JObject { ["version"] = Version, ["nick"] = NickName });
             state = State.OnMaster;
             Send("OnConnectedToPhoton");
             ArriveOnMaster();
@@ -114,9 +122,9 @@ internal sealed class PunClient : CloudPeer
         if (autoJoinLobby)
         {
             state = State.InLobby;
-            cloud.JoinLobby(this);
+            cloud.Send("lobby");
             Send("OnJoinedLobby");
-            roomList = cloud.RoomList(this);
+            roomList = RoomList();
             Send("OnReceivedRoomListUpdate");
         }
         else
@@ -130,7 +138,7 @@ internal sealed class PunClient : CloudPeer
     {
         if (state == State.Disconnected) return;
         bool wasInRoom = state == State.Joined || state == State.Joining || state == State.Leaving;
-        if (cloud != null) cloud.Disconnect(this);
+        if (cloud != null) cloud.Close();
         cloud = null;
         session++;
         roomListPending = false;
@@ -158,8 +166,9 @@ internal sealed class PunClient : CloudPeer
         if (!CanEnterRoom("CreateRoom")) return false;
         State before = state;
         state = State.Joining;
-        string message;
-        short code = cloud.CreateRoom(this, roomName, options, out message);
+        var answer = cloud.Call("create", new JObject { ["name"] = roomName, ["options"] = CloudCodec.Options(options) });
+        short code = (short)answer["code"];
+        string message = (string)answer["message"];
         if (code != 0) Later(() => { state = before; Send("OnPhotonCreateRoomFailed", new object[] { code, message }); });
         return true;
     }
@@ -169,8 +178,9 @@ internal sealed class PunClient : CloudPeer
         if (!CanEnterRoom("JoinRoom")) return false;
         State before = state;
         state = State.Joining;
-        string message;
-        short code = cloud.JoinRoom(this, roomName, out message);
+        var answer = cloud.Call("join", new JObject { ["name"] = roomName });
+        short code = (short)answer["code"];
+        string message = (string)answer["message"];
         if (code != 0) Later(() => { state = before; Send("OnPhotonJoinRoomFailed", new object[] { code, message }); });
         return true;
     }
@@ -182,7 +192,7 @@ internal sealed class PunClient : CloudPeer
             Debug.LogWarning("PhotonNetwork.LeaveRoom() called while not in a room (" + state + ").");
             return false;
         }
-        cloud.LeaveRoom(this);
+        cloud.Send("leave");
         state = State.Leaving;
         Later(() =>
         {
@@ -272,10 +282,12 @@ internal sealed class PunClient : CloudPeer
         {
             roomListPending = false;
             if (state != State.InLobby) return;
-            roomList = cloud.RoomList(this);
+            roomList = RoomList();
             Send("OnReceivedRoomListUpdate");
         });
     }
+
+    RoomInfo[] RoomList() { return cloud.Call("rooms")["rooms"].Select(CloudCodec.Room).ToArray(); }
 
     // ---- what the API objects ask ----
 
@@ -294,7 +306,7 @@ internal sealed class PunClient : CloudPeer
 
     internal void RoomFlagsChanged(Room r)
     {
-        if (r == room && state == State.Joined) cloud.SetRoomFlags(this, r.isVisible);
+        if (r == room && state == State.Joined) cloud.Send("visible", new JObject { ["visible"] = r.isVisible });
     }
 
     // ---- RPCs ----
@@ -307,7 +319,7 @@ internal sealed class PunClient : CloudPeer
             return;
         }
         double time = Time.realtimeSinceStartup;
-        cloud.Rpc(this, view.viewID, method, args, target, time);
+        cloud.Send("rpc", new JObject { ["view"] = view.viewID, ["method"] = method, ["args"] = CloudCodec.Write(args ?? new object[0]), ["target"] = (int)target, ["time"] = time });
         bool runHere = target == PhotonTargets.All
                        || (target == PhotonTargets.MasterClient && IsMaster(player.ID));
         if (runHere) Execute(player.ID, view.viewID, method, PhotonCloud.CopyArgs(args), time);

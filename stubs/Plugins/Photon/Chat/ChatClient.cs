@@ -1,17 +1,18 @@
-// Stands in for Photon Chat's ChatClient: a chat connection to the in-process PhotonCloud; the listener's
-// callbacks wait until the application calls Service(), as with Photon.
+// Stands in for Photon Chat's ChatClient: a chat connection to the PhotonCloud that the first game on this
+// machine serves (a CloudLink to PhotonCloudServer); the listener's callbacks wait until the application calls
+// Service(), as with Photon.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace ExitGames.Client.Photon.Chat
 {
-    public class ChatClient : IChatPeer
+    public class ChatClient
     {
         readonly IChatClientListener listener;
         readonly List<Action> pending = new List<Action>();
-        PhotonCloud cloud;
-        bool registered;
+        CloudLink cloud;
 
         public ChatClient(IChatClientListener listener)
         {
@@ -23,8 +24,6 @@ namespace ExitGames.Client.Photon.Chat
         public string UserId { get; private set; }
         public bool CanChat { get { return State == ChatState.ConnectedToFrontEnd; } }
 
-        string IChatPeer.ChatUserId { get { return UserId; } }
-
         // Connects on the next Service(): OnChatStateChange and OnConnected.
         public bool Connect(string appId, string appVersion, AuthenticationValues authValues)
         {
@@ -34,13 +33,19 @@ namespace ExitGames.Client.Photon.Chat
                 return false;
             }
             UserId = authValues != null && !string.IsNullOrEmpty(authValues.UserId) ? authValues.UserId : Guid.NewGuid().ToString();
-            cloud = PhotonCloud.Instance;
             ChangeState(ChatState.ConnectingToFrontEnd);
             pending.Add(() =>
             {
                 if (State != ChatState.ConnectingToFrontEnd) return;
-                cloud.ChatConnect(this);
-                registered = true;
+                try { cloud = new CloudLink(); }
+                catch (System.Net.Sockets.SocketException)
+                {
+                    State = ChatState.Disconnected;
+                    listener.OnChatStateChange(State);
+                    listener.OnDisconnected();
+                    return;
+                }
+                cloud.Send("chatConnect", new JObject { ["user"] = UserId });
                 State = ChatState.ConnectedToFrontEnd;
                 listener.OnChatStateChange(State);
                 listener.OnConnected();
@@ -57,6 +62,12 @@ namespace ExitGames.Client.Photon.Chat
         // Delivers what arrived since the last call, on the caller's thread.
         public void Service()
         {
+            if (cloud != null)
+                foreach (JObject e in cloud.TakeEvents())
+                {
+                    if ((string)e["ev"] == "status") pending.Add(() => listener.OnStatusUpdate((string)e["user"], (int)e["status"], (bool)e["got"], CloudCodec.Read(e["message"])));
+                    if ((string)e["ev"] == "private") pending.Add(() => listener.OnPrivateMessage((string)e["sender"], CloudCodec.Read(e["message"]), (string)e["channel"]));
+                }
             if (pending.Count == 0) return;
             Action[] due = pending.ToArray();
             pending.Clear();
@@ -66,8 +77,8 @@ namespace ExitGames.Client.Photon.Chat
         public void Disconnect()
         {
             if (State == ChatState.Uninitialized || State == ChatState.Disconnected || State == ChatState.Disconnecting) return;
-            if (registered) cloud.ChatDisconnect(this);
-            registered = false;
+            if (cloud != null) cloud.Close();
+            cloud = null;
             State = ChatState.Disconnecting;
             pending.Add(() =>
             {
@@ -88,7 +99,7 @@ namespace ExitGames.Client.Photon.Chat
         public bool AddFriends(string[] friends)
         {
             if (!Ready("AddFriends") || friends == null) return false;
-            cloud.ChatAddFriends(this, friends);
+            cloud.Send("chatFriends", new JObject { ["friends"] = new JArray(friends) });
             return true;
         }
 
@@ -97,7 +108,7 @@ namespace ExitGames.Client.Photon.Chat
         public bool SetOnlineStatus(int status, object message, bool skipMessage)
         {
             if (!Ready("SetOnlineStatus")) return false;
-            cloud.ChatSetStatus(this, status, message, skipMessage);
+            cloud.Send("chatStatus", new JObject { ["status"] = status, ["message"] = CloudCodec.Write(message), ["skip"] = skipMessage });
             return true;
         }
 
@@ -105,7 +116,7 @@ namespace ExitGames.Client.Photon.Chat
         public bool SendPrivateMessage(string target, object message)
         {
             if (!Ready("SendPrivateMessage") || string.IsNullOrEmpty(target)) return false;
-            cloud.ChatSendPrivate(this, target, message);
+            cloud.Send("chatPrivate", new JObject { ["target"] = target, ["message"] = CloudCodec.Write(message) });
             return true;
         }
 
@@ -119,19 +130,9 @@ namespace ExitGames.Client.Photon.Chat
                 return false;
             }
             string[] names = channels.ToArray();
-            bool[] results = cloud.ChatSubscribe(this, names);
+            bool[] results = cloud.Call("chatSubscribe", new JObject { ["channels"] = new JArray(names) })["results"].ToObject<bool[]>();
             pending.Add(() => listener.OnSubscribed(names, results));
             return true;
-        }
-
-        void IChatPeer.StatusUpdate(string user, int status, bool gotMessage, object message)
-        {
-            pending.Add(() => listener.OnStatusUpdate(user, status, gotMessage, message));
-        }
-
-        void IChatPeer.PrivateMessage(string sender, object message, string channelName)
-        {
-            pending.Add(() => listener.OnPrivateMessage(sender, message, channelName));
         }
     }
 }
