@@ -187,7 +187,7 @@ public sealed partial class PhotonCloud
     }
 }
 
-// What the cloud tells a connected PUN client: the game's PunClient, or a test's PhotonRemotePlayer.
+// What the cloud tells a connected PUN client: a game's PunClient (through its CloudConnection), or a test's PhotonRemotePlayer.
 internal abstract class CloudPeer
 {
     internal string Version;                         // null: meets rooms of every version

@@ -132,8 +132,7 @@ internal sealed class CloudConnection : CloudPeer, IChatPeer
     void Send(JObject m, string kind, JToken name)
     {
         m[kind] = name;
-        try { lock (writer) writer.WriteLine(m.ToString(Formatting.None)); }
-        catch (Exception) { }
+        CloudCodec.Line(writer, m);
     }
 
     void Event(string name, JObject m) { Send(m, "ev", name); }
@@ -218,8 +217,7 @@ internal sealed class CloudLink
     {
         m = m ?? new JObject();
         m["op"] = op;
-        try { lock (writer) writer.WriteLine(m.ToString(Formatting.None)); }
-        catch (Exception) { }
+        CloudCodec.Line(writer, m);
     }
 
     // Sends and waits for the answer.
@@ -284,6 +282,13 @@ internal sealed class CloudLink
 // and Hashtables tagged.
 internal static class CloudCodec
 {
+    // Writes one message a line; a closed connection drops it.
+    internal static void Line(StreamWriter writer, JObject m)
+    {
+        try { lock (writer) writer.WriteLine(m.ToString(Formatting.None)); }
+        catch (Exception) { }
+    }
+
     internal static JToken Write(object v)
     {
         if (v == null || v is string || v is bool) return new JValue(v);

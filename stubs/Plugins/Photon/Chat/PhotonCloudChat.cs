@@ -1,10 +1,10 @@
-// Stands in for the Photon Chat server, as part of the in-process PhotonCloud: connected users, their online
+// Stands in for the Photon Chat server, as part of the served PhotonCloud: connected users, their online
 // status sent to those who have them as friends, private messages, and public channels.
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon.Chat;
 
-// What the chat server tells a connected chat user: the game's ChatClient.
+// What the chat server tells a connected chat user: a game's ChatClient, through its CloudConnection.
 internal interface IChatPeer
 {
     string ChatUserId { get; }
