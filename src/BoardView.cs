@@ -163,7 +163,7 @@ public class BoardView : MonoBehaviour
                     players[j].SetActive(false);
                     playersIndications[j].gameObject.SetActive(true);
                 }
-                else
+                else if(players[j].activeSelf)
                 {
                     playersIndications[j].gameObject.SetActive(false);
                 }
@@ -548,6 +548,7 @@ public class BoardView : MonoBehaviour
         }
         else
         {
+            GameManager.Instance.isReversePlay = false;
             CheckForElementsOnStep(to, true, true);
         }
     }
