@@ -455,12 +455,12 @@ public class CameraScenematic : MonoBehaviour
         speed = Mathf.Clamp(crv / 8, 0.15f, 0.8f);
     }
     /// <summary>
-    /// Moves the camera waypoint forward once the pivot faces the current one. It stops at
+    /// Moves the camera waypoint forward once the pivot faces the current one's aim point. It stops at
     /// snlTargetPosition, and on reaching it records the pivot's rotation.
     /// </summary>
     void TowerCinematicWaypointHandler()
     {
-		if (Vector3.Dot(walkCycleVector.forward, GameManager.Instance.currentPlayer.wayPoints[wayPointCam].middlePoint.position - walkCycleVector.position) > 0.995f)
+		if (Vector3.Dot(walkCycleVector.forward, (targetLook - walkCycleVector.position).normalized) > 0.995f)
         {
             if (wayPointCam < GameManager.Instance.currentPlayer.snlTargetPosition)
             {
@@ -741,7 +741,7 @@ public class CameraScenematic : MonoBehaviour
         Vector3 targetPosition = Dice.Instance.transform.position + Vector3.up * 15;
         Quaternion targetRotation = Quaternion.LookRotation(Vector3.down);
 		thisTransform.localPosition = Vector3.Slerp(thisTransform.localPosition, thisTransform.parent.InverseTransformPoint(targetPosition), rate);
-		thisTransform.rotation = Quaternion.Lerp(thisTransform.rotation, Quaternion.LookRotation(targetPosition, Vector3.back), rate * 0.8f);
+		thisTransform.rotation = Quaternion.Lerp(thisTransform.rotation, Quaternion.LookRotation(Vector3.down, Vector3.back), rate * 0.8f);
         timeCounter += 0.05f;
     }
 
