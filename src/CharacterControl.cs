@@ -414,7 +414,7 @@ public class CharacterControl : MonoBehaviour
 	public void ChangePositionAffterLadder ()
 	{
 		int temp = currentPos;
-		tempParent.position = WayPoints [temp].GetChild (0).GetChild (GameManager.Instance.turnCounter).position + new Vector3 (0, 4, 0);
+		tempParent.position = WayPoints [temp].GetChild (0).GetChild (GameManager.Instance.turnCounter).position;
 		tempParent.rotation = WayPoints [temp].GetChild (0).GetChild (GameManager.Instance.turnCounter).rotation;
 
 
