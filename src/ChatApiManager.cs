@@ -310,7 +310,13 @@ public class ChatApiManager:MonoBehaviour,IChatClientListener {
 	/// <param name="data">Data.</param>
 	void HandlePrivateMessage(string data){
 
-		FriendRequestConfig reqestConfig=JsonConvert.DeserializeObject<FriendRequestConfig> (data);
+		FriendRequestConfig reqestConfig=null;
+		try {
+			reqestConfig=JsonConvert.DeserializeObject<FriendRequestConfig> (data);
+		} catch (JsonException) {
+		}
+		if (reqestConfig == null)
+			return;
 		// Accepted challenges and UNABLETO_PLAY reuse the challenge popup; only NOT_NOW_CHALLENGE
 		// shows a plain message.
 		switch (reqestConfig.requestType) {
