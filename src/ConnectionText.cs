@@ -32,7 +32,7 @@ public class ConnectionText : MonoBehaviour {
             }
             else
             {
-                Debug.Log("HasConnection");
+                Debug.Log("No Connection");
             }
         }
     }
