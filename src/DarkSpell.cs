@@ -23,8 +23,8 @@ public class DarkSpell : BaseSnake, ISnake  {
 	}
 	
 	void Update () {
-		// Pressing S replays the teleport; GrabPlayer must have run first to set fromVector.
-		if(Input.GetKeyDown(KeyCode.S)) {
+		// In debug builds, pressing S replays the teleport once GrabPlayer has set fromVector.
+		if(Debug.isDebugBuild && fromVector != null && Input.GetKeyDown(KeyCode.S)) {
 			
 			StartCoroutine(Test());
 		}
