@@ -276,6 +276,7 @@ public class DataManager : MonoBehaviour
         if (powerUpgradeServerData != null)
         {
             List<PowerUpgradeData> powers = powerUpgradeServerData.Where(x => x.levelUnlcoked > totalWon).ToList();
+            if (powers.Count == 0) return null;
             PowerUpgradeData curr = powers[0];
             for (int i = 0; i < powers.Count; i++)
             {
@@ -289,6 +290,7 @@ public class DataManager : MonoBehaviour
         else
         {
             List<Power> powers = powerUpgradeData.powers.Where(x => x.unlockedAtLevel > totalWon).ToList();
+            if (powers.Count == 0) return null;
             Power curr = powers[0];
             for (int i = 0; i < powers.Count; i++)
             {

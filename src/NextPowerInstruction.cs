@@ -15,6 +15,7 @@ public class NextPowerInstruction : MonoBehaviour
     {
         // Wins left = unlockedAtLevel - totalWon. Unlocking at 10 with 7 wins reads "3 more wins".
         Power power = DataManager.Instance.GetNextPowerUpgrade();
+        if (power == null) { gameObject.SetActive(false); return; }
         nextPowerImage.sprite = power.icon;
         nextPowerUpgradeText.text = "<color=#00ff00>" + (power.unlockedAtLevel - DataManager.Instance.totalWon )+ "</color> more wins to unlock "+  power.powerName.ToUpper() + " power!";
     }
