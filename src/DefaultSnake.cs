@@ -145,7 +145,8 @@ public class DefaultSnake : BaseSnake, ISnake {
             // The wait scales with the current frame time: 140 frames' worth, about 2.3 s at 60
             // fps.
             yield return new WaitForSeconds(140 * Time.deltaTime);
-            SoundManager.soundInstance.PlayBeginOfEnd();
+            if (!isSkipAnimation)
+                SoundManager.soundInstance.PlayBeginOfEnd();
         }
         yield return 0;
     }
