@@ -37,7 +37,7 @@ public class DiceSelection : MonoBehaviour {
 	public void SlideRight()	{
 		// Ignores clicks while a slide is running, since SlidePanel rewrites objectPrevPositions
 		// when it finishes.
-		if(!isPanelRunning)
+		if(!isPanelRunning && objectPrevPositions.Count >= uiDice.Count)
 		{
 			StartCoroutine(SlidePanel(1,true));	
 		}
@@ -45,7 +45,7 @@ public class DiceSelection : MonoBehaviour {
 	}
 	
 	public void SlideLeft()	{
-		if(!isPanelRunning)
+		if(!isPanelRunning && objectPrevPositions.Count >= uiDice.Count)
 		{
 			StartCoroutine(SlidePanel(1,false));
 		}
@@ -57,17 +57,15 @@ public class DiceSelection : MonoBehaviour {
 	{
 		Transform selectedDice = null;
 		
-		// Exact float comparison; it only matches once a slide has fully settled on the stored
-		// -1500 slot.
+		// Picks the die whose z is nearest the -1500 front slot, so a die is found even mid-slide.
 		for (int i = 0; i < uiDice.Count; i++) {
-			if(uiDice[i].localPosition.z == -1500)
+			if(selectedDice == null || Mathf.Abs(uiDice[i].localPosition.z + 1500) < Mathf.Abs(selectedDice.localPosition.z + 1500))
 			{
 				selectedDice = uiDice[i];
-				break;
 			}
 		}
 		
-		// Throws if no die sits exactly at z = -1500, for example when called mid-slide.
+		// Uses the die nearest the front slot at z = -1500.
 		switch(selectedDice.GetComponent<RandomRotation>().typeOfDice)
 		{
 		case DiceType.regularDice:
