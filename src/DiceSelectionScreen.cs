@@ -118,7 +118,8 @@ public class DiceSelectionScreen : MonoBehaviour, IScreenTransition
 
     void SetCurrentSelectedDice()
     {
-        diceName.text = DicePoints[1].GetChild(0).GetComponent<DiceConfig>().diceNAme;
+        currentSelectedDice = DicePoints[1].GetChild(0);
+        diceName.text = currentSelectedDice.GetComponent<DiceConfig>().diceNAme;
     }
 
     void DestroyChild(Transform t)
