@@ -875,7 +875,9 @@ public class DiceSwipeControl : MonoBehaviour {
     void DiceAI()
     {
         StopCoroutine("GetDiceCount");
+        bool twoDicePlay = isTwoDicePlay;
         ResetDiceValues();
+        isTwoDicePlay = twoDicePlay;
         Debug.LogWarning("THROW DICE FOR AI");
         if (!isDiceGenerated) {
             this.objectPosition = this.dicePlayCam.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, 20f));
