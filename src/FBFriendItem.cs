@@ -29,6 +29,7 @@ public class FBFriendItem : BaseView
         ChatApiManager.onUserChatStatusChange += ChatApiManager_onUserChatStatusChange;
         // The search subscription is removed only in OnDestroy, so items hidden by search still
         // get later search events and can reappear.
+        FacebookFriendsView.onSerachFriendEvent -= FacebookFriendsView_onSerachFriendEvent;
         FacebookFriendsView.onSerachFriendEvent += FacebookFriendsView_onSerachFriendEvent;
     }
 
