@@ -22,11 +22,12 @@ public class FBFriendProfilePictureLoader : BaseView
     {
         WWW w = new WWW(link);
         yield return w;
-        if (w.error == null && w.texture != null)
+        Texture2D tex = w.error == null ? w.texture : null;
+        if (tex != null)
         {
             if (item.friendProfile_Image != null)
             {
-                item.friendProfile_Image.overrideSprite = Sprite.Create(w.texture, new Rect(0, 0, w.texture.width, w.texture.height), new Vector2(0.5f, 0.5f));
+                item.friendProfile_Image.overrideSprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                 item.isProfilePictureLoaded = true;
             }
         }
