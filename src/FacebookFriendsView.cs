@@ -22,6 +22,7 @@ public class FacebookFriendsView : BaseView
     public List<FBFriendItem> fbItems;
     public float padding;
     bool isPackSetuped = false;
+    Coroutine buildRoutine;
     public InputField searchFriendInput;
     public PanelBet panelBet;
     void Start()
@@ -80,7 +81,7 @@ public class FacebookFriendsView : BaseView
 
                 ChatApiManager.Instance.AddYourFriendsToChannel(friends.Select(f => f.id).ToArray());
 
-                StartCoroutine(SetFrinedsItems(friends));
+                buildRoutine = StartCoroutine(SetFrinedsItems(friends));
             }
         }
     }
@@ -152,9 +153,13 @@ public class FacebookFriendsView : BaseView
         // Any partial build is discarded, and the list is rebuilt from scratch with the new data.
         isPackSetuped = false;
         MainUIManager.instance.loaderView.HideView();
+        if (buildRoutine != null)
+        {
+            StopCoroutine(buildRoutine);
+        }
         EmptyParent();
 
-        StartCoroutine(SetFrinedsItems(friends));
+        buildRoutine = StartCoroutine(SetFrinedsItems(friends));
     }
 
     /// <summary>
