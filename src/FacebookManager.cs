@@ -218,10 +218,11 @@ public class FacebookManager : MonoBehaviour
 	{
 		MainUIManager.instance.loaderView.ShowView ("Inviting Friends");
 		inviteRequested = false;
-		// When logged out, only the pending-invite flag is set and login is started; no request is
-		// sent in this call.
+		// When logged out, the loader is hidden, the pending-invite flag is set and login is started;
+		// no request is sent in this call.
 		if (FB.IsLoggedIn == false)
 		{
+			MainUIManager.instance.loaderView.HideView ();
 			friendsRequested = false;
 			inviteRequested = true;
 			Login ();
@@ -298,6 +299,7 @@ public class FacebookManager : MonoBehaviour
 		inviteRequested = false;
 		if (FB.IsLoggedIn == false)
 		{
+			MainUIManager.instance.loaderView.HideView ();
 			friendsRequested = false;
 			inviteRequested = true;
 			Login ();
@@ -711,6 +713,22 @@ public class FacebookManager : MonoBehaviour
 				isFBLogin = true;
 				FireOnFacebookLoginEnvent(true);
 				GetUserDetails();
+				if(isPostScreenRequested)
+				{
+					PostScreenShotOnFB();
+				}
+				if(inviteRequested)
+				{
+					CallAppRequestAsFriendSelector();
+				}
+				if(friendsRequested)
+				{
+					GetFacebookFriends();
+				}
+				if(requestFriends)
+				{
+					GetLeaderbordFriends();
+				}
 			}
 			else
 			{
@@ -815,6 +833,14 @@ public class FacebookManager : MonoBehaviour
 				// an error or does not parse.
 				StartCoroutine(LoadTagableAndNotMoreFriends(dict));
 			}
+			else
+			{
+				MainUIManager.instance.loaderView.HideView ();
+			}
+		}
+		else
+		{
+			MainUIManager.instance.loaderView.HideView ();
 		}
 	}
 	
@@ -982,6 +1008,7 @@ public class FacebookManager : MonoBehaviour
 		// Cara, Ann, Bob after the second.
 		facebookFriends = facebookFriends.OrderBy<FacebookFriend, string>(si => si.name).ToList<FacebookFriend>();
 		facebookFriends = facebookFriends.OrderBy<FacebookFriend, bool>(si => (!si.installed)).ToList<FacebookFriend>();
+		appInstalledFacebookFriends = facebookFriends.Where(si => si.installed).ToList<FacebookFriend>();
 		// This fires even when a later page failed, with whatever friends were gathered up to that
 		// point.
 		if(onFacebookFriendsReceived != null)
