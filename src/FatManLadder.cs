@@ -374,7 +374,7 @@ public class FatManLadder : BaseLadder , ILadder {
 		AnimationCurve speedCurve = template.cameraLookCurve;
 
 		// Lasts about 1 second (rate = 1 / time); the speed eases toward 0.01 per frame as set by
-		// cameraLookCurve, so the final position depends on the curve and the frame rate.
+		// cameraLookCurve, then the character is placed exactly on the final stair point.
 		while (i < 1.0f) {
 
 			i += rate * Time.deltaTime;
@@ -386,6 +386,9 @@ public class FatManLadder : BaseLadder , ILadder {
 
 			yield return 0;
 		}
+
+		character.position = toPosition;
+		character.rotation = toAngle;
 	}
 
 	IEnumerator PerformClimbLadderAnimation2(List<Vector3> wayPoints,float time){
