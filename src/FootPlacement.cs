@@ -105,12 +105,12 @@ public class FootPlacement : MonoBehaviour
 			if(isLeft)
 			{
 				leftFootGroundTarget.position = Vector3.Lerp(leftFootGroundTarget.position, leftFootBoneTarget.position, i);
-				playerBipadIK.solver.leftFootEffector.position = leftFootBoneTarget.position;
+				playerBipadIK.solver.leftFootEffector.position = leftFootGroundTarget.position;
 			}
 			else
 			{
 				rightFootGroundTarget.position = Vector3.Lerp(rightFootGroundTarget.position, rightFootBoneTarget.position, i);
-				playerBipadIK.solver.rightFootEffector.position = rightFootBoneTarget.position;
+				playerBipadIK.solver.rightFootEffector.position = rightFootGroundTarget.position;
 			}
 			
 			yield return 0;
