@@ -171,8 +171,8 @@ public class IndividualPLayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the first matching entry is shown; the icon's label reads id, which stays 0 here, so
-    /// the multiplier text comes from entry 0 rather than the matched one.
+    /// Only the first matching entry is shown; its index is passed as id, so the multiplier text
+    /// comes from the matched entry.
     /// </summary>
     void CreateDiceMultiplierIcon(ChestPowersDataTemplate temp)
     {
@@ -180,7 +180,7 @@ public class IndividualPLayer : MonoBehaviour
         {
             if (temp.playersDiceValMultipliers[i].playerId == index)
             {
-                PlacePowerOfType(PowerType.DiceMultiplier);
+                PlacePowerOfType(PowerType.DiceMultiplier, i);
                 break;
             }
         }
