@@ -77,7 +77,7 @@ public class JumpBackChest : MonoBehaviour, IPower {
 
 	public PowerType GetPowerType(){
 		
-		return PowerType.AllLadders;
+		return PowerType.JumpBackward;
 	}
 	
 	
