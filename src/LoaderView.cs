@@ -25,6 +25,7 @@ public class LoaderView : BaseView
 	public override void ShowView(string message)
 	{
 		loadingText.text = message;
+		StopAllCoroutines();
 		base.ShowView(message);
 		StartCoroutine(ControllerIn());
 		SoundManager.soundInstance.PlayLoadingMusic();

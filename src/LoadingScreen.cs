@@ -19,6 +19,8 @@ public class LoadingScreen : MonoBehaviour {
 	/// </summary>
 	System.Action cancelCallback;
 
+	bool hiding;
+
 	void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape))
@@ -37,9 +39,11 @@ public class LoadingScreen : MonoBehaviour {
 		cancelButton.SetActive(true);
 		loadingText.text = "Loading...";
 		// Coroutines cannot start on an inactive object, so the intro starts only after
-		// activation; repeat calls while shown just change the text.
-		if (!gameObject.activeSelf)
+		// activation; repeat calls while shown and not fading out just change the text.
+		if (!gameObject.activeSelf || hiding)
 		{
+			StopAllCoroutines();
+			hiding = false;
 			gameObject.SetActive(true);
 			StartCoroutine(ControllerIn());
 		}
@@ -49,8 +53,10 @@ public class LoadingScreen : MonoBehaviour {
 	{
 		cancelButton.SetActive(true);
 		loadingText.text = msg;
-		if (!gameObject.activeSelf)
+		if (!gameObject.activeSelf || hiding)
 		{
+			StopAllCoroutines();
+			hiding = false;
 			gameObject.SetActive(true);
 			StartCoroutine(ControllerIn());
 		}
@@ -59,8 +65,10 @@ public class LoadingScreen : MonoBehaviour {
 	public void ShowLoadingScreen(string msg,System.Action cancelCallback)
 	{
 		loadingText.text = msg;
-		if (!gameObject.activeSelf)
+		if (!gameObject.activeSelf || hiding)
 		{
+			StopAllCoroutines();
+			hiding = false;
 			gameObject.SetActive(true);
 			StartCoroutine(ControllerIn());
 		}
@@ -72,6 +80,7 @@ public class LoadingScreen : MonoBehaviour {
 	{
 		if (gameObject.activeSelf)
 		{
+			hiding = true;
 			StartCoroutine(ControllerOut());
 		}
 		cancelButton.SetActive(false);
@@ -109,6 +118,7 @@ public class LoadingScreen : MonoBehaviour {
 		// The panel fade is awaited before deactivating; image fades still running are cut off by
 		// the deactivation.
 		yield return StartCoroutine(FadeOut());
+		hiding = false;
 		gameObject.SetActive(false);
 	}
 
