@@ -120,7 +120,7 @@ public class MagicalChestGenerator : MonoBehaviour {
         chestPlaces = new int[0];
 
         // Only board squares 8 to 43 are counted (36 in all), minus those holding a snake, a snake
-        // tail or a ladder, so the random draw below has enough free squares. chestPlaces was just
+        // tail, a ladder or a ladder tail, so the random draw below has enough free squares. chestPlaces was just
         // emptied, so earlier chests are not counted here.
         totalChest = Mathf.Clamp(totalChest, 0, GetTotalChestPlacesAfterSNL());
 
@@ -160,7 +160,8 @@ public class MagicalChestGenerator : MonoBehaviour {
         for (int i = 8; i < 44; i++)
         {
             if (SandLGenration.Instance.CheckForSnakePostion(i) > 0 || SandLGenration.Instance.CheckForLadderPostion(i) > 0
-                || IsMagicalChestAtPosition(i) || i < 8 || SandLGenration.Instance.CheckForSnakeTailPostion(i) > 0)
+                || IsMagicalChestAtPosition(i) || i < 8 || SandLGenration.Instance.CheckForSnakeTailPostion(i) > 0
+                || SandLGenration.Instance.CheckForLadderTailPostion(i) > 0)
             {
                 _validChest--;
             }
