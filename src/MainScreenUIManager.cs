@@ -334,12 +334,13 @@ public class MainScreenUIManager : MonoBehaviour, IScreenTransition {
     void OnDisable() {}
 
     /// <summary>
-    /// The back-key handler runs first, and then the same Escape press also toggles the quit box. A
-    /// single press can therefore both close a panel and show the quit prompt.
+    /// The back-key handler runs first. The Escape press toggles the quit box only when no player or
+    /// settings panel was open, so a single press never both closes a panel and shows the quit prompt.
     /// </summary>
     void Update(){
+        bool wasOnSubPanel = UIManager2.instance.currentScreen == UIScreens.TotalPlayerScreen || UIManager2.instance.currentScreen == UIScreens.SettingsScreen;
         HandleAndroidBackButton();
-        if(Input.GetKeyDown(KeyCode.Escape)) {
+        if(!wasOnSubPanel && Input.GetKeyDown(KeyCode.Escape)) {
             if ( quitBox.activeSelf ) {
                 CancelQuitGame();
             } else {

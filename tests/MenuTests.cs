@@ -165,6 +165,9 @@ namespace Tests
                 Assert.Equal("1", PlayerPrefs.GetString(GlobalProperties.RateUsPrefKey));
                 Assert.Equal(GlobalProperties.androidAppLink, Application.lastOpenedURL);
                 Assert.True(MainUIManager.instance.isConnectedToInternet);
+                Do(run, "MainScreen OpenSettingsPanel", "wait 1", "key Escape", "wait 1");
+                Assert.Equal(UIScreens.MainScreen, UIManager2.instance.currentScreen);
+                Assert.Null(GameObject.Find("QuitBox"));
 
                 TcpListener free = new TcpListener(IPAddress.Loopback, 0);
                 free.Start();
