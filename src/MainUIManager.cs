@@ -51,6 +51,7 @@ public class MainUIManager : MonoBehaviour
     public CharacterPurchase characterPurchase;
     public bool isConnectedToInternet;
     Coroutine internetChecking;
+    bool isScreenTransitioning;
     public static event OnSceneLoad onSceneLoad;
     GameObject currentScreen = null, previousScreen;
 
@@ -276,7 +277,7 @@ public class MainUIManager : MonoBehaviour
 
     void HandleAndroidBackButton()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && !isScreenTransitioning)
         {
             switch (UIManager2.instance.currentScreen)
             {
@@ -318,6 +319,7 @@ public class MainUIManager : MonoBehaviour
     /// </summary>
     IEnumerator ScreenTransition(GameObject fromScreen, GameObject toScreen, float animationTime = .5f)
     {
+        isScreenTransitioning = true;
         FadderImage.instance.faddingImage.enabled = true;
         float i = 0;
         while (i < 1)
@@ -353,6 +355,7 @@ public class MainUIManager : MonoBehaviour
             yield return 0;
         }
         FadderImage.instance.faddingImage.enabled = false;
+        isScreenTransitioning = false;
     }
 
     /// <summary>
@@ -411,7 +414,7 @@ public class MainUIManager : MonoBehaviour
 
     /// <summary>
     /// Treats any downloaded bytes from a fetch of a well-known site as connectivity. It retries
-    /// until rate*deltaTime adds up to 1, which is roughly `time` seconds of frames.
+    /// until roughly `time` seconds have passed.
     /// </summary>
     IEnumerator checkInternetConnection(float time, System.Action succeess, System.Action fail)
     {
@@ -421,10 +424,11 @@ public class MainUIManager : MonoBehaviour
         float rate = 1 / time;
         yield return www;
         loaderView.ShowView("Connecting to Internet....");
+        float startTime = Time.realtimeSinceStartup;
         while (www.bytesDownloaded == 0)
         {
             www = new WWW(URLConstants.InternetCheckURL);
-            i += rate * Time.deltaTime;
+            i = rate * (Time.realtimeSinceStartup - startTime);
             if (i >= 1)
             {
                 panelInternetConnectionError.ShowView();
