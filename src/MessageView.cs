@@ -8,6 +8,7 @@ public class MessageView : BaseView
 	public AnimationHelper animHelper;
 	public GameObject model;
 	System.Action positiveAction;
+	Coroutine hideRoutine;
 	void Start()
 	{
 		gameObject.SetActive(false);
@@ -15,6 +16,7 @@ public class MessageView : BaseView
 
 	public override void ShowView(string message)
 	{
+		if (hideRoutine != null) StopCoroutine(hideRoutine);
 		// Clears any earlier callback so that pressing OK on a plain message cannot run a stale
 		// action.
 		positiveAction = null;
@@ -26,6 +28,7 @@ public class MessageView : BaseView
 
 	public void ShowViewWithAction(string message,System.Action action =null)
 	{
+		if (hideRoutine != null) StopCoroutine(hideRoutine);
 		positiveAction = action;
 		messageText.text = message;
 		base.ShowView(message);
@@ -37,7 +40,8 @@ public class MessageView : BaseView
 	{
 		animHelper.AnimateOut();
 		model.SetActive(false);
-		StartCoroutine(HideByDelay());
+		if (hideRoutine != null) StopCoroutine(hideRoutine);
+		hideRoutine = StartCoroutine(HideByDelay());
 	}
 	IEnumerator HideByDelay()
 	{
@@ -48,12 +52,12 @@ public class MessageView : BaseView
 
 	public void OnMessageOK()
 	{
-		// The callback runs before the view starts hiding.
+		// The view starts hiding before the callback runs, so the callback may show a follow-up message.
+		HideView();
 		if (positiveAction != null)
 		{
 			positiveAction();
 		}
-		HideView();
 	}
 	public void RestartScene()
 	{
