@@ -19,6 +19,8 @@ public class NodeCreateJoinRoom : MonoBehaviour {
 
 	private float waitForGameStart = 7f;
 
+	private bool createMatchOnConnect = false;
+
 	public enum GameMode
     {        
         CHALLENGE,
@@ -93,6 +95,7 @@ public class NodeCreateJoinRoom : MonoBehaviour {
 			state = State.CONNECTING;
 			MainUIManager.instance.loadingScreen.ShowLoadingScreen("Connecting to network...",OnCancelAndQuit);
 			StartCoroutine(DoConnecting());
+			createMatchOnConnect = true;
 			NodeNetworkManager.Instance.Connect();
 
 			Debug.LogError("One GG....");
@@ -110,6 +113,7 @@ public class NodeCreateJoinRoom : MonoBehaviour {
 	/// failed joins or creates.
 	/// </summary>
 	void OnCancelAndQuit(){
+		createMatchOnConnect = false;
 		NodeNetworkManager.Instance.LeaveRoom();
 		MainUIManager.instance.OpenMainScreenTest();
 		MainUIManager.instance.loadingScreen.HideLoadingScreen();
@@ -215,6 +219,10 @@ public class NodeCreateJoinRoom : MonoBehaviour {
         NodeNetworkManager.Instance.RegisterForChallange();
         state = State.CONNCETED;
 		MainUIManager.instance.loadingScreen.HideLoadingScreen();
+		if(createMatchOnConnect){
+			createMatchOnConnect = false;
+			CreateMatch();
+		}
 
 
 			
