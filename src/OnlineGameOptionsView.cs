@@ -154,12 +154,18 @@ public class OnlineGameOptionsView : BaseView
 			MultiPlayerManager.Instance.SetNetwork (false);
 			MainUIManager.instance.loaderView.ShowView ("Joining room...");
 			RoomInfo[] roomsInfoArry = PhotonNetwork.GetRoomList ();
+			bool joinRequested = false;
 			foreach(RoomInfo info in roomsInfoArry){
 				Debug.Log("Room :-"+ info.name);
 				// OnHostGame stores betID as an int, so the value is unboxed as int.
 				int selectedBetID = (int)info.customProperties["betID"];
 				if(selectedBetID == MultiPlayerManager.selectedRoom){
-					PhotonNetwork.JoinRoom(info.name);}
+					PhotonNetwork.JoinRoom(info.name);
+					joinRequested = true;}
+			}
+			if (!joinRequested) {
+				MainUIManager.instance.loaderView.HideView ();
+				MainUIManager.instance.messageView.ShowView ("Soory ! Joining Room Failed. \n No Room Found .Try after some time.");
 			}
 		}else{
 			MainUIManager.instance.messageView.ShowView ("Soory ! \n Try after some time.");

@@ -104,6 +104,20 @@ namespace Tests
             }
         }
 
+        // Job 16: joining a bet that no listed room offers says so and takes the loader down.
+        [Fact]
+        public void JoiningABetThatNoRoomOffersSaysSo()
+        {
+            using (GameRun run = Start())
+            {
+                SelectFirstRoom(run);
+                run.Do("OnlineGameOptionsView OnJoinGame");
+                run.Do("wait 1");
+                Assert.False(MainUIManager.instance.loaderView.gameObject.activeSelf);
+                Assert.Contains("No Room Found", MainUIManager.instance.messageView.messageText.text);
+            }
+        }
+
         // The Photon connection: a random match joins the open room another player made for the same
         // bet, and their RPCs reach each other.
         [Fact]
