@@ -27,6 +27,7 @@ public class PanelLevelUp: MonoBehaviour
 
 	void OnEnable ()
 	{
+		panel.alpha = 1f;
 		levelNumber.text = DataManager.Instance.GetLevelInfo ().currentLevelNumber.ToString ();
 		OpenRewardChest ();
 	}

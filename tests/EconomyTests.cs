@@ -210,6 +210,10 @@ namespace Tests
                 run.Do("wait 1");
                 Assert.Null(GameObject.Find("PanelLevelUp"));
                 Assert.Equal(coins, EconomyTests.Saved().GetUserCoins());
+                DataManager.Instance.gameXP += 150; // level 3: the panel shows again
+                run.Do("wait 4.5");
+                Assert.Equal("3", EconomyTests.TextOf("PanelLevelUp/LevelNumber"));
+                Assert.Equal(1f, GameObject.Find("PanelLevelUp").GetComponent<PanelLevelUp>().panel.alpha);
             }
         }
 
