@@ -25,6 +25,7 @@ public class PlayWithFriend : MonoBehaviour
 
     private string facebookLoginPermission = "email,user_friends";
     public GameObject serverErrorPanel;
+    private bool facebookLoginRequested;
 
     /// <summary>
     /// When this screen toggled, status will be set accordingly
@@ -39,6 +40,7 @@ public class PlayWithFriend : MonoBehaviour
         }
         // RemoveAllChildren also calls SetData, so enabling the screen refreshes both the buttons
         // and the friend fetch.
+        facebookLoginRequested = false;
         RemoveAllChildren();
         // Handlers are added here and removed in OnDisable, so only an active screen reacts to
         // friend or connection events.
@@ -147,7 +149,20 @@ public class PlayWithFriend : MonoBehaviour
         // hides the loadingpanel
         MainUIManager.instance.loaderView.HideView();
         Debug.LogWarning("GET FRIENDS END : " + www.text);
-        OnlineFriendsModel onlineFriends = JsonConvert.DeserializeObject<OnlineFriendsModel>(www.text);
+        OnlineFriendsModel onlineFriends = null;
+        try
+        {
+            onlineFriends = JsonConvert.DeserializeObject<OnlineFriendsModel>(www.text);
+        }
+        catch (JsonException)
+        {
+            onlineFriends = null;
+        }
+        if (!string.IsNullOrEmpty(www.error) || onlineFriends == null || onlineFriends.data == null)
+        {
+            serverErrorPanel.SetActive(true);
+            yield break;
+        }
         // Nested match: a row is created only for a friend whose id appears in the server's data.
         // A friend listed twice by the server gets two rows.
         for (int i = 0; i < allFriendsDetails.Count; i++)
@@ -186,10 +201,14 @@ public class PlayWithFriend : MonoBehaviour
         }
         else if (DataManager.Instance.userLoginType == UserLoginType.Guest && !FB.IsLoggedIn) // user is not loggen in with here and facebook
         {
-            OnFacebookLogin();
-            bottomText.text = "Challange Your Friend";
-            facebookButtonConnected.SetActive(true);
-            facebookButton.SetActive(false);
+            if (!facebookLoginRequested)
+            {
+                facebookLoginRequested = true;
+                OnFacebookLogin();
+            }
+            bottomText.text = "You need to login with facebook to play with your friends";
+            facebookButton.SetActive(true);
+            facebookButtonConnected.SetActive(false);
         }
         else if (DataManager.Instance.userLoginType != UserLoginType.Guest) // has been loggen in with the facebook previously
         {
