@@ -372,10 +372,10 @@ public class PlayerControl : PlayerMovements
     public void UseHelicopter()
     {
         // The board-level helicopter is turned off on the last remaining turn, before the
-        // decrement. It targets GameManager's currentPlayer, not this piece's playerId.
+        // decrement.
         if (helicopterCount == 1)
         {
-            BoardView.instace.DeActivateHelicopter(GameManager.Instance.currentPlayer.playerId);
+            BoardView.instace.DeActivateHelicopter(playerId);
         }
         // Counters here are capped at 10, so an activation above 10 drops to 9 after the first
         // use.
@@ -418,7 +418,7 @@ public class PlayerControl : PlayerMovements
         // it drops to 0.
         if (wingsPowerCount == 1)
         {
-            BoardView.instace.DeActivateWings(GameManager.Instance.currentPlayer.playerId);
+            BoardView.instace.DeActivateWings(playerId);
         }
         wingsPowerCount = Mathf.Clamp(wingsPowerCount - 1, 0, 10);
         if (wingsPowerCount > 0)
