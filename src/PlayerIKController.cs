@@ -114,7 +114,7 @@ public class PlayerIKController : MonoBehaviour
 		// The forward blend lasts time seconds, about 1 s from PlaceLeftWrist or PlaceRightWrist.
 		float rate = 1 / time;
 		float i = 0f;
-		Vector3 contactPoint = Vector3.zero;
+		Vector3 contactPoint = isLeft ? leftWirstBoneTarget.InverseTransformPoint(leftWirstTarget.position) : rightWirstBoneTarget.InverseTransformPoint(rightWirstTarget.position);
 		Quaternion relativeRotation = GetRelativeRotation(isLeft, contactPoint);
 		
 		while(i < 1)
@@ -147,6 +147,7 @@ public class PlayerIKController : MonoBehaviour
 			if(isLeft)
 			{
 				playerBipadIK.solver.leftHandEffector.positionOffset = Vector3.Lerp(contactPoint, Vector3.zero, i);
+				playerBipadIK.solver.leftHandEffector.planeRotationOffset = Quaternion.Lerp(playerBipadIK.solver.leftHandEffector.planeRotationOffset, Quaternion.identity, i);
 				// Lerping from the current rotation each frame makes the return ease out rather
 				// than move at a steady rate.
 				playerBipadIK.solver.leftHandEffector.rotation = Quaternion.Lerp(playerBipadIK.solver.leftHandEffector.rotation, Quaternion.Euler(Vector3.zero), i);
@@ -154,6 +155,7 @@ public class PlayerIKController : MonoBehaviour
 			else
 			{
 				playerBipadIK.solver.rightHandEffector.positionOffset = Vector3.Lerp(contactPoint, Vector3.zero, i);
+				playerBipadIK.solver.rightHandEffector.planeRotationOffset = Quaternion.Lerp(playerBipadIK.solver.rightHandEffector.planeRotationOffset, Quaternion.identity, i);
 				playerBipadIK.solver.rightHandEffector.rotation = Quaternion.Lerp(playerBipadIK.solver.rightHandEffector.rotation, Quaternion.Euler(Vector3.zero), i);
 				
 			}
