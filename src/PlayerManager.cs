@@ -32,8 +32,8 @@ public class PlayerManager : MonoBehaviour
     }
     public void SetCharacterAndPetOfPlayer(int playerNumber, int characterNumber, int petNumber)
     {
-        playerCharacters[0] = characterNumber;
-        playerpets[0] = petNumber;
+        playerCharacters[playerNumber] = characterNumber;
+        playerpets[playerNumber] = petNumber;
 
     }
     public void SetCurrentPlayer(int currentPlayer)
