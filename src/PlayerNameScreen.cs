@@ -35,6 +35,7 @@ public class PlayerNameScreen : MonoBehaviour, IScreenTransition
     private Vector2 initialTopPanelPosition;
     private Vector2 initialBottomPanelPosition;
     private Vector2 initialMiddlePanelPosition;
+    private int spawnedCharacterCount;
 
     #endregion
 
@@ -66,7 +67,7 @@ public class PlayerNameScreen : MonoBehaviour, IScreenTransition
     {
         initialTopPanelPosition = topPanel.anchoredPosition;
         initialBottomPanelPosition = bottomPanel.anchoredPosition;
-        initialMiddlePanelPosition = middlePanel.localScale;
+        initialMiddlePanelPosition = middlePanel.anchoredPosition;
     }
 
     void OnEnable()
@@ -250,6 +251,7 @@ public class PlayerNameScreen : MonoBehaviour, IScreenTransition
     private void SetupCharactersOnEnable()
     {
         isCharacterRotating = new bool[PlayerManager.instance.playerCount];
+        spawnedCharacterCount = PlayerManager.instance.playerCount;
         // The instruction overlay appears only while the status is 0, and the status is set to 1
         // at once, so it shows a single time.
         if (DataManager.Instance.characterInstructionStatus == 0) 
@@ -278,7 +280,7 @@ public class PlayerNameScreen : MonoBehaviour, IScreenTransition
 
     void DestroyCharactersOnDisable()
     {
-        for (int i = 0; i < PlayerManager.instance.playerCount; i++)
+        for (int i = 0; i < spawnedCharacterCount; i++)
         {
             playerEditSubPanels[i].SetActive(false);
             playerEditNameSubPanels[i].SetActive(false);
