@@ -119,7 +119,7 @@ public class PowerItem : MonoBehaviour
         isOn = true;
         // Midpoint offset: 2 down and 5 sideways, away from the owning side, weighted by
         // middleMotionCurve.
-        Vector3 middlePos = fromPos + Vector3.down * 2 + (isOpp ? Vector3.left : Vector3.right) * 5;
+        Vector3 middlePos = Vector3.down * 2 + (isOpp ? Vector3.left : Vector3.right) * 5;
 
         RectTransform target = powerIcon.rectTransform;
         CanvasGroup panel = powerPanel.GetComponent<CanvasGroup>();
@@ -164,7 +164,7 @@ public class PowerItem : MonoBehaviour
         isClickable = true;
         // After two seconds the panel retracts automatically to its threshold position.
         yield return new WaitForSeconds(2f);
-        StartCoroutine(DoPowerPanelIn());
+        StartCoroutine("DoPowerPanelIn", 0.5f);
     }
 
     IEnumerator DoPowerPanelIn(float time = 0.5f)
