@@ -37,8 +37,8 @@ public class PowerItemOffline : MonoBehaviour
     {
         if(isClickable)
         {
-            // These stop only the coroutines started by their string names; a DoPowerPanelIn
-            // started from DoPowerIn with a direct call is not stopped here.
+            // These stop only the coroutines started by their string names, which is how every
+            // panel slide, including the one from DoPowerIn, is started.
             StopCoroutine("DoPowerPanelIn");
             StopCoroutine("DoPowerOut");
             if(isOn)
@@ -117,7 +117,7 @@ public class PowerItemOffline : MonoBehaviour
         isOn = true;
         // This is an offset, not a point: it is scaled by middleMotionCurve and added to
         // powerPosition, bending the path down and towards the player's side.
-        Vector3 middlePos = fromPos + Vector3.down * 2f + (isOpp ? Vector3.left : Vector3.right) * 5f;
+        Vector3 middlePos = Vector3.down * 2f + (isOpp ? Vector3.left : Vector3.right) * 5f;
 
         RectTransform target = powerIcon.rectTransform;
 
@@ -177,7 +177,7 @@ public class PowerItemOffline : MonoBehaviour
         }
         isClickable = true;
         yield return new WaitForSeconds(3f);
-        StartCoroutine(DoPowerPanelIn(0.5f));
+        StartCoroutine("DoPowerPanelIn", 0.5f);
     }
 
     /// <summary>
@@ -208,13 +208,16 @@ public class PowerItemOffline : MonoBehaviour
     }
 
     /// <summary>
-    /// Brings the panel back to the origin. Alpha is left untouched.
+    /// Brings the panel back to the origin and fades it back in.
     /// </summary>
     IEnumerator DoPowerOut(float time = 0.5f)
     {
         isOn = false;
         float rate = 1 / time;
         float i = 0f;
+
+        CanvasGroup panel = powerPanel.GetComponent<CanvasGroup>();
+        float fromAlpha = panel.alpha;
 
         Vector3 fromPos = powerPanel.anchoredPosition;
         while (i < 1)
@@ -223,6 +226,7 @@ public class PowerItemOffline : MonoBehaviour
             powerPanel.anchoredPosition = Vector3.Lerp(fromPos,
                                                     Vector3.zero, 
                                                     panelTranslateCurve.Evaluate(i));
+            panel.alpha = Mathf.Lerp(fromAlpha, 1f, alphaCurve.Evaluate(i));
             yield return 0;
         }
     }
