@@ -142,13 +142,13 @@ public class RandomCreateJoinRoom : MonoBehaviour {
         // Hides the full room from lobby lists before the match starts.
         PhotonNetwork.room.visible = false;
         isSerchingForPlayer = false;
+        isWaitForOpponent = false;
         MultiPlayerManager.Instance.SendStartNetworkGame();
     }
     void ReadyAndJoinRoom(string room)
     {
         isWaitForOpponent = false;
         StopAllCoroutines();
-        isSerchingForPlayer = false;
         PhotonNetwork.JoinRoom(room);
     }
 
@@ -189,6 +189,7 @@ public class RandomCreateJoinRoom : MonoBehaviour {
     }
     void PhotonNetworkManager_onJoinedRoom()
     {
+        isSerchingForPlayer = false;
         if (!PhotonNetwork.isMasterClient)
         {
             // The joining client resets the player table to just itself before sending its details
