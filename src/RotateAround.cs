@@ -83,7 +83,7 @@ public class RotateAround : MonoBehaviour
     {
         this.crackers.SetActive(true);
         this.fireWorksStarted = true;
-        camera.camera.nearClipPlane = 7;
+        camera.GetComponent<Camera>().nearClipPlane = 7;
     }
 
 
