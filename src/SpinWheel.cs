@@ -38,7 +38,7 @@ public class SpinWheel : MonoBehaviour
     void Awake()
     {
         // Sorts the prizes into buckets by the rarity set in the inspector. SetWOFConfig runs
-        // later and can change rarityLevel, but these buckets are not rebuilt.
+        // later and can change rarityLevel, then rebuilds these buckets.
         for (int i = 0; i < prize.Count; i++)
         {
             if (prize[i].rarityLevel == RarityLevel.Easy)
@@ -225,6 +225,11 @@ public class SpinWheel : MonoBehaviour
             prize[i].rarityLevel = (RarityLevel)config.rarityPercentage;
             prize[i].description = config.desc;
         }
+        easyReward.Clear();
+        mediumReward.Clear();
+        hardReward.Clear();
+        rareReward.Clear();
+        Awake();
     }
 
     IEnumerator doSpin(float time, float maxAngle)
