@@ -34,9 +34,9 @@ public class SwapPathTest : MonoBehaviour {
 							yield return StartCoroutine (Move (trans, SandLGenration.Instance.StairsConfig [i].differentStairPosParent [turnCount].position + Vector3.up * offset, timeChunks));
 						}
 				} else {
-			// Going down always uses position set 0, whatever turnCount is.
+			// Going down uses the position set chosen by turnCount.
 			for (int i = from-1 ; i > to; i--) {
-				yield return StartCoroutine (Move (trans, SandLGenration.Instance.StairsConfig [i].differentStairPosParent [0].position + Vector3.up * offset, timeChunks));
+				yield return StartCoroutine (Move (trans, SandLGenration.Instance.StairsConfig [i].differentStairPosParent [turnCount].position + Vector3.up * offset, timeChunks));
 			}
 		}
 	}

@@ -428,8 +428,7 @@ public class SwapPosition : MonoBehaviour, IPower
         {
             for (int i = from - 1; i > to; i--)
             {
-                // Moving down always uses lane 0, while moving up uses turnCount's lane.
-                yield return StartCoroutine(Move(trans, SandLGenration.Instance.StairsConfig[i].differentStairPosParent[0].position + Vector3.up * offset, timeChunks));
+                yield return StartCoroutine(Move(trans, SandLGenration.Instance.StairsConfig[i].differentStairPosParent[turnCount].position + Vector3.up * offset, timeChunks));
             }
         }
     }
