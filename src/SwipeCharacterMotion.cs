@@ -40,8 +40,8 @@ public class SwipeCharacterMotion : MonoBehaviour
 
                 // rotate the character while the touch is moving
                 case TouchPhase.Moved:
-                    // Vertical drag turns the character by 5 degrees per pixel of delta.
-                    float valueToRotate = touch.deltaPosition.y * 5;
+                    // Horizontal drag turns the character by 5 degrees per pixel of delta.
+                    float valueToRotate = touch.deltaPosition.x * 5;
                     transform.Rotate(axis, -valueToRotate);
                     break;
 
