@@ -29,6 +29,7 @@ public class SwipeController : MonoBehaviour
         {
             // startTime is recorded but not used. Listeners receive timeCount instead.
             startTime = Time.time;
+            timeCount = 0f;
             firstPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         }
 
@@ -42,17 +43,16 @@ public class SwipeController : MonoBehaviour
             //swipe left
             if (currentSwipe.x < 0 && currentSwipe.y > -0.5f && currentSwipe.y < 0.5f && OnSwipeLeft != null)
             {
-                // The magnitude passed is the distance from the press point to the normalized
-                // direction vector, not the length of the swipe.
-                OnSwipeLeft(Vector2.Distance(firstPressPos, currentSwipe), timeCount);
+                // The magnitude passed is the distance from the press point to the release point.
+                OnSwipeLeft(Vector2.Distance(firstPressPos, secondPressPos), timeCount);
             }
             //swipe right
             if (currentSwipe.x > 0 && currentSwipe.y > -0.5f && currentSwipe.y < 0.5f && OnSwipeRight!= null)
             {
-                OnSwipeRight(Vector2.Distance(firstPressPos, currentSwipe), timeCount);
+                OnSwipeRight(Vector2.Distance(firstPressPos, secondPressPos), timeCount);
             }
         }
-        // timeCount keeps growing from startup and is never reset.
+        // timeCount grows each frame and is reset on each press.
         timeCount += Time.deltaTime;
     }
 }
