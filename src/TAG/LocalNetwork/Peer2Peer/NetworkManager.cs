@@ -247,7 +247,14 @@ namespace TAG.LocalNetwork.Peer2Peer
 			IPEndPoint ep = ((UdpState)(ar.AsyncState)).e;
 
 			// The reply body is the host's game name in ASCII.
-			Byte[] data =uc.EndReceive(ar, ref ep);
+			Byte[] data;
+			try {
+				data =uc.EndReceive(ar, ref ep);
+			}
+			catch(ObjectDisposedException) {
+				// The listener was closed while this receive was pending.
+				return;
+			}
 
 			receiveData=System.Text.Encoding.ASCII.GetString(data);
 
@@ -337,7 +344,14 @@ namespace TAG.LocalNetwork.Peer2Peer
 			
 			IPEndPoint ep = ((UdpState)(ar.AsyncState)).e;
 			
-			byte[] data = uc_before_reply.EndReceive (ar, ref ep);
+			byte[] data;
+			try {
+				data = uc_before_reply.EndReceive (ar, ref ep);
+			}
+			catch (ObjectDisposedException) {
+				// The listening port was closed while this receive was pending.
+				return;
+			}
 			
 			// A datagram shorter than 4 bytes gives port 0, which the range check below rejects.
 			int requestedPort = (data != null && data.Length >= sizeof(int)) ? BitConverter.ToInt32 (data, 0) : 0;
