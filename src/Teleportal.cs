@@ -20,7 +20,7 @@ public class Teleportal : BaseSnake, ISnake {
 	}
 
 	void Update(){
-		if(Input.GetKeyDown(KeyCode.S)){
+		if(Debug.isDebugBuild && fromVector != null && Input.GetKeyDown(KeyCode.S)){
 			StartCoroutine(Test());
 		}
 	}
