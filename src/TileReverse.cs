@@ -99,7 +99,7 @@ public class TileReverse : MonoBehaviour, IPower
 
     private IEnumerator ExecutePowerOnBoardByDelay()
     {
-        // Square 0 reverses to 0, which gives waypoint index -1 below.
+        // Square 0 reverses to 0, which has no waypoint, so the player stays where they are.
         int reverseNo = GetReverse(GameManager.Instance.currentPlayer.currentStairPosition);
 
         DiceSwipeControl.Instance.isDiceThrowable = false;
@@ -107,7 +107,7 @@ public class TileReverse : MonoBehaviour, IPower
         BoardView.instace.uiChest.ShowChest(GameManager.Instance.currentPlayer.playerId, "Reverse to : " + reverseNo, PowerType.DirectJump);
         from = BoardView.instace.players[GameManager.Instance.turnCounter].transform.position;
         // Waypoints are zero-based, so square N is at index N-1.
-        to = BoardView.instace.wayPoints[reverseNo - 1].position;
+        to = reverseNo > 0 ? BoardView.instace.wayPoints[reverseNo - 1].position : from;
         // Unlike SwapPosition, this reads the Animator from the player object itself.
         characterAnimator = BoardView.instace.players[GameManager.Instance.turnCounter].GetComponent<Animator>();
 
