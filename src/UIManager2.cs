@@ -96,7 +96,8 @@ public class UIManager2 : MonoBehaviour
     public void PauseGame()
     {
         // Remembers the current speed so ResumeGame can restore it instead of forcing 1.
-        originalTimeScale = Time.timeScale;
+        if (Time.timeScale != 0)
+            originalTimeScale = Time.timeScale;
         Time.timeScale = 0;
         pauseGameScreen.SetActive(true);
         AudioController.SetGlobalVolume(0);

@@ -122,6 +122,8 @@ namespace Tests
                 Assert.NotNull(GameObject.Find("PauseGameScreen"));
                 Do(run, "UIManager2 ResumeGame");
                 Assert.Equal(1f, Time.timeScale);
+                Do(run, "UIManager2 PauseGame", "UIManager2 PauseGame", "UIManager2 ResumeGame");
+                Assert.Equal(1f, Time.timeScale);
             }
         }
 
