@@ -24,14 +24,19 @@ namespace com.AchievementSystem
         // Use this for initialization
         void Start()
         {
-            // Subscribed to static events and never removed, so a destroyed view would still be
-            // called.
+            // Subscribed to static events; the handlers are removed again in OnDestroy.
             AchievementManager.onAchievementCompleted += OnAchievementCompleted;
             AchievementManager.onAchievementGroupCompleted += OnAchievementGroupCompleted;
 
             canvasGroup = GetComponent<CanvasGroup>();
             rectTransform = GetComponent<RectTransform>();
         }
+        void OnDestroy()
+        {
+            AchievementManager.onAchievementCompleted -= OnAchievementCompleted;
+            AchievementManager.onAchievementGroupCompleted -= OnAchievementGroupCompleted;
+        }
+
         // Update is called once per frame
         void Update()
         {
