@@ -182,8 +182,9 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (isDestroyed) return;
-            foreach (Transform c in transform.Children().ToArray()) c.gameObject.DestroyNow();
+            // Its scripts are told first, while its children are still there, as in Unity.
             foreach (Component c in components.ToArray()) Engine.ComponentDestroyed(c);
+            foreach (Transform c in transform.Children().ToArray()) c.gameObject.DestroyNow();
             isDestroyed = true;
             foreach (Component c in components) c.isDestroyed = true;
             Transform p = transform.parent;
