@@ -36,9 +36,9 @@ public class PlayerIKController : MonoBehaviour
 	
 	/// <summary>
 	/// Returns the wrist target's euler angles, turned into the wrist bone's local space, as a
-	/// rotation.
+	/// rotation, and sets contactPoint to the target's position in that space.
 	/// </summary>
-	Quaternion GetRelativeRotation(bool isLeft, Vector3 contactPoint)
+	Quaternion GetRelativeRotation(bool isLeft, ref Vector3 contactPoint)
 	{
 		Quaternion normalRotation = Quaternion.identity;
 		if(isLeft)
@@ -114,8 +114,8 @@ public class PlayerIKController : MonoBehaviour
 		// The forward blend lasts time seconds, about 1 s from PlaceLeftWrist or PlaceRightWrist.
 		float rate = 1 / time;
 		float i = 0f;
-		Vector3 contactPoint = isLeft ? leftWirstBoneTarget.InverseTransformPoint(leftWirstTarget.position) : rightWirstBoneTarget.InverseTransformPoint(rightWirstTarget.position);
-		Quaternion relativeRotation = GetRelativeRotation(isLeft, contactPoint);
+		Vector3 contactPoint = Vector3.zero;
+		Quaternion relativeRotation = GetRelativeRotation(isLeft, ref contactPoint);
 		
 		while(i < 1)
 		{
