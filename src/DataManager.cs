@@ -1183,6 +1183,11 @@ public class DataManager : MonoBehaviour
         axn();
     }
 
+    public static void RemoveProfilePictureValueObserver(Action axn)
+    {
+        profilePicValueObserver = Array.FindAll(profilePicValueObserver, each => each != axn);
+    }
+
     private IEnumerator FetchUpgradeDataFromServer()
     {
         WWWForm wf = new WWWForm();

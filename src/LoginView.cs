@@ -171,15 +171,15 @@ public class LoginView : MonoBehaviour
     }
 
 	/// <summary>
-	/// Failure ends the attempt; success starts a Facebook profile keyed by the Facebook user id.
+	/// Failure ends the attempt; success fetches the stored profile of the Facebook user id, and a
+	/// player with none gets a new one (OnUserDataNotFound).
 	/// </summary>
 	void OnFacebookUserAllDetailsAquired(bool state)
     {
         if (state)
         {
-            string _userName = FacebookManager.instance.user.firstName;
             DataManager.Instance.profilePictureLink = FacebookManager.instance.user.profilePictureLink;
-            DataManager.Instance.InitDefaultData(FacebookManager.instance.user.id, _userName, FacebookManager.instance.user.profilePictureLink,UserLoginType.FaceBook);
+            DataManager.Instance.FetchUserDetail(FacebookManager.instance.user.id, UserLoginType.FaceBook);
         }
         else
         {

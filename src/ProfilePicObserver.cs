@@ -7,9 +7,14 @@ public class ProfilePicObserver : MonoBehaviour
 
 	void Start () 
     {
-        // Runs again whenever the stored picture changes.
+        // Runs again whenever the stored picture changes, until this object is destroyed.
         DataManager.AddProfilePictureValueObserver(ChangeProfilePic);
 	}
+
+    void OnDestroy()
+    {
+        DataManager.RemoveProfilePictureValueObserver(ChangeProfilePic);
+    }
 
     public void ChangeProfilePic()
     {

@@ -28,17 +28,17 @@ public class RewardedVideoAdListener : MonoBehaviour, IRewardedVideoAdListener {
     public void onRewardedVideoClosed()
     {
         Debug.Log("Video closed");
-		// Coins are granted on close. The amount and name passed to onRewardedVideoFinished are
-		// only logged. First throws when adsProperties has no Video entry.
-		int coins = DataManager.Instance.adsProperties.First (x => x.adType == AdsType.Video).coins;
-		DataManager.Instance.gameCoins += coins;
     }
 
     /// <summary>
-    /// The reward from the SDK is not added to gameCoins.
+    /// Coins are granted only for a video watched to the end. They come from the Video entry of
+    /// adsProperties; the amount and name from the SDK are only logged. First throws when
+    /// adsProperties has no Video entry.
     /// </summary>
     public void onRewardedVideoFinished(int amount, string name)
     {
         Debug.Log("Reward: " + amount + " " + name);
+		int coins = DataManager.Instance.adsProperties.First (x => x.adType == AdsType.Video).coins;
+		DataManager.Instance.gameCoins += coins;
     }
 }

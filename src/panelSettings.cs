@@ -56,16 +56,15 @@ public class PanelSettings : MonoBehaviour
     }
 
     /// <summary>
-    /// On success, this seeds default user data from the profile. The DataManager events then
-    /// finish the flow.
+    /// On success, this fetches the stored user data of the profile; a player with none gets
+    /// default data (OnUserDataNotFound). The DataManager events then finish the flow.
     /// </summary>
     void OnFacebookUserAllDetailsAquired(bool state)
     {
         if (state == true)
         {
-            string first_name = FacebookManager.instance.user.firstName;
             DataManager.Instance.profilePictureLink = FacebookManager.instance.user.profilePictureLink;
-            DataManager.Instance.InitDefaultData(FacebookManager.instance.user.id, first_name, FacebookManager.instance.user.profilePictureLink, UserLoginType.FaceBook);
+            DataManager.Instance.FetchUserDetail(FacebookManager.instance.user.id, UserLoginType.FaceBook);
         }
         else
         {

@@ -144,6 +144,9 @@ namespace Tests
                 run.Do("AdManager ShowRewardAd");
                 Assert.Contains("Log: Video closed", run.Log);
                 Assert.Equal(1050, Saved().GetUserCoins());
+                // A video closed before its end pays nothing.
+                GameObject.Find("AdManager").GetComponent<RewardedVideoAdListener>().onRewardedVideoClosed();
+                Assert.Equal(1050, Saved().GetUserCoins());
             }
         }
     }

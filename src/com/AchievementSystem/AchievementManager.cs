@@ -98,14 +98,14 @@ namespace com.AchievementSystem
         #region Public Functions
 
         /// <summary>
-        /// Adds value to the runtime Property list, not to saved states, so this change is neither
-        /// persisted nor checked.
+        /// Adds value to the saved state of the property with this id and checks its achievements,
+        /// as the tag overload does.
         /// </summary>
         public void SetPropertyValue(int id, int value)
         {
             try
             {
-                properties[GetPropertyIndex(id)].SetValue(value);
+                SetPropertyValueForStates(data.properties[GetPropertyIndex(id)].Id, value);
             }
             catch (PropertyNotFoundException exception)
             {
@@ -234,12 +234,11 @@ namespace com.AchievementSystem
         #region Private Functions
 
         /// <summary>
-        /// Counts over the runtime list but compares ids from the data list, so both must be in the
-        /// same order and length.
+        /// The index of the property with this id in the data list.
         /// </summary>
         private int GetPropertyIndex(int id)
         {
-            for (int i = 0; i < properties.Count; i++)
+            for (int i = 0; i < data.properties.Count; i++)
             {
                 if (data.properties[i].Id.Equals(id))
                 {
@@ -528,9 +527,7 @@ namespace com.AchievementSystem
             // Load properies values from achievements data
             for (int i = 0; i < data.properties.Count; i++)
             {
-                // Property.Value is unserialized, so this reads 0 rather than the initial value
-                // for asset-loaded properties.
-                states.propertiesValue.Add(new PropertyValue(data.properties[i].Id, data.properties[i].Value));
+                states.propertiesValue.Add(new PropertyValue(data.properties[i].Id, data.properties[i].InitialValue));
             }
 
             // Load achievement lock state from achievements data
